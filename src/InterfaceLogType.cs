@@ -1,0 +1,7 @@
+public enum InterfaceLogType
+{
+    In = 0,
+    Out = 1,
+    Err = -1,
+    LockErr = -2
+}
