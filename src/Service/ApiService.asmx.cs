@@ -17,6 +17,7 @@ namespace Soldafen.Service
         /// </summary>
         /// <param name="postData">入参发送到第三方加密后传仅出参，密钥以及向量自行定义,详细请查阅加解密编写demo及加解密接口说明</param>
         /// <returns>若是入参未定义则直接返回定义好格式Json,若出参加密则直接返回加密字符串</returns>
+        [WebMethod]
         public string CallApi(string postData)
         {
             string outResult = string.Empty;
@@ -119,6 +120,7 @@ namespace Soldafen.Service
         /// </summary>
         /// <param name="postData">第三方系统提供给平台身份信息（进行调用）</param>
         /// <returns></returns>
+        [WebMethod]
         public string CallApiGetSign(string postData)
         {
             string logname = "CallApiGetSign" + DateTime.Now.ToString("yyyy-MM-dd");
@@ -129,6 +131,7 @@ namespace Soldafen.Service
         }
 
         
+        [WebMethod]
         public System.Data.DataSet Query(string SqlText)
         {
             WebService webService = new WebService();
@@ -137,6 +140,7 @@ namespace Soldafen.Service
         }
 
 
+        [WebMethod]
         public int Execute(string SqlText, string[] Params)
         {
             WebService webService = new WebService();

@@ -201,7 +201,7 @@ namespace Soldafen.Service
 
             pageIndex = num.ToString();
 
-            ada.Execute(Soldafen.Service.DBAccess.SqlText.updateApiTaskLastSyncPage, new[] { pageIndex, task_code });
+            ada.Execute(Soldafen.Service.SqlText.updateApiTaskLastSyncPage, new[] { pageIndex, task_code });
         }
 
         /// <summary>

@@ -418,7 +418,7 @@ namespace Soldafen.Service
         /// <param name="objNumber">字符</param>
         /// <param name="decimals">小数精度</param>
         /// <returns></returns>
-        public static decimal ToDecimal(object objNumber, int decimals)
+        public static decimal ToDecimal(object objNumber, int decimals = 0)
         {
             decimal decimalNumber = Convert.ToDecimal(objNumber.ToString());
             if (decimals != 0)

@@ -10,7 +10,7 @@ namespace Soldafen.Service
     using Soldafen.Service.DBAccess.Promo;
     using Soldafen.Service.DBAccess.Purchase;
     using Soldafen.Service.DBAccess.Storage;
-    using Soldafen.Service.DBAccess.System;
+    using Soldafen.Service.DBAccess.Sys;
     using Soldafen.Service.DBAccess.Vip;
     using Soldafen.Service.DBAccess.WholeSale;
     using Newtonsoft.Json;
@@ -888,7 +888,7 @@ namespace Soldafen.Service
         [SoapHeader("msgSoap", Direction = SoapHeaderDirection.InOut)]
         public string SaveUser(byte[] lsData)
         {
-            return Soldafen.Service.DBAccess.System.BusiManage.SaveUser(TWays.Utils.DecompressionList(lsData));
+            return Soldafen.Service.DBAccess.Sys.BusiManage.SaveUser(TWays.Utils.DecompressionList(lsData));
         }
 
         /// <summary>
@@ -900,7 +900,7 @@ namespace Soldafen.Service
         [SoapHeader("msgSoap", Direction = SoapHeaderDirection.InOut)]
         public string SaveOrg(byte[] lsData)
         {
-            return Soldafen.Service.DBAccess.System.BusiManage.SaveOrg(TWays.Utils.DecompressionList(lsData));
+            return Soldafen.Service.DBAccess.Sys.BusiManage.SaveOrg(TWays.Utils.DecompressionList(lsData));
         }
 
         /// <summary>
@@ -912,7 +912,7 @@ namespace Soldafen.Service
         [SoapHeader("msgSoap", Direction = SoapHeaderDirection.InOut)]
         public string SaveRoleMenuPurview(byte[] lsData)
         {
-            return Soldafen.Service.DBAccess.System.BusiManage.SaveRoleMenuPurview(TWays.Utils.DecompressionList(lsData));
+            return Soldafen.Service.DBAccess.Sys.BusiManage.SaveRoleMenuPurview(TWays.Utils.DecompressionList(lsData));
         }
 
         /// <summary>
@@ -924,7 +924,7 @@ namespace Soldafen.Service
         [SoapHeader("msgSoap", Direction = SoapHeaderDirection.InOut)]
         public int UploadFiles(byte[] lsData)
         {
-            return Soldafen.Service.DBAccess.System.BusiManage.UploadFiles(TWays.Utils.DecompressionList(lsData));
+            return Soldafen.Service.DBAccess.Sys.BusiManage.UploadFiles(TWays.Utils.DecompressionList(lsData));
         }
         #endregion
 

@@ -104,7 +104,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -383,7 +383,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -666,7 +666,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -914,7 +914,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -1117,7 +1117,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -1281,7 +1281,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -1454,7 +1454,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -1783,7 +1783,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -1994,7 +1994,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                         || string.IsNullOrEmpty(drData["SHEET_CODE"].ToString()))
                     {
                         sheetType = drData["SHEET_TYPE"].ToString();
-                        sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                        sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                         drData["SHEET_CODE"] = sheetCode;
                     }
                     else
@@ -2162,7 +2162,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -2408,7 +2408,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -2566,7 +2566,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -2726,7 +2726,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -2933,7 +2933,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drNewMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drNewMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drNewMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -3199,7 +3199,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -3441,7 +3441,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else
@@ -3650,7 +3650,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     || string.IsNullOrEmpty(drMaster["SHEET_CODE"].ToString()))
                 {
                     sheetType = drMaster["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userName);
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userName);
                     drMaster["SHEET_CODE"] = sheetCode;
                 }
                 else

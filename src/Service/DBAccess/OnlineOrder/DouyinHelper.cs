@@ -10,14 +10,9 @@ using System.Security.Cryptography;
 using System.Net;
 using Soldafen.OnlineOrder;
 using TWays.Data;
-using TWays.Core.Data;
 using System.Web;
 using TWays.Core;
 using System.Collections.Concurrent;
-using Soldafen.Service.DBAccess.Entity.Account;
-using Soldafen.Service.DBAccess.Entity.BasicData;
-using Soldafen.Service.DBAccess.Entity.Meal;
-using Soldafen.Service.DBAccess.Entity.Coupon;
 using RestSharp;
 using Soldafen.Service.DBAccess;
 namespace Soldafen.Service.DBAccess.OnlineOrder
@@ -97,18 +92,18 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 // "client_key=k&poi_id=p&timestamp=1700000000000&...". GetSign prefixes the app
                 // secret and takes SHA-256 of that string.
                 string keySortContent = GetKeySortContent(dicParam);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
                 string sign = GetSign(keySortContent, appSecret);
                 // The sign is computed before it is added to the dictionary, so it never signs
                 // itself. After this call the caller's dictionary also holds "sign", so the body
                 // carries it as a field as well as in the x-life-sign header.
                 dicParam.Add("sign", sign);
                 string keySortContentNew = GetKeySortContentNew(dicParam);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, url, guid);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContentNew, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, url, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContentNew, guid);
 
                 resultXml = PostUrl(url, keySortContentNew, appKey, sign, accessToken);
-                Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), methodName, resultXml, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), methodName, resultXml, guid);
             }
             catch
             {
@@ -147,15 +142,15 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 // the whole URL is kept.
                 location = location.Substring(location.IndexOf('?') + 1);
 
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "GetObjectId", shortLink, "");
-                Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "GetObjectId", location, "");
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "GetObjectId", shortLink, "");
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "GetObjectId", location, "");
 
                 Dictionary<string, string> dic = GetParam(location);
                 if (dic.ContainsKey("object_id"))
                 {
                     objectId = Utils.ToString(dic["object_id"]);
                 }
-                Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "GetObjectId", objectId, "");
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "GetObjectId", objectId, "");
 
                 streamReader.Close();
                 stream.Close();
@@ -191,7 +186,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             ServicePointManager.DefaultConnectionLimit = 512;
 
             url = url + "/oauth/client_token/";
-            Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "client_token", url, guid);
+            Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "client_token", url, guid);
             try
             {
 
@@ -220,7 +215,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 // Masks the secret in the logged body. If appSecret is empty the body is logged as
                 // is, since Replace with an empty search string would throw.
                 string postDataLog = string.IsNullOrEmpty(appSecret) ? postData : postData.Replace(appSecret, "******");
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "client_token", postDataLog, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), "client_token", postDataLog, guid);
 
                 request.ContentLength = postData.Length;
                 using (var ms = new MemoryStream())
@@ -250,7 +245,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 StreamReader streamReader = new StreamReader(stream, Encoding.UTF8);
                 strResult = streamReader.ReadToEnd();
 
-                Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "client_token", strResult, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), "client_token", strResult, guid);
 
             }
             catch (Exception ex)
@@ -352,16 +347,16 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             try
             {
                 string keySortContent = GetKeySortContent(dicParam);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
                 // Unlike the POST path, the sign is not added to any parameter. The GET request
                 // carries only the URL and the signed headers, so the signed pairs must match what
                 // the URL query string already holds.
                 string sign = GetSign(keySortContent, appSecret);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, url, guid);
-                Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, url, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.In.ToString(), methodName, keySortContent, guid);
 
                 resultXml = GetUrl(url, appKey, sign, accessToken);
-                Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), methodName, resultXml, guid);
+                Soldafen.OnlineOrder.Utils.InsertServiceLog(InterfaceLogType.Out.ToString(), methodName, resultXml, guid);
             }
             catch
             {

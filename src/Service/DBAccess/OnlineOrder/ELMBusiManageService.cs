@@ -569,7 +569,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             {
                 //异步拉单 
                 //饿了么报文中订单数据，有其他模块使用，因此在此重新拉单
-                Task.Factory.StartNew(() => { GetOrder(orderId, source, guid); }); //异步拉单                                                        
+                System.Threading.Tasks.Task.Factory.StartNew(() => { GetOrder(orderId, source, guid); }); //异步拉单                                                        
 
             }
             return res;
@@ -748,7 +748,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (asyncGetOrder)
                 {
                     //动态查询丁单 
-                    Task.Factory.StartNew(() => { GetOrder(orderId, source, guid); }); //异步拉单
+                    System.Threading.Tasks.Task.Factory.StartNew(() => { GetOrder(orderId, source, guid); }); //异步拉单
 
                 }
             }

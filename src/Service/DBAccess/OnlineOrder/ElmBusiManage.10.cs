@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Service.DBAccess.OnlineOrder.EF;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TWays.Core;

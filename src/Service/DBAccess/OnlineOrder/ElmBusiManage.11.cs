@@ -5,12 +5,9 @@ using System.Data;
 using System.Collections;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
-using Mitarix.Foundation.Service.Service;
-using Mitarix.Foundation.Service.OnlineOrder.DataClass;
 using TWays.Core;
 using TWays.Data;
 

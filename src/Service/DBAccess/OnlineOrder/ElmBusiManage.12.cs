@@ -1,6 +1,7 @@
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {
     using Soldafen.OnlineOrder;
+    using Utils = Soldafen.Service.Utils;
     using Soldafen.Service.DBAccess.OnlineOrder.DE;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

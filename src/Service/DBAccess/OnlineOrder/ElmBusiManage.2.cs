@@ -1,9 +1,8 @@
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {
-    using Soldafen.Service.Entities;
     using Soldafen.Service.ThreadPool;
-    using Soldafen.Sg.SerLog;
     using Soldafen.OnlineOrder;
+    using Utils = Soldafen.Service.Utils;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TWays.Data;
-using Soldafen.Common;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
 
@@ -30,8 +29,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 // ElmHelper.GetDateTime; Convert.ToInt32 throws on a missing or non-numeric value,
                 // which is answered as a failure.
                 string userPhone = ElmHelper.GetDateTime(Convert.ToInt32(TWays.Utils.ToString(jo["create_time"])));
-                using (IDataAccess da = DbFactory.GetDbAccess(Soldafen.Service.DBAccess.OnlineOrder.Config._DefaultDbType,
-                    Soldafen.Service.DBAccess.OnlineOrder.Config._DefaultDbConn))
+                using (IDataAccess da = DbFactory.GetDbAccess(Soldafen.Service.DBAccess.Config._DefaultDbType,
+                    Soldafen.Service.DBAccess.Config._DefaultDbConn))
                 {
                     // Parameter order must match the placeholders in updateElmRemindStatus: the
                     // converted time first, then the order id.
@@ -66,8 +65,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             
             try
             {
-                using (IDataAccess da = DbFactory.GetDbAccess(Soldafen.Service.DBAccess.OnlineOrder.Config._DefaultDbType,
-                    Soldafen.Service.DBAccess.OnlineOrder.Config._DefaultDbConn))
+                using (IDataAccess da = DbFactory.GetDbAccess(Soldafen.Service.DBAccess.Config._DefaultDbType,
+                    Soldafen.Service.DBAccess.Config._DefaultDbConn))
                 { 
                     // Account settings are looked up by the application id carried in the
                     // callback; only the first matching row is used.

@@ -9,15 +9,7 @@ using TWays.Core;
 using TWays.Data;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using TWays.Data.SqlExt;
-using Soldafen.Service.DBAccess.BasicData;
 using System.Web;
-using Soldafen.Service.DBAccess.ERP;
-using TWays.Setting;
-using TWays.Service;
-using TWays.Log;
-using ThriftService.OnlineOrder.Service.Data;
-using ThriftService.OnlineOrder.ProtocolData;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {

@@ -5,7 +5,6 @@ using Soldafen.OnlineOrder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TWays.Data;
-using TWays.Data.Extension;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using TWays.Data;
 using TWays.Core;
 using RestSharp;
-using TWays.PDP;
 using Soldafen.OnlineOrder;
 using TWays.Redis;
 using Newtonsoft.Json;

@@ -4,8 +4,6 @@ using TWays.Data;
 using System.Data;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Service.DBAccess.OperateLogManage.DE;
-using Soldafen.Service.DBAccess.OperateLogManage;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {

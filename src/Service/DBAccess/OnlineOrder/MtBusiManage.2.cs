@@ -7,9 +7,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Threading;
-using ThreadPool;
+using Soldafen.Service.ThreadPool;
 using TWays.Data;
-using TWays.Utils;
 using System.Configuration;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Configuration;
 using TWays.Data;
-using TWays.Service;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;

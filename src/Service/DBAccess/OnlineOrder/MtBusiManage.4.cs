@@ -76,7 +76,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 // push carries no "food" field.
                 if (!isPull)
                 {
-                    if (!GetOrderRefundDetail(order_id, refund_id, app_id, guid, out refund_detail, out error))
+                    if (!GetOrderRefundDetail(order_id, refund_id, app_id, guid, ref refund_detail, ref error))
                     {
                         result = MtConstant.MtResponseResult(error);
                         return result;
@@ -267,9 +267,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 // value, including empty, goes to the partial path, which also
                                 // receives the refund detail fetched from the platform.
                                 if (isPartRefund == "0")
-                                    BuildSaleOrUpdateOrder(da, dr1, dr2, detailDrs, order_id, refund_id, oper_status, app_id, method, guid, out error, out result);
+                                    BuildSaleOrUpdateOrder(da, dr1, dr2, detailDrs, order_id, refund_id, oper_status, app_id, method, guid, ref error, ref result);
                                 else
-                                    BuildSaleOrUpdateOrderPart(da, dr1, dr2, detailDrs, order_id, refund_id, refund_detail, oper_status, app_id, method, guid, out error, out result);
+                                    BuildSaleOrUpdateOrderPart(da, dr1, dr2, detailDrs, order_id, refund_id, refund_detail, oper_status, app_id, method, guid, ref error, ref result);
                             }
 
                             //反写外卖订单操作状态

@@ -4,16 +4,7 @@ using System.Data;
 using TWays.Core;
 using TWays.Data;
 using Soldafen.OnlineOrder;
-using Soldafen.WDGL;
-using Soldafen.ShopMana.DataModel;
-using Soldafen.ShopMana.DBAccess;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Service.DBAccess.OnlineOrder.DM;
-using Soldafen.Service.DBAccess.ShopMana.DE;
-using Soldafen.Service.DBAccess.ShopMana.DM;
-using Soldafen.Service.OnlineOrder;
-using Soldafen.Service.OnlineOrder.Request;
-using Soldafen.Service.OnlineOrder.Response;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -3,9 +3,7 @@ using TWays.Core;
 using System.Data;
 using TWays.Data;
 using Soldafen.OnlineOrder;
-using TWays.Data.Kits;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Service.DBAccess.OnlineOrder.DA;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {

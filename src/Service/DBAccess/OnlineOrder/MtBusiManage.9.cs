@@ -4,43 +4,13 @@ using System.Transactions;
 
 using TWays.Core;
 using TWays.Data;
-using TWays.Data.Metadata;
-using TWays.Exceptions;
-using TWays.Resource;
 
-using Soldafen.BMSJ;
-using Soldafen.MCARD;
-using Soldafen.NetPub;
-using Soldafen.Newtouch.AIServices.PublicHelper;
 using Soldafen.OnlineOrder;
-using Soldafen.PubService;
-using Soldafen.Sales;
-using Soldafen.Service.DBAccess.BasePrice.DA;
-using Soldafen.Service.DBAccess.BM.DA;
 using Soldafen.Service.DBAccess.Common;
-using Soldafen.Service.DBAccess.DU;
-using Soldafen.Service.DBAccess.Logistics.DA;
-using Soldafen.Service.DBAccess.Logistics.DE;
-using Soldafen.Service.DBAccess.OnlineOrder.DA;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
-using Soldafen.Service.DBAccess.POINTS.DA;
-using Soldafen.Service.DBAccess.SALES.DA;
-using Soldafen.Service.DBAccess.SALES.DE;
-using Soldafen.Service.DBAccess.Sales.DA;
-using Soldafen.Service.DBAccess.ShopOrder.DA;
-using Soldafen.Service.DBAccess.ShopOrder.DE;
-using Soldafen.Service.DBAccess.SMS.DA;
-using Soldafen.Service.DBAccess.SY.DA;
-using Soldafen.Service.DBAccess.SY.DE;
-using Soldafen.Service.DBAccess.WX.DA;
-using Soldafen.Service.DBAccess.WX.DE;
-using Soldafen.Service.OnLineOrder;
-using Soldafen.Service.PosManage.PosSell.Server;
-using Soldafen.WX;
 
 using Newtonsoft.Json.Linq;
 
-using Sail = Soldafen.OnlineOrder.Sail;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder
 {

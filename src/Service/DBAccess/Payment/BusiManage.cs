@@ -7,7 +7,6 @@ using TWays.Core;
 using TWays.Data;
 using Newtonsoft.Json;
 using Oracle.DataAccess.Client;
-using TWays.Data.Odp;
 using Soldafen.Service.DBAccess;
 
 namespace Soldafen.Service.DBAccess.Payment

@@ -13,7 +13,6 @@ using TWays.Core;
 using TWays.Data;
 using Soldafen.Service;
 using Soldafen.Service.DBAccess;
-using Soldafen.Service.DAL;
 namespace Soldafen.Service.DBAccess.Pos
 {
 	public class BusiManage
@@ -314,7 +313,7 @@ namespace Soldafen.Service.DBAccess.Pos
 				DataRow drEncrypt = dtMaster.Rows[dtMaster.Rows.Count - 1];
 				strPosId = drEncrypt["POS_ID"].ToString();
 				userId = drEncrypt["CREATE_BY"].ToString();
-				sheetCode = BusiUtils.GetPosSheetCode(strPosId, userId);				
+				sheetCode = DBAccess.BusiUtils.GetPosSheetCode(strPosId, userId);				
 
 				for (int i = 0; i < dtMaster.Rows.Count; i++)
 				{
@@ -399,7 +398,7 @@ namespace Soldafen.Service.DBAccess.Pos
 				DataRow drEncrypt = dtMaster.Rows[dtMaster.Rows.Count - 1];
 				strPosId = drEncrypt["POS_ID"].ToString();
 				userId = drEncrypt["CREATE_BY"].ToString();
-				sheetCode = BusiUtils.GetPosSheetCode(strPosId, userId);
+				sheetCode = DBAccess.BusiUtils.GetPosSheetCode(strPosId, userId);
 
 				for (int i = 0; i < dtMaster.Rows.Count; i++)
 				{
@@ -526,9 +525,9 @@ namespace Soldafen.Service.DBAccess.Pos
 				DataRow drPay = dtPayMaster.Rows[dtPayMaster.Rows.Count - 1];
 				strPosId = drPay["POS_ID"].ToString();
 				userId = drPay["CREATE_BY"].ToString();
-				sheetCode = BusiUtils.GetPosSheetCode(strPosId, userId);
+				sheetCode = DBAccess.BusiUtils.GetPosSheetCode(strPosId, userId);
 
-				string encryptCode = BusiUtils.GetPosEncryptCode(sheetCode);
+				string encryptCode = DBAccess.BusiUtils.GetPosEncryptCode(sheetCode);
 				int iSeq = 0;
 				#region
 				for (int i = 0; i < dtSaleMaster.Rows.Count; i++)
@@ -679,9 +678,9 @@ namespace Soldafen.Service.DBAccess.Pos
 					createDate = Convert.ToDateTime(saleDate).ToString("yyyy-MM-dd") + " " + Convert.ToDateTime(currentDate).ToString("HH:mm:ss");
 				}
 
-				sheetCode = BusiUtils.GetPosSheetCode(strPosId, userId);
+				sheetCode = DBAccess.BusiUtils.GetPosSheetCode(strPosId, userId);
 
-				encryptCode = BusiUtils.GetPosEncryptCode(sheetCode);
+				encryptCode = DBAccess.BusiUtils.GetPosEncryptCode(sheetCode);
 				int iSeq = 0;
 				#region 设置表头字段的值
 				for (int i = 0; i < dtSaleMaster.Rows.Count; i++)
@@ -890,7 +889,7 @@ namespace Soldafen.Service.DBAccess.Pos
 				if (dr["SHEET_CODE"] == null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
 				{
 					sheetType = dr["SHEET_TYPE"].ToString();
-					sheetCode = BusiUtils.GetSheetCode(sheetType, userId);
+					sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userId);
 					dr["SHEET_CODE"] = sheetCode;
 				}
 				else

@@ -1,10 +1,5 @@
 using System.Linq;
-using GalvaLor.Data.CloudPos;
-using GalvaLor.Data.CloudPos.DBAccess;
-using GalvaLor.Data.CloudPos.Model;
 using Oracle.DataAccess.Client;
-using GalvaLor.Common;
-using Soldafen.Service.Util;
 using System.Security.Cryptography;
 
 namespace Soldafen.Service.DBAccess.Pos

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using TWays;
-using TWays.ComLog;
 using TWays.Core;
 using TWays.Data;
 

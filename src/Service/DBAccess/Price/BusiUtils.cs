@@ -1,7 +1,6 @@
 using System.Data;
 using System.Linq;
 using TWays;
-using TWays.ComLog;
 using TWays.Core;
 using TWays.Data;
 using Soldafen.Service;

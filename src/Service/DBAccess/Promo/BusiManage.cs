@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using TWays;
-using TWays.Configuration;
 using TWays.Data;
 using TWays.Core;
-using TWays.Logging;
-using TWays.Media;
 using System.Net.Mail;
 
 namespace Soldafen.Service.DBAccess.Promo

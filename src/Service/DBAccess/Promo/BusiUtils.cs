@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 using TWays;
-using TWays.Configuration;
 using TWays.Data;
-using TWays.Logging;
-using TWays.Xml;
 using System.Net.Mail;
 
 

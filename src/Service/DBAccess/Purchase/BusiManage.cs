@@ -116,7 +116,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -277,7 +277,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -458,7 +458,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -1027,7 +1027,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -1309,7 +1309,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -1548,7 +1548,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -1793,7 +1793,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else
@@ -1879,7 +1879,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 if (row["SHEET_CODE"] == null || string.IsNullOrEmpty(row["SHEET_CODE"].ToString()))
                 {
                     sheetTypeId = row["SHEET_TYPE"].ToString();
-                    shee_code = BusiUtils.GetSheetCode(sheetTypeId, userId);
+                    shee_code = DBAccess.BusiUtils.GetSheetCode(sheetTypeId, userId);
                     row["SHEET_CODE"] = shee_code;
                 }
                 else

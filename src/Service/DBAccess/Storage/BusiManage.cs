@@ -134,7 +134,7 @@ namespace Soldafen.Service.DBAccess.Storage
                     // A sheet number is drawn only for a sheet that has none. SHEET_TYPE must
                     // already be set on the row at this point, because the number is derived from
                     // it together with the user.
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -239,10 +239,10 @@ namespace Soldafen.Service.DBAccess.Storage
                 //保存数据到 物品批次表 主表数据
                 BusiUtils.DOOoAudit(dt,IDA);
                 //批量处理审批流程
-                BusiUtils.BatchAudit(dt,IDA);
+                DBAccess.BusiUtils.BatchAudit(dt,IDA);
 
                 //业务库存信息表
-                BusiUtils.BatchAcct(dt,IDA);
+                DBAccess.BusiUtils.BatchAcct(dt,IDA);
                 IDA.Complete();
                 eDt = null;
                 dt = null;
@@ -290,7 +290,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -345,9 +345,9 @@ namespace Soldafen.Service.DBAccess.Storage
                 // If they throw, the second sheet is never saved either.
                 BusiUtils.DOOoAudit(dt,IDA);
                 //批量处理审批流程 一步完成
-                BusiUtils.BatchAudit(dt,IDA);
+                DBAccess.BusiUtils.BatchAudit(dt,IDA);
                 //业务库存信息表
-                BusiUtils.BatchAcct(dt,IDA);
+                DBAccess.BusiUtils.BatchAcct(dt,IDA);
 
                 DataTable dtSheetCon = new DataTable();
                 DataTable dtSheetConDetail = new DataTable();
@@ -376,7 +376,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(drSheetCon["SHEET_CODE"]==null || string.IsNullOrEmpty(drSheetCon["SHEET_CODE"].ToString()))
                 {
                     sheet_type = drSheetCon["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     drSheetCon["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -429,9 +429,9 @@ namespace Soldafen.Service.DBAccess.Storage
                 IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,master_id,"0","2",user_id,user_id,"");
                 BusiUtils.DOOoAudit(dtSheetCon,IDA);
                 //批量处理审批流程 一步完成
-                BusiUtils.BatchAudit(dtSheetCon,IDA);
+                DBAccess.BusiUtils.BatchAudit(dtSheetCon,IDA);
                 //业务库存信息表
-                BusiUtils.BatchAcct(dtSheetCon,IDA);
+                DBAccess.BusiUtils.BatchAcct(dtSheetCon,IDA);
                 // A single Complete commits both sheets and all their audit side effects together.
                 IDA.Complete();
                 eDt = null;
@@ -526,7 +526,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -699,7 +699,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -877,7 +877,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -961,9 +961,9 @@ namespace Soldafen.Service.DBAccess.Storage
                 //保存到 物品批次表 主表数据
                 BusiUtils.DOIoAudit(dt,IDA);
                 //批量处理审批流程
-                BusiUtils.BatchAudit(dt,IDA);
+                DBAccess.BusiUtils.BatchAudit(dt,IDA);
                 //业务库存信息表
-                BusiUtils.BatchAcct(dt,IDA);
+                DBAccess.BusiUtils.BatchAcct(dt,IDA);
 
                 IDA.Complete();
                 eDt = null;
@@ -1056,7 +1056,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -1239,7 +1239,7 @@ namespace Soldafen.Service.DBAccess.Storage
             //MASTER_CODE
             if(dr["CHECK_CODE"]==null || string.IsNullOrEmpty(dr["CHECK_CODE"].ToString()))
             {
-                sheetCode = BusiUtils.GetSheetCode(sheetType,userId);//获取单号
+                sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType,userId);//获取单号
                 dr["CHECK_CODE"] = sheetCode;//单号赋值
             }
             else
@@ -1383,7 +1383,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -1604,8 +1604,8 @@ namespace Soldafen.Service.DBAccess.Storage
                 BusiUtils.DOPDAudit(dt, IDA);
                 // These overloads of BatchAudit and BatchAcct are given sheet type 10061010
                 // explicitly. The OO and IO audits call the overloads without a type.
-                BusiUtils.BatchAudit(dt, "10061010", IDA);
-                BusiUtils.BatchAcct(dt, "10061010", IDA);
+                DBAccess.BusiUtils.BatchAudit(dt, "10061010", IDA);
+                DBAccess.BusiUtils.BatchAcct(dt, "10061010", IDA);
                 IDA.Complete();
             }
             return "1";   
@@ -1692,7 +1692,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if (drIo["SHEET_CODE"] == null || string.IsNullOrEmpty(drIo["SHEET_CODE"].ToString()))
                 {
                     sheetType = drIo["SHEET_TYPE"].ToString();
-                    sheetCode = BusiUtils.GetSheetCode(sheetType, userId);//获取单号
+                    sheetCode = DBAccess.BusiUtils.GetSheetCode(sheetType, userId);//获取单号
                     drIo["SHEET_CODE"] = sheetCode;//单号赋值
                 }
                 else
@@ -1743,9 +1743,9 @@ namespace Soldafen.Service.DBAccess.Storage
                 //单据审核状态，物品批次修改
                 BusiUtils.DOOoAudit(dtIo, IDA);
                 //批量处理审批流程 一步完成
-                BusiUtils.BatchAudit(dtIo, IDA);
+                DBAccess.BusiUtils.BatchAudit(dtIo, IDA);
                 //业务库存信息表
-                BusiUtils.BatchAcct(dtIo, IDA);
+                DBAccess.BusiUtils.BatchAcct(dtIo, IDA);
 
                 // Here the sheet log is written after the audit side effects, while AuditStyleOO
                 // writes it before them. Both are in the same transaction.
@@ -1849,7 +1849,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else
@@ -2020,7 +2020,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 if(dr["SHEET_CODE"]==null || string.IsNullOrEmpty(dr["SHEET_CODE"].ToString()))
                 {
                     sheet_type = dr["SHEET_TYPE"].ToString();
-                    sheet_code = BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
+                    sheet_code = DBAccess.BusiUtils.GetSheetCode(sheet_type,user_id);//获取单号
                     dr["SHEET_CODE"] = sheet_code;//单号赋值
                 }
                 else

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 
 using TWays;
 using TWays.Data;
-using TWays.Web.Services;
 
 namespace Soldafen.Service.DBAccess.Storage
 {

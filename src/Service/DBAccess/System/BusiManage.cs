@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Newtonsoft.Json;
-using TWays.Utils;
 using TWays.Data;
 using TWays.Core;
 
-namespace Soldafen.Service.DBAccess.System
+namespace Soldafen.Service.DBAccess.Sys
 {
     public class BusiManage
     {

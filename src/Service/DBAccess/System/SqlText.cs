@@ -1,10 +1,9 @@
 using System.Linq;
 using Newtonsoft.Json;
-using TWays.Utils;
 using TWays.Data;
 using TWays.Core;
 
-namespace Soldafen.Service.DBAccess.System
+namespace Soldafen.Service.DBAccess.Sys
 {
     public class SqlText
     {

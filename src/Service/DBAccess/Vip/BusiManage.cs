@@ -4,8 +4,6 @@ using System.Linq;
 using TWays.Core;
 using TWays.Data;
 using TWays.Redis;
-using yPlat.Service.DBAccess.Common;
-using Soldafen.Service.Entity.Vip;
 using System.Data;
 using System.Collections;
 

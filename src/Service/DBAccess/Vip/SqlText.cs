@@ -1,6 +1,5 @@
 using System.Linq;
 using Newtonsoft.Json;
-using TWays.Utils;
 using TWays.Data;
 using TWays.Core;
 

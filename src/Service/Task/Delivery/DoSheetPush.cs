@@ -4,17 +4,10 @@ using System.Text;
 using System.Data;
 using System.Xml;
 using System.Threading.Tasks;
-using TWays.Core.Extension;
 using TWays.Core.DBAccess;
-using TWays.Utility.Cache;
-using TWays.Work;
 using Soldafen.Service.DE;
-using Soldafen.Service.BE;
-using Soldafen.Service.Business;
-using Soldafen.Service.VO;
 using Soldafen.Service.Task;
 using Soldafen.Api.Task;
-using TWays.Utility;
 using System.Configuration;
 
 namespace Soldafen.Service.Task.Delivery

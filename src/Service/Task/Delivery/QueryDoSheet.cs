@@ -5,7 +5,6 @@ using System.Data;
 using TWays.Core.DBAccess;
 using TWays.Data;
 using TWays.Redis;
-using TWays.Service;
 
 using Soldafen.Api.Task;
 using Soldafen.Service.DBAccess;

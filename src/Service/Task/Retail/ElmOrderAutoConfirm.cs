@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Configuration;
 using Soldafen.Api;
 using Soldafen.Api.Task;
-using Soldafen.Api.Service;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess;
 using Soldafen.Service.DBAccess.OnlineOrder;

@@ -4,7 +4,6 @@ using Soldafen.Api.Task;
 using Soldafen.Service.DBAccess;
 using Soldafen.OnlineOrder;
 using TWays.Data;
-using TWays.Data.Extensions;
 using Newtonsoft.Json;
 
 namespace Soldafen.Service.Task.Retail

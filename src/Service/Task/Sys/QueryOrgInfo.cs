@@ -94,7 +94,7 @@ namespace Soldafen.Service.Task.Sys
         {
             if (_LogLevel != "0")//启用接口日志
             {
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, LogFileName, message);
+                Soldafen.Service.Utils.SaveLog(LogDir, LogFileName, message);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Soldafen.Service.Task.Sys
         {
             if (_ErrLogLevel != "0")//启用接口错误日志
             {
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, ErrLogFileName, message);
+                Soldafen.Service.Utils.SaveLog(LogDir, ErrLogFileName, message);
             }
         }
 
@@ -152,8 +152,8 @@ namespace Soldafen.Service.Task.Sys
             {
                 _Result = BusiManage.ResponseResult("1009", "系统级别异常:" + e1.Message);
 
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, LogFileName, _Result);
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, ErrLogFileName, _Result);
+                Soldafen.Service.Utils.SaveLog(LogDir, LogFileName, _Result);
+                Soldafen.Service.Utils.SaveLog(LogDir, ErrLogFileName, _Result);
             }
 
             return ifok;

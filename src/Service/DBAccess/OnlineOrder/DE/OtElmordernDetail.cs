@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 using TWays.Core.ORM;
-using TWays.Core.DataAccess;
 using TWays.Core;
-using TWays.Core.Utility;
-using TWays.Core.Exceptions;
 
 
 namespace Soldafen.Service.DBAccess.OnlineOrder.DE{

@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using TWays.Core;
 using TWays.Core.ORM;
-using TWays.Utils;
 using System.Linq.Expressions;
-using TWays.Core.Pager;
 
 namespace Soldafen.Service.DBAccess.OnlineOrder.DE
 {

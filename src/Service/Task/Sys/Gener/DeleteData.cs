@@ -5,6 +5,7 @@ using System.Collections;
 using System.Transactions;
 
 using TWays;
+using TWays.Data;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -110,7 +111,7 @@ namespace Soldafen.Service.Task.Sys.Gener
         {
             if (_LogLevel != "0")//启用接口日志
             {
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, LogFileName, message);
+                Soldafen.Service.Utils.SaveLog(LogDir, LogFileName, message);
             }
         }
 
@@ -121,7 +122,7 @@ namespace Soldafen.Service.Task.Sys.Gener
         {
             if (_ErrLogLevel != "0")//启用接口错误日志
             {
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, ErrLogFileName, message);
+                Soldafen.Service.Utils.SaveLog(LogDir, ErrLogFileName, message);
             }
         }
 
@@ -201,8 +202,8 @@ namespace Soldafen.Service.Task.Sys.Gener
             {
                 _Result = BusiManage.ResponseResult("1009", "系统级别异常:" + e1.Message);
 
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, LogFileName, _Result);
-                Soldafen.Service.Task.Sys.Utils.SaveLog(LogDir, ErrLogFileName, _Result);
+                Soldafen.Service.Utils.SaveLog(LogDir, LogFileName, _Result);
+                Soldafen.Service.Utils.SaveLog(LogDir, ErrLogFileName, _Result);
             }
 
             return ifok;

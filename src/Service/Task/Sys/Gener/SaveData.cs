@@ -5,6 +5,7 @@ using System.Collections;
 using System.Transactions;
 
 using TWays;
+using TWays.Data;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
