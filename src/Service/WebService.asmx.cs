@@ -4381,7 +4381,7 @@ namespace Soldafen.Service
                     int retVal = 1;
                     //事务开始
                     dataAccess.Open(true);
-                    
+                    retVal = new Entity((DataTable)DroidDecompressionList(lsEntity)[0]).Save(dataAccess);
                     //事务提交
                     dataAccess.Complete();
 
@@ -4409,6 +4409,7 @@ namespace Soldafen.Service
                     int retVal = 1;
                     //事务开始
                     dataAccess.Open(true);
+                    retVal = new Entity((DataTable)DroidDecompressionList(lsEntity)[0]).Save(dataAccess);
                     //事务提交
                     dataAccess.Complete();
 
@@ -4437,6 +4438,7 @@ namespace Soldafen.Service
                     //事务开始
                     dataAccess.Open(true);
                     DataTable dt = (DataTable)DroidDecompressionList(lsEntity)[0];
+                    retVal = new Entity(dt).Save(dataAccess);
 
                     //事务提交
                     dataAccess.Complete();
