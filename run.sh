@@ -27,6 +27,7 @@ install() {
 
 build() {
   dotnet build Service.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
+  dotnet build stubs/Platforms/Platforms.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
 }
 
 pg() { runuser -u postgres -- "$@"; }
@@ -39,10 +40,10 @@ start_db() {
   fi
   if ! pg $PGBIN/pg_ctl -D "$RUN/pg" status >/dev/null 2>&1; then
     pg $PGBIN/pg_ctl -D "$RUN/pg" -l "$RUN/pg.log" -w \
-      -o "-h $HOST -p $PG_PORT -k $RUN -c TimeZone=Asia/Shanghai" start >/dev/null
+      -o "-h $HOST -p $PG_PORT -k $RUN" start >/dev/null
   fi
   pg psql -h $HOST -p $PG_PORT -d postgres -qtAc "select 1 from pg_roles where rolname='$DB_USER'" | grep -q 1 ||
-    pg psql -h $HOST -p $PG_PORT -d postgres -qc "create role $DB_USER login password '$DB_PASSWORD'"
+    pg psql -h $HOST -p $PG_PORT -d postgres -qc "create role $DB_USER superuser login password '$DB_PASSWORD'"
   pg psql -h $HOST -p $PG_PORT -d postgres -qc "drop database if exists $DB_NAME with (force)"
   pg psql -h $HOST -p $PG_PORT -d postgres -qc "create database $DB_NAME owner $DB_USER"
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "create extension orafce"
@@ -64,8 +65,23 @@ local_config() {
 <appSettings>
   <add key="ConnectionString" value="$enc" />
   <add key="RedisServer" value="$HOST:$REDIS_PORT" />
+  <add key="ElmServiceUrl" value="http://$HOST:$HTTP_PORT" />
+  <add key="MtServiceUrl" value="http://$HOST:$HTTP_PORT" />
+  <add key="ELMUrl" value="http://$HOST:$STUB_PORT/elm/" />
+  <add key="MTUrl" value="http://$HOST:$STUB_PORT/mt/" />
+  <add key="SAP_API_URL" value="http://$HOST:$STUB_PORT/sap/{0}" />
 </appSettings>
 XML
+}
+
+# The stand-in for the outside platforms (stubs/Platforms).
+start_platforms() {
+  pkill -f "Platforms.exe $HOST:$STUB_PORT" 2>/dev/null || true
+  nohup mono stubs/Platforms/bin/Platforms.exe $HOST:$STUB_PORT >"$RUN/platforms.log" 2>&1 &
+  for _ in $(seq 30); do
+    curl -s -o /dev/null "http://$HOST:$STUB_PORT/" && break
+    sleep 0.5
+  done
 }
 
 start_web() {
@@ -84,11 +100,11 @@ start_web() {
 
 case "${1:-start}" in
   start)
-    install; build; start_db; start_redis; local_config; start_web
+    install; build; start_db; start_redis; start_platforms; local_config; start_web
     echo "Service: http://$HOST:$HTTP_PORT/WebService.asmx  http://$HOST:$HTTP_PORT/ApiService.asmx"
     ;;
   test)
-    install; build; start_db; start_redis; local_config
+    install; build; start_db; start_redis; start_platforms; local_config
     dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
     runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
     set +e
@@ -105,6 +121,7 @@ case "${1:-start}" in
   stop)
     [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -s stop || true
     pkill -f "fastcgi-mono-server4.exe.*$FCGI_PORT" || true
+    pkill -f "Platforms.exe $HOST:$STUB_PORT" || true
     redis-cli -h $HOST -p $REDIS_PORT shutdown nosave 2>/dev/null || true
     pg $PGBIN/pg_ctl -D "$RUN/pg" stop -m fast >/dev/null 2>&1 || true
     ;;

@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Web.Configuration;
 using Npgsql;
 using NpgsqlTypes;
@@ -66,8 +65,6 @@ namespace TWays.Data
     /// </summary>
     internal class DbAccess : IDataAccess, ISaver
     {
-        private static readonly Regex SysDate = new Regex(@"\bSYSDATE\b", RegexOptions.IgnoreCase);
-        private static readonly Regex NextVal = new Regex(@"\b([A-Za-z_][A-Za-z0-9_$]*)\.NEXTVAL\b", RegexOptions.IgnoreCase);
         private static readonly Dictionary<string, string[]> Keys = new Dictionary<string, string[]>();
 
         private readonly DbConnection conn;
@@ -285,7 +282,7 @@ namespace TWays.Data
             using (DbCommand cmd = conn.CreateCommand())
             {
                 cmd.Transaction = tx;
-                cmd.CommandText = pg ? Rewrite(sql) : sql;
+                cmd.CommandText = pg ? OracleSql.Rewrite(sql) : sql;
                 for (int i = 0; args != null && i < args.Length; i++) cmd.Parameters.Add(Parameter(cmd, i + 1, args[i]));
                 if (tx == null || !pg) return action(cmd);
                 using (DbCommand sp = conn.CreateCommand())
@@ -320,18 +317,6 @@ namespace TWays.Data
             else p.Value = Utils.ToString(value);
             if (pg && !(value is byte[])) ((NpgsqlParameter)p).NpgsqlDbType = NpgsqlDbType.Unknown;
             return p;
-        }
-
-        /// <summary>The Oracle forms PostgreSQL has no function for, rewritten outside quoted literals.</summary>
-        internal static string Rewrite(string sql)
-        {
-            string[] parts = sql.Split('\'');
-            for (int i = 0; i < parts.Length; i += 2)
-            {
-                parts[i] = SysDate.Replace(parts[i], "LOCALTIMESTAMP(0)");
-                parts[i] = NextVal.Replace(parts[i], "nextval('$1')");
-            }
-            return string.Join("'", parts);
         }
     }
 }

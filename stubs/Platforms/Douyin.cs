@@ -1,0 +1,14 @@
+// Stand-in for the Douyin side of the outside services (see Program.cs); nothing is served here yet.
+using System.Net;
+
+namespace Platforms
+{
+    public static class Douyin
+    {
+        public static string Handle(HttpListenerContext ctx, string path, string body)
+        {
+            ctx.Response.StatusCode = 404;
+            return "not found";
+        }
+    }
+}
