@@ -104,6 +104,7 @@ case "${1:-start}" in
     echo "Service: http://$HOST:$HTTP_PORT/WebService.asmx  http://$HOST:$HTTP_PORT/ApiService.asmx"
     ;;
   test)
+    trap '"$0" stop' EXIT
     install; build; start_db; start_redis; start_platforms; local_config
     dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
     runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)

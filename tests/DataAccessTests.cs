@@ -27,9 +27,9 @@ namespace Soldafen.Tests
         private static DataTable BaseCodes(int typeId, params string[] names)
         {
             DataTable dt = new DataTable("BM_BASE_CODE");
-            foreach (string col in new[] { "CODE_ID", "TYPE_ID", "CODE_CODE", "CODE_NAME", "LOOKUP_TEXT" }) dt.Columns.Add(col);
+            foreach (string col in new[] { "CODE_ID", "TYPE_ID", "CODE_CODE", "CODE_NAME", "IS_DEFAULT", "IS_VISIBLE", "STATUS", "LOOKUP_TEXT" }) dt.Columns.Add(col);
             foreach (string name in names)
-                dt.Rows.Add(typeId * 100 + dt.Rows.Count, typeId, "C" + dt.Rows.Count, name, "not a column");
+                dt.Rows.Add(typeId * 100 + dt.Rows.Count, typeId, "C" + dt.Rows.Count, name, 0, 1, 1, "not a column");
             return dt;
         }
 
@@ -98,8 +98,8 @@ namespace Soldafen.Tests
         public void AFailedStatementRollsBackTheWholeBatchAndIsReportedAsASoapFault()
         {
             SoapException ex = Assert.Throws<SoapException>(() => ws.ExecuteMore(new[] {
-                "insert into bm_base_code (code_id, type_id, code_code, code_name) values (300, 3, 'x', 'x')",
-                "insert into bm_base_code (code_id, type_id, code_code, code_name) values (300, 3, 'x', 'x')" }, "", ""));
+                "insert into bm_base_code (code_id, type_id, code_code, code_name, is_default, is_visible, status) values (300, 3, 'x', 'x', 0, 1, 1)",
+                "insert into bm_base_code (code_id, type_id, code_code, code_name, is_default, is_visible, status) values (300, 3, 'x', 'x', 0, 1, 1)" }, "", ""));
             Assert.StartsWith("{*[", ex.Message);
             Assert.Equal(0, Codes(3).Rows.Count);
         }
