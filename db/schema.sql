@@ -3453,3 +3453,29 @@ LANGUAGE sql AS $$
   ON CONFLICT (sheet_type, code_date) DO UPDATE SET last_no = n.last_no + 1
   RETURNING n.sheet_type || substr(n.code_date, 3) || lpad(n.last_no::text, 5, '0')
 $$;
+
+-- FN_GETPINYIN: the pinyin initials of a text's Chinese characters (by the ICU Chinese collation),
+-- other characters upper-cased; the mnemonic codes of names.
+CREATE FUNCTION fn_getpinyin(p_text varchar) RETURNS varchar
+LANGUAGE plpgsql IMMUTABLE AS $$
+DECLARE
+  -- in pinyin order, the first character of each initial (A takes all before B)
+  bounds constant text[] := '{吖,八,嚓,咑,妸,发,旮,哈,丌,咔,垃,妈,拏,噢,妑,七,呥,仨,他,屲,夕,丫,帀}';
+  letters constant text := 'ABCDEFGHJKLMNOPQRSTWXYZ';
+  result text := '';
+  ch text;
+  i int;
+BEGIN
+  FOR ch IN SELECT regexp_split_to_table(coalesce(p_text, ''), '') LOOP
+    IF ch >= '一' AND ch <= '龥' THEN
+      i := array_length(bounds, 1);
+      WHILE i > 1 AND ch COLLATE "zh-Hans-CN-x-icu" < bounds[i] COLLATE "zh-Hans-CN-x-icu" LOOP
+        i := i - 1;
+      END LOOP;
+      result := result || substr(letters, i, 1);
+    ELSE
+      result := result || upper(ch);
+    END IF;
+  END LOOP;
+  RETURN result;
+END $$;
