@@ -2,6 +2,9 @@
 -- plainest working form. run.sh loads it into a new database with the orafce extension, whose
 -- search_path (public, oracle, pg_catalog) gives the Oracle functions the SQL calls.
 
+-- Oracle converts a bound text value assigned to a NUMBER column (e.g. from a sub-select list).
+CREATE CAST (text AS numeric) WITH INOUT AS ASSIGNMENT;
+
 -- Tables and sequences (one sequence S_<TABLE> per table whose key the code draws from one).
 CREATE TABLE bm_base_code (
   code_code varchar(50) NOT NULL,
@@ -1465,23 +1468,45 @@ CREATE TABLE it_check_bat_sum (
 );
 CREATE TABLE it_check_cate (
   cate_id numeric,
-  check_id numeric
+  check_id numeric,
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE it_check_detail (
   check_qty numeric,
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
   item_id numeric,
-  master_id numeric
+  master_id numeric,
+  order_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE it_check_init (
   acct_by numeric,
   acct_date timestamp(0),
   acct_status numeric,
+  audit_by numeric,
   audit_date timestamp(0),
   check_code varchar(200),
   check_id numeric,
+  check_range numeric,
+  delete_by numeric,
+  delete_date timestamp(0),
+  num1 numeric,
+  oper_status numeric,
+  save_by numeric,
+  save_date timestamp(0),
   storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (check_id)
 );
 CREATE TABLE it_check_init_status_log (
   check_id numeric,
@@ -1499,10 +1524,17 @@ CREATE TABLE it_check_master (
   audit_by numeric,
   audit_date timestamp(0),
   check_id numeric,
+  delete_by numeric,
+  delete_date timestamp(0),
   master_id numeric,
   oper_status numeric,
+  save_by numeric,
+  save_date timestamp(0),
+  sheet_code varchar(50),
+  sheet_type numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE it_check_status_log (
   create_by numeric,
@@ -1543,7 +1575,8 @@ CREATE TABLE it_check_sum (
   sup_id numeric,
   sup_rate numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE it_flow (
   adjust_price numeric,
@@ -1597,30 +1630,40 @@ CREATE TABLE it_flow (
 );
 CREATE TABLE it_item_store_detail (
   avg_cost numeric,
+  create_by numeric,
+  create_date timestamp(0),
   flow_id numeric,
   item_id numeric,
   large_avg_cost numeric,
-  large_order_qty numeric,
+  large_order_qty numeric DEFAULT 0,
   large_real_qty numeric,
   large_valid_price numeric,
   master_id numeric,
-  order_qty numeric,
+  order_id numeric,
+  order_qty numeric DEFAULT 0,
   parent_flow_id numeric,
   real_qty numeric,
   spec numeric,
   update_by numeric,
   update_date timestamp(0),
-  valid_price numeric
+  valid_price numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE it_item_store_master (
+  audit_by numeric,
+  audit_date timestamp(0),
   io_type numeric,
   master_id numeric,
+  oper_status numeric,
   sheet_code varchar(200),
   sheet_type numeric,
   storage_id numeric,
+  target_id numeric,
   update_by numeric,
   update_date timestamp(0),
-  work_status numeric
+  voucher_id numeric,
+  work_status numeric,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE it_item_store_status_log (
   create_by numeric,
@@ -1633,23 +1676,35 @@ CREATE TABLE it_item_store_status_log (
   update_date timestamp(0)
 );
 CREATE TABLE it_price_detail (
+  create_by numeric,
+  create_date timestamp(0),
   flow_id numeric,
   item_id numeric,
   master_id numeric,
   new_cost_price numeric,
   old_cost_price numeric,
+  order_id numeric,
   route_qty numeric,
   stock_qty numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE it_price_master (
+  audit_by numeric,
+  audit_date timestamp(0),
+  delete_by numeric,
+  delete_date timestamp(0),
   master_id numeric,
+  oper_status numeric,
+  save_by numeric,
+  save_date timestamp(0),
   sheet_code varchar(200),
   sheet_type numeric,
   storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE it_price_status_log (
   create_by numeric,
@@ -1836,10 +1891,10 @@ CREATE TABLE it_stock (
   large_in_price numeric,
   large_real_qty numeric,
   large_route_qty numeric,
-  large_stock_qty numeric,
+  large_stock_qty numeric DEFAULT 0,
   real_qty numeric,
   route_qty numeric,
-  stock_qty numeric,
+  stock_qty numeric DEFAULT 0,
   storage_id numeric,
   update_by numeric,
   update_date timestamp(0)

@@ -23,11 +23,14 @@ namespace TWays.Data
         private static readonly Regex FromSubSelect = new Regex(@"\bFROM\s*\(", I);
         private static readonly Regex ClauseEnd = new Regex(@"^\s*(\)|$|WHERE\b|GROUP\b|ORDER\b|UNION\b|;)", I);
         private static readonly Regex StopWord = new Regex(@"^(WHERE|WHEN|FROM|RETURNING)\b", I);
+        private static readonly Regex StartWith = new Regex(@"\bFROM\s+([A-Za-z_][A-Za-z0-9_$.]*)\s+START\s+WITH\b", I);
+        private static readonly Regex ConnectByPrior = new Regex(@"^CONNECT\s+BY\s+(PRIOR\s+)?(?:\w+\.)?(\w+)\s*=\s*(PRIOR\s+)?(?:\w+\.)?(\w+)", I);
 
         public static string Rewrite(string sql)
         {
             List<string> literals = new List<string>();
             string s = Mask(sql, literals);
+            s = ConnectBy(s);
             s = SysDate.Replace(s, "LOCALTIMESTAMP(0)");
             s = NextVal.Replace(s, "nextval('$1')");
             s = ListAgg.Replace(s, "string_agg(($1)::text, $2 ORDER BY $3)");
@@ -70,6 +73,35 @@ namespace TWays.Data
                 else if (s[i] == ')' && --depth == 0) return i;
             }
             return -1;
+        }
+
+        /// <summary>
+        /// A hierarchical query "FROM t START WITH c CONNECT BY PRIOR a = b" reads from a recursive
+        /// sub-select instead: the rows meeting c, then each row whose b is a of a row already taken.
+        /// </summary>
+        private static string ConnectBy(string s)
+        {
+            for (Match m = StartWith.Match(s); m.Success; m = StartWith.Match(s, m.Index + 1))
+            {
+                int depth = 0, at = -1;
+                Match by = null;
+                for (int i = m.Index + m.Length; i < s.Length && depth >= 0; i++)
+                {
+                    if (s[i] == '(') depth++;
+                    else if (s[i] == ')') depth--;
+                    else if (depth == 0 && !char.IsLetterOrDigit(s[i - 1]) && (by = ConnectByPrior.Match(s.Substring(i))).Success) { at = i; break; }
+                }
+                if (at < 0 || by.Groups[1].Success == by.Groups[3].Success) continue;
+                string table = m.Groups[1].Value, alias = table.Substring(table.LastIndexOf('.') + 1);
+                string parent = by.Groups[1].Success ? by.Groups[2].Value : by.Groups[4].Value;
+                string child = by.Groups[1].Success ? by.Groups[4].Value : by.Groups[2].Value;
+                string cond = s.Substring(m.Index + m.Length, at - m.Index - m.Length);
+                string from = "FROM (WITH RECURSIVE connect_by AS (SELECT * FROM " + table + " WHERE " + cond
+                    + " UNION SELECT child.* FROM " + table + " child JOIN connect_by ON child." + child + " = connect_by." + parent
+                    + ") SELECT * FROM connect_by) " + alias + " ";
+                s = s.Substring(0, m.Index) + from + s.Substring(at + by.Length);
+            }
+            return s;
         }
 
         /// <summary>PostgreSQL names no alias on a SET target: "set t.a = 1, (t.b, t.c) = (...)" loses "t.".</summary>

@@ -70,12 +70,10 @@ namespace Soldafen.Service.DBAccess.Storage
                 IDA.Open(true);
 
                 eDt.Save(IDA);
-                // This overload of the sheet status log takes eight arguments: a leading 0, the
-                // master id, "0" then "1" (the same pair of codes the OPER_STATUS change to "1"
-                // uses), the user twice, and an empty string. DeletePG, SavePG, AuditPG, DeleteOT,
-                // SaveOT and AuditOT call the same SQL text with only six arguments, without the
-                // leading 0 and the trailing empty string. The parameter order must stay in step
-                // with SqlText.insertItSheetStatusLog.
+                // The sheet status log takes seven arguments: a leading 0, the master id, "0" then
+                // "1" (the same pair of codes the OPER_STATUS change to "1" uses), the user twice,
+                // and an empty string. The parameter order must stay in step with
+                // SqlText.insertItSheetStatusLog.
                 IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,dr["MASTER_ID"],"0","1",dr["UPDATE_BY"],dr["UPDATE_BY"],"");
 
                 IDA.Complete();
@@ -476,10 +474,8 @@ namespace Soldafen.Service.DBAccess.Storage
                 IDA.Open(true);
 
                 eDt.Save(IDA);
-                // This uses the six-argument form of the sheet status log, without the leading 0
-                // and the trailing empty string. Unlike DeleteOO, this delete does not stamp
-                // DELETE_BY or DELETE_DATE.
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),dr["MASTER_ID"],"0","1",dr["UPDATE_BY"],dr["UPDATE_BY"]);
+                // Unlike DeleteOO, this delete does not stamp DELETE_BY or DELETE_DATE.
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,dr["MASTER_ID"],"0","1",dr["UPDATE_BY"],dr["UPDATE_BY"],"");
 
                 IDA.Complete();
                 eDt = null;
@@ -576,7 +572,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 }
 
                 //1,新建单据 IO_TYPE
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),master_id,"0","0",user_id,user_id);
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,master_id,"0","0",user_id,user_id,"");
                 IDA.Complete();
 
                 eDt = null;
@@ -604,7 +600,7 @@ namespace Soldafen.Service.DBAccess.Storage
 
                 eDt.Save(IDA);
                 //审核成功日志
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),dr["MASTER_ID"],"0","2",dr["UPDATE_BY"],dr["UPDATE_BY"]);
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,dr["MASTER_ID"],"0","2",dr["UPDATE_BY"],dr["UPDATE_BY"],"");
                 // AuditPG runs only DOOoAudit. Unlike AuditOO, it does not call BatchAudit or
                 // BatchAcct.
                 BusiUtils.DOOoAudit(dt,IDA);
@@ -1009,9 +1005,8 @@ namespace Soldafen.Service.DBAccess.Storage
                 IDA.Open(true);
 
                 eDt.Save(IDA);
-                // Six-argument status log. DeleteOT does not stamp DELETE_BY or DELETE_DATE, but
-                // it does call DOIoDelete.
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),dr["MASTER_ID"],"0","1",dr["UPDATE_BY"],dr["UPDATE_BY"]);
+                // DeleteOT does not stamp DELETE_BY or DELETE_DATE, but it does call DOIoDelete.
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,dr["MASTER_ID"],"0","1",dr["UPDATE_BY"],dr["UPDATE_BY"],"");
 
                 BusiUtils.DOIoDelete(dt,IDA);
 
@@ -1106,7 +1101,7 @@ namespace Soldafen.Service.DBAccess.Storage
                 }
 
                 //1,新建单据 IO_TYPE
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),master_id,"0","0",user_id,user_id);
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,master_id,"0","0",user_id,user_id,"");
                 //物品批次
                 BusiUtils.DOIoSave(isAdd,dt,IDA);
                 IDA.Complete();
@@ -1135,7 +1130,7 @@ namespace Soldafen.Service.DBAccess.Storage
 
                 eDt.Save(IDA);
                 //审核成功日志
-                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),dr["MASTER_ID"],"0","2",dr["UPDATE_BY"],dr["UPDATE_BY"]);
+                IDA.Execute(SqlText.insertItSheetStatusLog.ToUpper(),0,dr["MASTER_ID"],"0","2",dr["UPDATE_BY"],dr["UPDATE_BY"],"");
 
                 //保存到 物品批次表 主表数据
                 BusiUtils.DOIoAudit(dt,IDA);

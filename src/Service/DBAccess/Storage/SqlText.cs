@@ -434,7 +434,7 @@ namespace Soldafen.Service.DBAccess.Storage
         public static string updateCheckSum = @"
                                                 update  it_check_sum
                                                 set (COST_PRICE,STOCK_QTY,DIFFER_QTY,SALE_PRICE,NUM1)=
-                                                （SELECT nvl(ITS.AVG_COST,BII.IN_PRICE) AVG_COST,
+                                                (SELECT nvl(ITS.AVG_COST,BII.IN_PRICE) AVG_COST,
                                                 nvl(ITS.STOCK_QTY,0) STOCK_QTY,-1*nvl(ITS.STOCK_QTY,0) DIFFER_QTY,
                                                 nvl((SELECT SALE_PRICE
                                                      FROM JT_ORG_PRICE T 
@@ -446,7 +446,7 @@ namespace Soldafen.Service.DBAccess.Storage
                                                    bii.sale_price), BII.STAND_PRICE 
                                                 FROM BM_ITEM_INFO BII
                                                 left join IT_STOCK ITS on (BII.ITEM_ID=ITS.ITEM_ID and ITS.STORAGE_ID={1})
-                                                where bii.item_id=it_check_sum.item_id）
+                                                where bii.item_id=it_check_sum.item_id)
 
                                                 where check_id={0}";
         /// <summary>
