@@ -2,6 +2,9 @@
 -- plainest working form. run.sh loads it into a new database with the orafce extension, whose
 -- search_path (public, oracle, pg_catalog) gives the Oracle functions the SQL calls.
 
+-- A bind value in a sub-select list is text; Oracle assigns it to a NUMBER column, so do we.
+CREATE CAST (text AS numeric) WITH INOUT AS ASSIGNMENT;
+
 -- Tables and sequences (one sequence S_<TABLE> per table whose key the code draws from one).
 CREATE TABLE bm_base_code (
   code_code varchar(50) NOT NULL,
@@ -672,6 +675,20 @@ CREATE TABLE fm_org_acct (
   update_by numeric,
   update_date timestamp(0)
 );
+-- Client-saved (columns from the code and the like tables): an organisation account's flows.
+CREATE TABLE ft_acct_org_flow (
+  acct_id numeric,
+  acct_type numeric,
+  amt numeric,
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  memo varchar(200),
+  org_id numeric,
+  sheet_code varchar(50),
+  sheet_master_id numeric,
+  PRIMARY KEY (flow_id)
+);
 CREATE TABLE ft_charge_ch_status_log (
   create_by numeric,
   create_date timestamp(0),
@@ -684,14 +701,15 @@ CREATE TABLE ft_charge_ch_status_log (
 );
 CREATE TABLE ft_charge_gx_detail (
   charge_amt numeric,
-  charge_id numeric,
+  charge_id numeric NOT NULL,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
   master_id numeric,
   order_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ft_charge_gx_master (
   acct_type numeric,
@@ -712,7 +730,8 @@ CREATE TABLE ft_charge_gx_master (
   update_date timestamp(0),
   voucher_code varchar(200),
   voucher_id numeric,
-  voucher_type numeric
+  voucher_type numeric,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_charge_gx_status_log (
   create_by numeric,
@@ -735,7 +754,7 @@ CREATE TABLE ft_charge_in_status_log (
   update_date timestamp(0)
 );
 CREATE TABLE ft_charge_org_detail (
-  charge_amt numeric,
+  charge_amt numeric DEFAULT 0,
   charge_id numeric NOT NULL,
   create_by numeric,
   create_date timestamp(0),
@@ -761,8 +780,8 @@ CREATE TABLE ft_charge_org_master (
   create_date timestamp(0),
   create_org numeric,
   encrypt_code varchar(50),
-  is_lock numeric NOT NULL,
-  is_sync_sap numeric NOT NULL,
+  is_lock numeric NOT NULL DEFAULT 0,
+  is_sync_sap numeric NOT NULL DEFAULT 0,
   lock_by numeric,
   lock_date timestamp(0),
   master_id numeric,
@@ -770,14 +789,14 @@ CREATE TABLE ft_charge_org_master (
   num1 numeric,
   num2 numeric,
   num3 numeric,
-  oper_status numeric,
+  oper_status numeric DEFAULT 0,
   other1 varchar(100),
   other2 varchar(100),
   other3 varchar(100),
   pay_date timestamp(0),
   pay_way numeric,
-  print_num numeric,
-  sheet_amt numeric,
+  print_num numeric DEFAULT 0,
+  sheet_amt numeric DEFAULT 0,
   sheet_code varchar(50) NOT NULL,
   sheet_type numeric NOT NULL,
   sync_date timestamp(0),
@@ -785,7 +804,7 @@ CREATE TABLE ft_charge_org_master (
   target_id numeric NOT NULL,
   update_by numeric,
   update_date timestamp(0),
-  work_status numeric,
+  work_status numeric DEFAULT 0,
   PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_charge_org_status_log (
@@ -806,16 +825,33 @@ CREATE TABLE ft_charge_org_status_log (
   update_date timestamp(0),
   PRIMARY KEY (log_id)
 );
+-- Client-saved, as ft_charge_gx_detail.
+CREATE TABLE ft_charge_pf_detail (
+  charge_amt numeric DEFAULT 0,
+  charge_id numeric,
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  master_id numeric NOT NULL,
+  order_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
 CREATE TABLE ft_charge_pf_master (
   acct_type numeric,
+  audit_by numeric,
+  audit_date timestamp(0),
   create_org numeric,
   master_id numeric,
+  oper_status numeric,
   sheet_amt numeric,
   sheet_code varchar(200),
   sheet_type numeric,
   target_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_charge_pf_status_log (
   create_by numeric,
@@ -842,7 +878,8 @@ CREATE TABLE ft_org_vip_acct_master (
   sheet_type numeric,
   target_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_pay_ch_detail (
   master_id numeric,
@@ -875,22 +912,23 @@ CREATE TABLE ft_pay_gx_detail (
   is_advance numeric,
   master_id numeric,
   order_id numeric,
-  other_amt numeric,
+  other_amt numeric DEFAULT 0,
   pay_flow_id numeric,
   real_amt numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ft_pay_gx_flow (
   acct_date timestamp(0),
   acct_type numeric,
-  already_amt numeric,
+  already_amt numeric DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
   last_pay_date timestamp(0),
   org_id numeric,
-  other_amt numeric,
+  other_amt numeric DEFAULT 0,
   pay_master_id numeric,
   pay_way numeric,
   sheet_amt numeric,
@@ -906,6 +944,8 @@ CREATE TABLE ft_pay_gx_flow (
 );
 CREATE TABLE ft_pay_gx_master (
   acct_amt numeric,
+  audit_by numeric,
+  audit_date timestamp(0),
   create_by numeric,
   create_date timestamp(0),
   create_org numeric,
@@ -920,7 +960,8 @@ CREATE TABLE ft_pay_gx_master (
   update_date timestamp(0),
   voucher_code varchar(200),
   voucher_id numeric,
-  voucher_type numeric
+  voucher_type numeric,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_pay_gx_status_log (
   create_by numeric,
@@ -933,22 +974,29 @@ CREATE TABLE ft_pay_gx_status_log (
   update_date timestamp(0)
 );
 CREATE TABLE ft_pay_org_detail (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
   master_id numeric,
-  other_amt numeric,
+  order_id numeric,
+  other_amt numeric DEFAULT 0,
   pay_flow_id numeric,
-  real_amt numeric
+  real_amt numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ft_pay_org_flow (
   acct_date timestamp(0),
   acct_type numeric,
-  already_amt numeric,
+  already_amt numeric DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
   last_pay_date timestamp(0),
   memo varchar(200),
   org_id numeric,
-  other_amt numeric,
+  other_amt numeric DEFAULT 0,
   pay_master_id numeric,
   sheet_amt numeric,
   sheet_code varchar(200),
@@ -958,6 +1006,24 @@ CREATE TABLE ft_pay_org_flow (
   target_id numeric,
   update_by numeric,
   update_date timestamp(0)
+);
+-- Client-saved, as ft_pay_gx_master: organisation payments (OP) and VIP settlements (VA).
+CREATE TABLE ft_pay_org_master (
+  acct_amt numeric DEFAULT 0,
+  audit_by numeric,
+  audit_date timestamp(0),
+  create_by numeric,
+  create_date timestamp(0),
+  create_org numeric,
+  master_id numeric,
+  memo varchar(200),
+  oper_status numeric DEFAULT 0,
+  sheet_code varchar(50) NOT NULL,
+  sheet_type numeric NOT NULL,
+  target_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_pay_org_status_log (
   create_by numeric,
@@ -970,21 +1036,28 @@ CREATE TABLE ft_pay_org_status_log (
   update_date timestamp(0)
 );
 CREATE TABLE ft_pay_pf_detail (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
   master_id numeric,
-  other_amt numeric,
+  order_id numeric,
+  other_amt numeric DEFAULT 0,
   pay_flow_id numeric,
-  real_amt numeric
+  real_amt numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ft_pay_pf_flow (
   acct_date timestamp(0),
   acct_type numeric,
-  already_amt numeric,
+  already_amt numeric DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
   last_pay_date timestamp(0),
   org_id numeric,
-  other_amt numeric,
+  other_amt numeric DEFAULT 0,
   pay_master_id numeric,
   sheet_amt numeric,
   sheet_code varchar(200),
@@ -996,6 +1069,24 @@ CREATE TABLE ft_pay_pf_flow (
   update_date timestamp(0),
   voucher_code varchar(200),
   voucher_id numeric
+);
+-- Client-saved, as ft_pay_gx_master: customer payments (RP).
+CREATE TABLE ft_pay_pf_master (
+  acct_amt numeric DEFAULT 0,
+  audit_by numeric,
+  audit_date timestamp(0),
+  create_by numeric,
+  create_date timestamp(0),
+  create_org numeric,
+  master_id numeric,
+  memo varchar(200),
+  oper_status numeric DEFAULT 0,
+  sheet_code varchar(50) NOT NULL,
+  sheet_type numeric NOT NULL,
+  target_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ft_pay_pf_status_log (
   create_by numeric,
@@ -1839,7 +1930,7 @@ CREATE TABLE it_stock (
   large_stock_qty numeric,
   real_qty numeric,
   route_qty numeric,
-  stock_qty numeric,
+  stock_qty numeric DEFAULT 0,
   storage_id numeric,
   update_by numeric,
   update_date timestamp(0)
@@ -2814,28 +2905,47 @@ CREATE TABLE pt_sheet_bat_detail (
   update_date timestamp(0),
   use_order numeric,
   valid_date timestamp(0),
-  valid_price numeric
+  valid_price numeric,
+  PRIMARY KEY (flow_id)
+);
+-- Client-saved: the rows a batch purchase order generation (GeneratePO) is made from.
+CREATE TABLE pt_sheet_batch_record (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  item_id numeric,
+  master_id numeric,
+  memo varchar(200),
+  num1 numeric,
+  num2 numeric,
+  real_qty numeric,
+  storage_id numeric,
+  sup_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  valid_price numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE pt_sheet_detail (
-  acct_price numeric NOT NULL,
-  avg_cost numeric NOT NULL,
+  acct_price numeric NOT NULL DEFAULT 0,
+  avg_cost numeric NOT NULL DEFAULT 0,
   batch_code varchar(100),
-  check_qty numeric NOT NULL,
+  check_qty numeric NOT NULL DEFAULT 0,
   create_by numeric NOT NULL,
   create_date timestamp(0) NOT NULL,
   flow_id numeric,
   item_id numeric NOT NULL,
-  large_acct_price numeric NOT NULL,
-  large_avg_cost numeric NOT NULL,
-  large_check_qty numeric NOT NULL,
-  large_order_qty numeric NOT NULL,
-  large_orgi_price numeric NOT NULL,
-  large_orgi_qty numeric NOT NULL,
-  large_real_qty numeric NOT NULL,
-  large_sale_price numeric NOT NULL,
-  large_send_qty numeric NOT NULL,
-  large_valid_price numeric NOT NULL,
-  large_v_avg_cost numeric NOT NULL,
+  large_acct_price numeric NOT NULL DEFAULT 0,
+  large_avg_cost numeric NOT NULL DEFAULT 0,
+  large_check_qty numeric NOT NULL DEFAULT 0,
+  large_order_qty numeric NOT NULL DEFAULT 0,
+  large_orgi_price numeric NOT NULL DEFAULT 0,
+  large_orgi_qty numeric NOT NULL DEFAULT 0,
+  large_real_qty numeric NOT NULL DEFAULT 0,
+  large_sale_price numeric NOT NULL DEFAULT 0,
+  large_send_qty numeric NOT NULL DEFAULT 0,
+  large_v_avg_cost numeric NOT NULL DEFAULT 0,
+  large_valid_price numeric NOT NULL DEFAULT 0,
   make_date timestamp(0),
   master_id numeric NOT NULL,
   memo varchar(200),
@@ -2843,30 +2953,30 @@ CREATE TABLE pt_sheet_detail (
   num2 numeric,
   num3 numeric,
   order_id numeric NOT NULL,
-  order_qty numeric NOT NULL,
-  orgi_price numeric NOT NULL,
-  orgi_qty numeric NOT NULL,
+  order_qty numeric NOT NULL DEFAULT 0,
+  orgi_price numeric NOT NULL DEFAULT 0,
+  orgi_qty numeric NOT NULL DEFAULT 0,
   other1 varchar(100),
   other2 varchar(100),
   other3 varchar(100),
   parent_flow_id numeric,
   place_id numeric,
-  price_type numeric NOT NULL,
-  purchase_tax numeric NOT NULL,
-  real_qty numeric NOT NULL,
-  return_rate numeric NOT NULL,
-  return_type numeric NOT NULL,
-  sales_tax numeric NOT NULL,
-  sale_price numeric NOT NULL,
-  send_qty numeric NOT NULL,
-  spec numeric NOT NULL,
+  price_type numeric NOT NULL DEFAULT 0,
+  purchase_tax numeric NOT NULL DEFAULT 0,
+  real_qty numeric NOT NULL DEFAULT 0,
+  return_rate numeric NOT NULL DEFAULT 0,
+  return_type numeric NOT NULL DEFAULT 0,
+  sale_price numeric NOT NULL DEFAULT 0,
+  sales_tax numeric NOT NULL DEFAULT 0,
+  send_qty numeric NOT NULL DEFAULT 0,
+  spec numeric NOT NULL DEFAULT 1,
   sup_id numeric NOT NULL,
-  sup_rate numeric NOT NULL,
+  sup_rate numeric NOT NULL DEFAULT 0,
   update_by numeric NOT NULL,
   update_date timestamp(0) NOT NULL,
+  v_avg_cost numeric NOT NULL DEFAULT 0,
   valid_date timestamp(0),
-  valid_price numeric NOT NULL,
-  v_avg_cost numeric NOT NULL,
+  valid_price numeric NOT NULL DEFAULT 0,
   PRIMARY KEY (flow_id)
 );
 CREATE TABLE pt_sheet_item_record (
@@ -2881,28 +2991,28 @@ CREATE TABLE pt_sheet_item_record (
   update_date timestamp(0)
 );
 CREATE TABLE pt_sheet_master (
-  acct_amt numeric NOT NULL,
+  acct_amt numeric NOT NULL DEFAULT 0,
   acct_by numeric,
   acct_date timestamp(0),
-  acct_status numeric NOT NULL,
+  acct_status numeric NOT NULL DEFAULT 0,
   activity_code varchar(200),
   activity_id numeric,
   audit_by numeric,
   audit_date timestamp(0),
-  check_status numeric NOT NULL,
+  check_status numeric NOT NULL DEFAULT 0,
   create_by numeric NOT NULL,
   create_date timestamp(0) NOT NULL,
   create_org numeric NOT NULL,
+  d_storage_id numeric,
   delete_by numeric,
   delete_date timestamp(0),
-  d_storage_id numeric,
   encrypt_code varchar(50),
   init_audit_by numeric,
   init_audit_date timestamp(0),
-  init_audit_status numeric NOT NULL,
+  init_audit_status numeric NOT NULL DEFAULT 0,
   io_type numeric,
-  is_lock numeric NOT NULL,
-  is_mat numeric NOT NULL,
+  is_lock numeric NOT NULL DEFAULT 0,
+  is_mat numeric NOT NULL DEFAULT 0,
   lock_by numeric,
   lock_date timestamp(0),
   master_id numeric,
@@ -2910,20 +3020,20 @@ CREATE TABLE pt_sheet_master (
   num1 numeric,
   num2 numeric,
   num3 numeric,
-  oper_status numeric NOT NULL,
+  oper_status numeric NOT NULL DEFAULT 0,
+  order_amt numeric NOT NULL DEFAULT 0,
   orderman_id numeric,
-  order_amt numeric NOT NULL,
   other1 varchar(100),
   other2 varchar(100),
   other3 varchar(100),
   pay_date timestamp(0),
   pay_way numeric,
-  print_num numeric NOT NULL,
+  print_num numeric NOT NULL DEFAULT 0,
   save_by numeric NOT NULL,
   save_date timestamp(0) NOT NULL,
-  sheet_amt numeric NOT NULL,
+  sheet_amt numeric NOT NULL DEFAULT 0,
   sheet_code varchar(50) NOT NULL,
-  sheet_qty numeric NOT NULL,
+  sheet_qty numeric NOT NULL DEFAULT 0,
   sheet_type numeric NOT NULL,
   storage_id numeric NOT NULL,
   target_id numeric NOT NULL,
@@ -2933,7 +3043,7 @@ CREATE TABLE pt_sheet_master (
   voucher_code varchar(50),
   voucher_id numeric,
   voucher_type numeric,
-  work_status numeric NOT NULL,
+  work_status numeric NOT NULL DEFAULT 0,
   PRIMARY KEY (master_id)
 );
 CREATE TABLE pt_sheet_pay_record (
@@ -2989,43 +3099,45 @@ CREATE TABLE pt_sheet_status_log (
   PRIMARY KEY (log_id)
 );
 CREATE TABLE pt_yd_detail (
-  avg_cost numeric,
+  avg_cost numeric DEFAULT 0,
   batch_code varchar(200),
-  check_qty numeric,
+  check_qty numeric DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
+  flow_id numeric,
   item_id numeric,
-  large_avg_cost numeric,
-  large_check_qty numeric,
-  large_order_qty numeric,
-  large_orgi_price numeric,
-  large_orgi_qty numeric,
-  large_real_qty numeric,
-  large_sale_price numeric,
-  large_send_qty numeric,
-  large_valid_price numeric,
+  large_avg_cost numeric DEFAULT 0,
+  large_check_qty numeric DEFAULT 0,
+  large_order_qty numeric DEFAULT 0,
+  large_orgi_price numeric DEFAULT 0,
+  large_orgi_qty numeric DEFAULT 0,
+  large_real_qty numeric DEFAULT 0,
+  large_sale_price numeric DEFAULT 0,
+  large_send_qty numeric DEFAULT 0,
+  large_valid_price numeric DEFAULT 0,
   master_id numeric,
   num1 numeric,
   num2 numeric,
   num3 numeric,
   order_id numeric,
-  order_qty numeric,
-  orgi_price numeric,
-  orgi_qty numeric,
+  order_qty numeric DEFAULT 0,
+  orgi_price numeric DEFAULT 0,
+  orgi_qty numeric DEFAULT 0,
   other1 varchar(200),
   other2 varchar(200),
   other3 varchar(200),
   parent_flow_id numeric,
   place_id numeric,
-  real_qty numeric,
-  return_rate numeric,
-  sale_price numeric,
-  send_qty numeric,
-  spec numeric,
+  real_qty numeric DEFAULT 0,
+  return_rate numeric DEFAULT 0,
+  sale_price numeric DEFAULT 0,
+  send_qty numeric DEFAULT 0,
+  spec numeric DEFAULT 1,
   update_by numeric,
   update_date timestamp(0),
   valid_date timestamp(0),
-  valid_price numeric
+  valid_price numeric DEFAULT 0,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE pt_yd_master (
   audit_by numeric,
@@ -3034,9 +3146,11 @@ CREATE TABLE pt_yd_master (
   create_date timestamp(0),
   create_org numeric,
   d_storage_id numeric,
+  delete_by numeric,
+  delete_date timestamp(0),
   encrypt_code varchar(200),
   io_type numeric,
-  is_lock numeric,
+  is_lock numeric DEFAULT 0,
   lock_by numeric,
   lock_date timestamp(0),
   master_id numeric,
@@ -3044,25 +3158,28 @@ CREATE TABLE pt_yd_master (
   num1 numeric,
   num2 numeric,
   num3 numeric,
-  oper_status numeric,
+  oper_status numeric DEFAULT 0,
+  order_amt numeric DEFAULT 0,
   orderman_id numeric,
-  order_amt numeric,
   other1 varchar(200),
   other2 varchar(200),
   other3 varchar(200),
   pay_date timestamp(0),
   pay_way numeric,
-  print_num numeric,
-  sheet_amt numeric,
+  print_num numeric DEFAULT 0,
+  save_by numeric,
+  save_date timestamp(0),
+  sheet_amt numeric DEFAULT 0,
   sheet_code varchar(200),
-  sheet_qty numeric,
+  sheet_qty numeric DEFAULT 0,
   sheet_type numeric,
   storage_id numeric,
   target_id numeric,
   update_by numeric,
   update_date timestamp(0),
   valid_date timestamp(0),
-  work_status numeric
+  work_status numeric DEFAULT 0,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE pt_yd_status_log (
   create_by numeric,
@@ -3220,35 +3337,44 @@ CREATE TABLE v_storage_cost_price (
 );
 CREATE TABLE wt_sheet_detail (
   avg_cost numeric,
+  create_by numeric,
+  create_date timestamp(0),
   flow_id numeric,
   item_id numeric,
   large_avg_cost numeric,
-  large_order_qty numeric,
+  large_order_qty numeric DEFAULT 0,
   large_real_qty numeric,
-  large_valid_price numeric,
   large_v_avg_cost numeric,
+  large_valid_price numeric,
   master_id numeric,
-  order_qty numeric,
+  order_id numeric,
+  order_qty numeric DEFAULT 0,
   parent_flow_id numeric,
   real_qty numeric,
   spec numeric,
   update_by numeric,
   update_date timestamp(0),
+  v_avg_cost numeric,
   valid_price numeric,
-  v_avg_cost numeric
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE wt_sheet_master (
+  audit_by numeric,
+  audit_date timestamp(0),
   d_storage_id numeric,
   io_type numeric,
   master_id numeric,
+  oper_status numeric,
   sheet_code varchar(200),
   sheet_type numeric,
   storage_id numeric,
   target_id numeric,
   update_by numeric,
   update_date timestamp(0),
+  voucher_code varchar(50),
   voucher_id numeric,
-  work_status numeric
+  work_status numeric,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE wt_sheet_record (
   create_by numeric,
