@@ -214,5 +214,140 @@ namespace Soldafen.Tests
             Assert.Equal("505 急 2 1 5 30 5 6", string.Join(" ", po.Rows[0].ItemArray));
             Assert.Equal("506  2 1 4 28 4 7", string.Join(" ", po.Rows[1].ItemArray));
         }
+
+        [Fact]
+        public void AnAuditedReceiptRaisesStockAndCostAndThePayable()
+        {
+            Item(50061, 507, 5, 9);
+            Item(50062, 507, 10, 20);
+            Stock(507, 50061, 10, 5);
+            Exec("insert into bm_place (place_id, storage_id) values (5071, 507)");
+            Exec("insert into br_place_item (place_id, item_id) values (5071, 50062)");
+            string pi = Ws.SavePI(Pack(Sheet("PT_SHEET_MASTER", 507, 507), Lines("PT_SHEET_DETAIL", Line(50061, 507, 10, 7), Line(50062, 507, 4, 12.5m))));
+            Assert.StartsWith(Day("10061002"), pi);
+            string id = IdOf("pt_sheet_master", pi);
+            Assert.Equal("1", Ws.AuditPI(Pack(Open("PT_SHEET_MASTER", id, "ORG_ID", 9, "IS_UPDATE", "1", "IS_MAT", "0"))));
+
+            // 10 at 5 and 10 at 7 average 6; the new item starts at its price.
+            Assert.Equal("20/20/6", StockOf(507, 50061));
+            Assert.Equal("4/4/12.5", StockOf(507, 50062));
+            Assert.Equal("0 6 20 7,5071 12.5 4 12.5", One("select string_agg(nvl(d.place_id, 0) || ' ' || d.avg_cost::float8 || ' ' || f.pre_stock_qty::float8 || ' ' || f.price::float8, ',' order by d.order_id) "
+                + "from pt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id and f.sheet_type = 10061002 where d.master_id = :1", id));
+            Assert.Equal("7 507 2,12.5 507 2", One("select string_agg(in_price::float8 || ' ' || last_sup_id || ' ' || (first_in_date = to_char(sysdate, 'YYYY-MM-DD'))::int + (last_in_date = first_in_date)::int, ',' order by item_id) from bm_item_info where item_id in (50061, 50062)"));
+            Assert.Equal(2, Rows("select 1 from pt_sheet_item_record where master_id = :1", id).Rows.Count);
+            Assert.Equal("120/1", One("select acct_amt::float8 || '/' || acct_status from pt_sheet_master where master_id = :1", id));
+            // The supplier is owed the receipt's amount.
+            Assert.Equal("0 120 120 507 9", One("select acct_type || ' ' || sheet_amt::float8 || ' ' || should_amt::float8 || ' ' || target_id || ' ' || org_id from ft_pay_gx_flow where sheet_master_id = :1", id));
+        }
+
+        [Fact]
+        public void ReceiptsAgainstAnOrderFillItTrackPricesAndTakeTheAdvancedGoodsBranch()
+        {
+            Item(50071, 508, 5, 9);
+            Item(50072, 508, 5, 9);
+            string po = IdOf("pt_sheet_master", SavePO(508, 508, Line(50071, 508, 10, 8), Line(50072, 508, 10, 8)));
+            DataTable poLines = Rows("select flow_id from pt_sheet_detail where master_id = :1 order by order_id", po);
+            Func<decimal, decimal, decimal, string> receive = (qty1, qty2, price) =>
+            {
+                DataTable lines = Lines("PT_SHEET_DETAIL", Line(50072, 508, qty2, price, "PARENT_FLOW_ID", poLines.Rows[1][0]));
+                if (qty1 > 0) lines.Add(Line(50071, 508, qty1, price, "PARENT_FLOW_ID", poLines.Rows[0][0]));
+                string id = IdOf("pt_sheet_master", Ws.SavePI(Pack(Sheet("PT_SHEET_MASTER", 508, 508, "VOUCHER_ID", po), lines)));
+                Assert.Equal("1", Ws.AuditPI(Pack(Open("PT_SHEET_MASTER", id, "ORG_ID", 9, "IS_UPDATE", "0", "IS_MAT", "1"))));
+                return id;
+            };
+            Func<string> filled = () => One("select m.work_status || ' ' || string_agg(d.order_qty::float8::text, ' ' order by d.order_id) from pt_sheet_master m join pt_sheet_detail d on d.master_id = m.master_id where m.master_id = :1 group by m.master_id", po);
+
+            string first = receive(10, 4, 8);
+            Assert.Equal("1 10 4", filled());
+            Assert.Equal("1 8,1 8", One("select string_agg(is_mat || ' ' || mat_price::float8, ',') from it_flow where master_id = :1 and sheet_type = 10061002", first));
+            receive(0, 6, 6);
+            Assert.Equal("2 10 10", filled());
+            Assert.Equal("6 8 6", One("select last_price::float8 || ' ' || top_price::float8 || ' ' || bottom_price::float8 from bt_item_supcust where item_id = 50072 and target_id = 508 and sheet_type = 10061002"));
+            Assert.Equal("5", One("select in_price::float8 from bm_item_info where item_id = 50072"));
+
+            string third = IdOf("pt_sheet_master", Ws.SavePI(Pack(Sheet("PT_SHEET_MASTER", 508, 508), Lines("PT_SHEET_DETAIL", Line(50071, 508, 1, 8)))));
+            Assert.Equal("1", Ws.DeletePI(Pack(Open("PT_SHEET_MASTER", third))));
+            Assert.Equal("1 5", One("select oper_status || ' ' || delete_by from pt_sheet_master where master_id = :1", third));
+            Assert.Equal("10/10/8", StockOf(508, 50071));
+        }
+
+        [Fact]
+        public void AReturnNoticeIsAuditedIntoTheAccountsThenTerminatedOrDeleted()
+        {
+            Item(50081, 509, 5, 9);
+            Item(50082, 509, 5, 20);
+            string ra = Ws.SaveRA(Pack(Sheet("PT_SHEET_MASTER", 509, 509), Lines("PT_SHEET_DETAIL", Line(50081, 509, 3, 5), Line(50082, 509, 2, 10))));
+            Assert.StartsWith(Day("10061042"), ra);
+            string id = IdOf("pt_sheet_master", ra);
+            Assert.Equal("1", Ws.AuditRA(Pack(Open("PT_SHEET_MASTER", id))));
+            Assert.Equal("2 0 5 35 1", One("select oper_status || ' ' || io_type || ' ' || sheet_qty::float8 || ' ' || acct_amt::float8 || ' ' || acct_status from pt_sheet_master where master_id = :1", id));
+            Assert.Equal("9 5,20 10", One("select string_agg(sale_price::float8 || ' ' || acct_price::float8, ',' order by order_id) from pt_sheet_detail where master_id = :1", id));
+            Assert.Null(StockOf(509, 50081));
+
+            Assert.Equal("1", Ws.TerminateRA(Pack(Open("PT_SHEET_MASTER", id, "OPER_STATUS", 4))));
+            Assert.Equal("4 5 2>4", One("select m.oper_status || ' ' || m.delete_by || ' ' || l.start_oper_status || '>' || l.end_oper_status from pt_sheet_master m join pt_sheet_status_log l on l.master_id = m.master_id where m.master_id = :1 order by l.log_id desc limit 1", id));
+
+            string other = IdOf("pt_sheet_master", Ws.SaveRA(Pack(Sheet("PT_SHEET_MASTER", 509, 509), Lines("PT_SHEET_DETAIL", Line(50081, 509, 1, 5)))));
+            Assert.Equal("1", Ws.DeleteRA(Pack(Open("PT_SHEET_MASTER", other))));
+            Assert.Equal("1 5", One("select oper_status || ' ' || delete_by from pt_sheet_master where master_id = :1", other));
+        }
+
+        [Fact]
+        public void ReturnsHoldRouteStockAsSavedGiveItBackWhenDeletedAndTakeStockWhenAudited()
+        {
+            Item(50091, 510, 5, 9);
+            Item(50092, 510, 4, 9);
+            Stock(510, 50091, 20, 6);
+            Func<DataTable, DataTable, string> save = (m, d) => Ws.SaveRO(Pack(m, d, Load("PT_SHEET_BAT_DETAIL", "1 = 0")));
+            string a = save(Sheet("PT_SHEET_MASTER", 510, 510), Lines("PT_SHEET_DETAIL", Line(50091, 510, 5, 7), Line(50092, 510, 3, 4)));
+            Assert.StartsWith(Day("10061004"), a);
+            string aId = IdOf("pt_sheet_master", a);
+            Assert.Equal("20/15/6", StockOf(510, 50091));
+            Assert.Equal("0/-3/4", StockOf(510, 50092));
+
+            string bId = IdOf("pt_sheet_master", save(Sheet("PT_SHEET_MASTER", 510, 510), Lines("PT_SHEET_DETAIL", Line(50091, 510, 2, 7))));
+            Assert.Equal("20/13/6", StockOf(510, 50091));
+            Assert.Equal("1", Ws.DeleteRO(Pack(Open("PT_SHEET_MASTER", bId))));
+            Assert.Equal("20/15/6", StockOf(510, 50091));
+            Assert.Equal("1 0", One("select m.oper_status || ' ' || count(r.flow_id) from pt_sheet_master m left join pt_sheet_record r on r.master_id = m.master_id where m.master_id = :1 group by m.oper_status", bId));
+
+            // Saved again with one line raised from 5 to 8 and the other taken off: only the changes move.
+            DataTable lines = Load("PT_SHEET_DETAIL", "master_id = :1 order by order_id", aId);
+            lines.Rows[0]["REAL_QTY"] = 8;
+            lines.Rows[1].Delete();
+            Assert.Equal(a, save(Open("PT_SHEET_MASTER", aId), lines));
+            Assert.Equal("20/12/6", StockOf(510, 50091));
+            Assert.Equal("0/0/4", StockOf(510, 50092));
+            Assert.Equal("50091 8", One("select string_agg(item_id || ' ' || real_qty::float8, ',') from pt_sheet_record where master_id = :1", aId));
+
+            // 20 at 6 less 8 at 7 leaves 12 at 64/12.
+            Assert.Equal("1", Ws.AuditRO(Pack(Open("PT_SHEET_MASTER", aId, "ORG_ID", 9, "IS_UPDATE", "0"))));
+            Assert.Equal("12/12/5.3333", StockOf(510, 50091));
+            Assert.Equal("5.3333 12 1", One("select round(d.avg_cost, 4)::float8 || ' ' || f.pre_stock_qty::float8 || ' ' || (f.r_avg_cost = d.avg_cost)::int from pt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id where d.master_id = :1", aId));
+            Assert.Equal("1 56 9", One("select acct_type || ' ' || should_amt::float8 || ' ' || org_id from ft_pay_gx_flow where sheet_master_id = :1", aId));
+        }
+
+        [Fact]
+        public void BatchBuildingAuditsTheNoticeAndSavesAReturnFromIt()
+        {
+            Item(50101, 511, 5, 9);
+            Item(50102, 511, 5, 9);
+            string ro = Ws.BatchBuildRO(Pack(Sheet("PT_SHEET_MASTER", 511, 511), Lines("PT_SHEET_DETAIL", Line(50101, 511, 3, 5), Line(50102, 511, 1, 5)),
+                Sheet("PT_SHEET_MASTER", 511, 511), Lines("PT_SHEET_DETAIL", Line(50101, 511, 3, 5), Line(50102, 511, 1, 5))));
+            Assert.StartsWith(Day("10061004"), ro);
+            DataTable sheets = Rows("select r.oper_status, r.sheet_type, a.oper_status, a.sheet_type, a.acct_status, a.acct_amt::float8 from pt_sheet_master r join pt_sheet_master a on a.sheet_code = r.voucher_code where r.sheet_code = :1", ro);
+            Assert.Equal("0 10061004 2 10061042 1 20", string.Join(" ", sheets.Rows[0].ItemArray));
+            Assert.Equal("0/-3/5", StockOf(511, 50101));
+        }
+
+        [Fact]
+        public void AReturnBatchLineOfAnItemNotOnTheSheetSavesNothing()
+        {
+            Item(50111, 512, 5, 9);
+            DataTable batch = Lines("PT_SHEET_BAT_DETAIL", new object[] { "ITEM_ID", 50112, "REAL_QTY", 1 });
+            Assert.Throws<IndexOutOfRangeException>(() => Ws.SaveRO(Pack(Sheet("PT_SHEET_MASTER", 512, 512), Lines("PT_SHEET_DETAIL", Line(50111, 512, 1, 5), Line(50111, 512, 2, 5)), batch)));
+            Assert.Equal("0", One("select count(*) from pt_sheet_master where storage_id = 512"));
+            Assert.Null(StockOf(512, 50111));
+        }
     }
 }
