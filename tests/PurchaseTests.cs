@@ -323,7 +323,7 @@ namespace Soldafen.Tests
             // 20 at 6 less 8 at 7 leaves 12 at 64/12.
             Assert.Equal("1", Ws.AuditRO(Pack(Open("PT_SHEET_MASTER", aId, "ORG_ID", 9, "IS_UPDATE", "0"))));
             Assert.Equal("12/12/5.3333", StockOf(510, 50091));
-            Assert.Equal("5.3333 12 1", One("select round(d.avg_cost, 4)::float8 || ' ' || f.pre_stock_qty::float8 || ' ' || (f.r_avg_cost = d.avg_cost)::int from pt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id where d.master_id = :1", aId));
+            Assert.Equal("5.3333 12 1", One("select round(d.avg_cost, 4)::float8 || ' ' || f.pre_stock_qty::float8 || ' ' || (f.r_avg_cost = d.avg_cost)::int from pt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id and f.sheet_type = 10061004 where d.master_id = :1", aId));
             Assert.Equal("1 56 9", One("select acct_type || ' ' || should_amt::float8 || ' ' || org_id from ft_pay_gx_flow where sheet_master_id = :1", aId));
         }
 
