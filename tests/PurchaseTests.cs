@@ -146,9 +146,9 @@ namespace Soldafen.Tests
             Assert.StartsWith(Day("10061016"), (string)pay.Rows[0]["CHARGE_SHEET_CODE"]);
             // A charge of 120 paid in full at once, and a second charge of 120 against the supplier left open.
             Assert.Equal("0 120 120 1 9 120,1 120 0 1 9 120", One("select string_agg(c.acct_type || ' ' || c.sheet_amt::float8 || ' ' || f.already_amt::float8 || ' ' || c.is_advance || ' ' || c.create_org || ' ' || d.charge_amt::float8, ',' order by c.master_id) "
-                + "from ft_charge_gx_master c join ft_charge_gx_detail d on d.master_id = c.master_id and d.charge_id = 100501 join ft_pay_gx_flow f on f.sheet_master_id = c.master_id where c.voucher_id = :1 and c.target_id = 502", poId));
+                + "from ft_charge_gx_master c join ft_charge_gx_detail d on d.master_id = c.master_id and d.charge_id = 100501 join ft_pay_gx_flow f on f.sheet_master_id = c.master_id and f.sheet_type = c.sheet_type where c.voucher_id = :1 and c.target_id = 502", poId));
             Assert.Equal(pay.Rows[0]["CHARGE_MST_ID"].ToString(), One("select min(master_id) from ft_charge_gx_master where voucher_id = :1", poId));
-            Assert.Equal("10061015 120 2", One("select m.sheet_type || ' ' || m.acct_amt::float8 || ' ' || m.oper_status from ft_pay_gx_master m join ft_pay_gx_flow f on f.pay_master_id = m.master_id join ft_charge_gx_master c on c.master_id = f.sheet_master_id where c.voucher_id = :1", poId));
+            Assert.Equal("10061015 120 2", One("select m.sheet_type || ' ' || m.acct_amt::float8 || ' ' || m.oper_status from ft_pay_gx_master m join ft_pay_gx_flow f on f.pay_master_id = m.master_id join ft_charge_gx_master c on c.master_id = f.sheet_master_id and c.sheet_type = f.sheet_type where c.voucher_id = :1", poId));
         }
 
         [Fact]
@@ -237,7 +237,7 @@ namespace Soldafen.Tests
             Assert.Equal(2, Rows("select 1 from pt_sheet_item_record where master_id = :1", id).Rows.Count);
             Assert.Equal("120/1", One("select acct_amt::float8 || '/' || acct_status from pt_sheet_master where master_id = :1", id));
             // The supplier is owed the receipt's amount.
-            Assert.Equal("0 120 120 507 9", One("select acct_type || ' ' || sheet_amt::float8 || ' ' || should_amt::float8 || ' ' || target_id || ' ' || org_id from ft_pay_gx_flow where sheet_master_id = :1", id));
+            Assert.Equal("0 120 120 507 9", One("select acct_type || ' ' || sheet_amt::float8 || ' ' || should_amt::float8 || ' ' || target_id || ' ' || org_id from ft_pay_gx_flow where sheet_type = 10061002 and sheet_master_id = :1", id));
         }
 
         [Fact]
@@ -324,7 +324,7 @@ namespace Soldafen.Tests
             Assert.Equal("1", Ws.AuditRO(Pack(Open("PT_SHEET_MASTER", aId, "ORG_ID", 9, "IS_UPDATE", "0"))));
             Assert.Equal("12/12/5.3333", StockOf(510, 50091));
             Assert.Equal("5.3333 12 1", One("select round(d.avg_cost, 4)::float8 || ' ' || f.pre_stock_qty::float8 || ' ' || (f.r_avg_cost = d.avg_cost)::int from pt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id and f.sheet_type = 10061004 where d.master_id = :1", aId));
-            Assert.Equal("1 56 9", One("select acct_type || ' ' || should_amt::float8 || ' ' || org_id from ft_pay_gx_flow where sheet_master_id = :1", aId));
+            Assert.Equal("1 56 9", One("select acct_type || ' ' || should_amt::float8 || ' ' || org_id from ft_pay_gx_flow where sheet_type = 10061004 and sheet_master_id = :1", aId));
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace Soldafen.Tests
                 + "from wt_sheet_detail d join it_flow f on f.item_flow_id = d.flow_id and f.sheet_type = 10061006 where d.master_id = :1", id));
             Assert.Equal("9 9 9", One("select last_price::float8 || ' ' || top_price::float8 || ' ' || bottom_price::float8 from bt_item_supcust where item_id = 50201 and target_id = 5201"));
             // The customer owes 5 x 9 + 2 x 20.
-            Assert.Equal("1 85 85 5201 9", One("select acct_type || ' ' || sheet_amt::float8 || ' ' || should_amt::float8 || ' ' || target_id || ' ' || org_id from ft_pay_pf_flow where sheet_master_id = :1", id));
+            Assert.Equal("1 85 85 5201 9", One("select acct_type || ' ' || sheet_amt::float8 || ' ' || should_amt::float8 || ' ' || target_id || ' ' || org_id from ft_pay_pf_flow where sheet_type = 10061006 and sheet_master_id = :1", id));
         }
 
         [Fact]
@@ -82,7 +82,7 @@ namespace Soldafen.Tests
             Assert.Equal("1", Ws.AuditRI(Pack(Open("WT_SHEET_MASTER", first, "ORG_ID", 9, "VOUCHER_CODE", "X1"))));
             Assert.Equal("7/7/5", StockOf(521, 50211));
             Assert.Equal("1 1 4", filled());
-            Assert.Equal("0 45 X1", One("select acct_type || ' ' || should_amt::float8 || ' ' || voucher_code from ft_pay_pf_flow where sheet_master_id = :1", first));
+            Assert.Equal("0 45 X1", One("select acct_type || ' ' || should_amt::float8 || ' ' || voucher_code from ft_pay_pf_flow where sheet_type = 10061008 and sheet_master_id = :1", first));
 
             Assert.Equal("1", Ws.AuditRI(Pack(Open("WT_SHEET_MASTER", ret(3, 0), "ORG_ID", 9))));
             Assert.Equal("2 4 4", filled());
