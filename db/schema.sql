@@ -675,7 +675,7 @@ CREATE TABLE fm_org_acct (
   update_by numeric,
   update_date timestamp(0)
 );
--- Client-saved (columns from the code and the like tables): an organisation account's flows.
+-- Client-saved; the code names only FLOW_ID, the other columns are a plain account flow's.
 CREATE TABLE ft_acct_org_flow (
   acct_id numeric,
   acct_type numeric,

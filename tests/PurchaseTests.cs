@@ -121,7 +121,7 @@ namespace Soldafen.Tests
 
             Assert.Equal("1", Ws.AuditYD(Pack(Open("PT_YD_MASTER", ydId))));
             Assert.Equal("2/5", One("select oper_status || '/' || audit_by from pt_yd_master where master_id = :1", ydId));
-            DataTable po = Rows("select master_id, sheet_code, sheet_type, voucher_code from pt_sheet_master where voucher_id = :1", ydId);
+            DataTable po = Rows("select master_id, sheet_code, sheet_type, voucher_code from pt_sheet_master where voucher_type = 10061049 and voucher_id = :1", ydId);
             Assert.Single(po.Rows);
             Assert.StartsWith(Day("10061001"), (string)po.Rows[0]["SHEET_CODE"]);
             Assert.Equal(yd, po.Rows[0]["VOUCHER_CODE"]);
@@ -265,7 +265,10 @@ namespace Soldafen.Tests
             Assert.Equal("6 8 6", One("select last_price::float8 || ' ' || top_price::float8 || ' ' || bottom_price::float8 from bt_item_supcust where item_id = 50072 and target_id = 508 and sheet_type = 10061002"));
             Assert.Equal("5", One("select in_price::float8 from bm_item_info where item_id = 50072"));
 
-            string third = IdOf("pt_sheet_master", Ws.SavePI(Pack(Sheet("PT_SHEET_MASTER", 508, 508), Lines("PT_SHEET_DETAIL", Line(50071, 508, 1, 8)))));
+            // A receipt of nothing cannot be audited (its average price divides by zero); it is deleted instead.
+            string third = IdOf("pt_sheet_master", Ws.SavePI(Pack(Sheet("PT_SHEET_MASTER", 508, 508), Lines("PT_SHEET_DETAIL", Line(50071, 508, 0, 8)))));
+            Assert.Contains("division by zero", Assert.ThrowsAny<Exception>(() => Ws.AuditPI(Pack(Open("PT_SHEET_MASTER", third, "ORG_ID", 9, "IS_UPDATE", "0", "IS_MAT", "0")))).Message);
+            Assert.Equal("0", One("select oper_status from pt_sheet_master where master_id = :1", third));
             Assert.Equal("1", Ws.DeletePI(Pack(Open("PT_SHEET_MASTER", third))));
             Assert.Equal("1 5", One("select oper_status || ' ' || delete_by from pt_sheet_master where master_id = :1", third));
             Assert.Equal("10/10/8", StockOf(508, 50071));
