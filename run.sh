@@ -43,12 +43,14 @@ start_db() {
       -o "-h $HOST -p $PG_PORT -k $RUN" start >/dev/null
   fi
   pg psql -h $HOST -p $PG_PORT -d postgres -qtAc "select 1 from pg_roles where rolname='$DB_USER'" | grep -q 1 ||
-    pg psql -h $HOST -p $PG_PORT -d postgres -qc "create role $DB_USER superuser login password '$DB_PASSWORD'"
+    pg psql -h $HOST -p $PG_PORT -d postgres -qc "create role $DB_USER login password '$DB_PASSWORD'"
+  pg psql -h $HOST -p $PG_PORT -d postgres -qc "alter role $DB_USER superuser"
   pg psql -h $HOST -p $PG_PORT -d postgres -qc "drop database if exists $DB_NAME with (force)"
   pg psql -h $HOST -p $PG_PORT -d postgres -qc "create database $DB_NAME owner $DB_USER"
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "create extension orafce"
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "alter database $DB_NAME set search_path = public, oracle, pg_catalog"
   PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/schema.sql >/dev/null
+  PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/data.sql >/dev/null
 }
 
 start_redis() {
