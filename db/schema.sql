@@ -46,9 +46,21 @@ CREATE TABLE bm_color_group (
   group_code varchar(200),
   group_id numeric
 );
+CREATE TABLE bm_customer (
+  cust_code varchar(50),
+  cust_id numeric,
+  cust_name varchar(200),
+  status numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (cust_id)
+);
 CREATE TABLE bm_item_brand (
+  brand_code varchar(50),
   brand_id numeric,
-  num1 numeric
+  brand_name varchar(200),
+  num1 numeric,
+  PRIMARY KEY (brand_id)
 );
 CREATE TABLE bm_item_cate (
   cate_id numeric,
@@ -112,7 +124,7 @@ CREATE TABLE bm_item_info (
 );
 CREATE TABLE bm_item_picture (
   item_id numeric,
-  pic_content varchar(200),
+  pic_content bytea,
   pic_type numeric
 );
 CREATE TABLE bm_item_style (
@@ -121,12 +133,14 @@ CREATE TABLE bm_item_style (
   filter varchar(200),
   is_default numeric,
   memo varchar(200),
+  num1 numeric,
   status numeric,
   style_code varchar(200),
   style_id numeric,
   style_name varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (style_id)
 );
 CREATE TABLE bm_place (
   place_id numeric,
@@ -172,7 +186,9 @@ CREATE TABLE bm_supplier (
   rank_id numeric,
   sale_way numeric,
   sup_code varchar(200),
-  sup_id numeric
+  sup_id numeric,
+  sup_name varchar(200),
+  PRIMARY KEY (sup_id)
 );
 CREATE TABLE br_order_style (
   create_by numeric,
@@ -184,11 +200,12 @@ CREATE TABLE br_order_style (
   min_order_qty numeric,
   status numeric,
   style_id numeric,
-  tag_id numeric,
+  tag_id varchar(50),
   title_desc varchar(200),
   title_img varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (map_id)
 );
 CREATE TABLE br_place_item (
   item_id numeric,
@@ -212,13 +229,19 @@ CREATE TABLE bt_item_supcust (
   update_date timestamp(0)
 );
 CREATE TABLE cm_coupon (
+  coup_amt numeric,
+  coup_code varchar(50),
   coup_id numeric,
+  coup_name varchar(200),
   is_default numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (coup_id)
 );
 CREATE TABLE cm_only_coupon (
+  coup_id numeric,
   ocoup_code varchar(200),
+  ocoup_id numeric,
   pay_by numeric,
   pay_date timestamp(0),
   pay_org numeric,
@@ -226,7 +249,8 @@ CREATE TABLE cm_only_coupon (
   sheet_code varchar(200),
   status numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (ocoup_id)
 );
 CREATE TABLE cr_gcoupon_total_use (
   chan_id numeric,
@@ -261,31 +285,87 @@ CREATE TABLE cr_gcoupon_vip_use (
 );
 CREATE TABLE cr_mode_coupon (
   coup_id numeric,
-  mode_id numeric
+  map_id numeric,
+  mode_id numeric,
+  PRIMARY KEY (map_id)
 );
 CREATE TABLE ct_activity_detail (
+  flow_id numeric,
   master_id numeric,
-  mode_id numeric
+  mode_id numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ct_activity_master (
+  audit_by numeric,
+  audit_date timestamp(0),
   begin_date timestamp(0),
+  create_by numeric,
+  create_date timestamp(0),
   end_date timestamp(0),
   is_mat numeric,
   master_id numeric,
-  oper_status numeric
+  oper_status numeric,
+  sheet_code varchar(50),
+  sheet_type numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE ct_activity_org (
+  flow_id numeric,
   master_id numeric,
-  org_id numeric
+  org_id numeric,
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE ct_activity_scale (
+  flow_id numeric,
+  master_id numeric,
+  scale numeric,
+  sup_id numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE ct_mode_discount (
   discount numeric,
-  mode_id numeric
+  flow_id numeric,
+  full_amt numeric,
+  mode_id numeric,
+  PRIMARY KEY (flow_id)
 );
-CREATE TABLE ct_mode_special (
+CREATE TABLE ct_mode_item (
+  amt numeric,
+  brand_id numeric,
+  flow_id numeric,
   item_id numeric,
   mode_id numeric,
-  spec_price numeric
+  qty numeric,
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE ct_mode_master (
+  create_by numeric,
+  create_date timestamp(0),
+  mode_id numeric,
+  mode_name varchar(200),
+  mode_type numeric,
+  sheet_code varchar(50),
+  sheet_type numeric,
+  status numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (mode_id)
+);
+CREATE TABLE ct_mode_send (
+  flow_id numeric,
+  item_id numeric,
+  mode_id numeric,
+  send_qty numeric,
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE ct_mode_special (
+  flow_id numeric,
+  item_id numeric,
+  mode_id numeric,
+  spec_price numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE dt_announce_status_log (
   create_by numeric,
@@ -1147,6 +1227,16 @@ CREATE TABLE gm_elm_org_item_stock (
   update_by numeric,
   update_date timestamp(0)
 );
+-- The desktop client's import templates, written by the SQL it sends to UploadFiles.
+CREATE TABLE gm_import_template (
+  file_content bytea,
+  template_code varchar(50),
+  template_id numeric,
+  template_name varchar(200),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (template_id)
+);
 CREATE TABLE gm_mt_acct (
   app_id varchar(200),
   brand_id numeric,
@@ -1218,7 +1308,8 @@ CREATE TABLE gm_org (
   org_status numeric,
   org_type numeric,
   other1 varchar(200),
-  parent_org_id numeric
+  parent_org_id numeric,
+  PRIMARY KEY (org_id)
 );
 CREATE TABLE gm_pay_account (
   acct_code varchar(200),
@@ -1247,6 +1338,16 @@ CREATE TABLE gm_pos_sync_sap_log (
   update_by numeric,
   update_date timestamp(0)
 );
+CREATE TABLE gm_role (
+  memo varchar(200),
+  role_code varchar(50),
+  role_id numeric,
+  role_name varchar(200),
+  status numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (role_id)
+);
 CREATE TABLE gm_sys_dic (
   dic_type numeric
 );
@@ -1264,7 +1365,8 @@ CREATE TABLE gm_user (
   update_date timestamp(0),
   user_code varchar(200),
   user_id numeric,
-  user_name varchar(200)
+  user_name varchar(200),
+  PRIMARY KEY (user_id)
 );
 CREATE TABLE gr_api_config_task (
   config_id numeric,
@@ -1276,6 +1378,15 @@ CREATE TABLE gr_org_pay_acct (
   acct_type numeric,
   is_check numeric,
   org_id numeric
+);
+CREATE TABLE gr_role_menu (
+  map_id numeric,
+  menu_id numeric,
+  purview varchar(200),
+  role_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (map_id)
 );
 CREATE TABLE gr_user_brand (
   brand_id numeric,
@@ -1911,6 +2022,9 @@ CREATE TABLE jt_org_price (
   update_date timestamp(0)
 );
 CREATE TABLE jt_price_detail (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
   item_id numeric,
   master_id numeric,
   new_in_price numeric,
@@ -1919,15 +2033,41 @@ CREATE TABLE jt_price_detail (
   new_trans_price numeric,
   new_vip_price numeric,
   new_vip_price1 numeric,
-  new_vip_price5 numeric
+  new_vip_price5 numeric,
+  order_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE jt_price_master (
   audit_by numeric,
-  master_id numeric
+  audit_date timestamp(0),
+  create_by numeric,
+  create_date timestamp(0),
+  delete_by numeric,
+  delete_date timestamp(0),
+  is_valid numeric,
+  master_id numeric,
+  memo varchar(200),
+  oper_status numeric,
+  save_by numeric,
+  save_date timestamp(0),
+  sheet_code varchar(50),
+  sheet_type numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  valid_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE jt_price_org (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
   master_id numeric,
-  org_id numeric
+  org_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE jt_price_status_log (
   create_by numeric,
@@ -2358,7 +2498,7 @@ CREATE TABLE lt_umspay_flow (
   memo varchar(200),
   oper_desc varchar(200),
   oper_type numeric,
-  order_id numeric,
+  order_id varchar(200),
   org_id numeric,
   other2 varchar(200),
   other3 varchar(200),
@@ -3126,18 +3266,35 @@ CREATE TABLE vm_card_info (
   sum_amt numeric,
   sum_point numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  vip_id numeric,
+  PRIMARY KEY (card_id)
+);
+CREATE TABLE vm_vip_info (
+  mobile varchar(50),
+  vip_code varchar(50),
+  vip_id numeric,
+  vip_name varchar(200),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (vip_id)
 );
 CREATE TABLE vt_goods_flow (
   avg_cost numeric,
+  card_id numeric,
+  create_by numeric,
+  create_date timestamp(0),
   create_org numeric,
   flow_id numeric,
   item_id numeric,
   item_point numeric,
   item_qty numeric,
+  order_id numeric,
   sheet_code varchar(200),
+  storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE vt_point_flow (
   acct_org_id numeric,
@@ -3157,7 +3314,8 @@ CREATE TABLE vt_point_flow (
   sheet_code varchar(200),
   storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE vt_saving_flow (
   acct_org_id numeric,
@@ -3177,18 +3335,26 @@ CREATE TABLE vt_saving_flow (
   sheet_code varchar(200),
   storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE vt_send_flow (
   avg_cost numeric,
+  card_id numeric,
+  create_by numeric,
+  create_date timestamp(0),
   create_org numeric,
   flow_id numeric,
   io_type numeric,
   item_id numeric,
   item_qty numeric,
+  order_id numeric,
   sheet_code varchar(200),
+  sheet_type numeric,
+  storage_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE v_cate_info_ex (
   cate_id numeric
@@ -3478,4 +3644,30 @@ BEGIN
     END IF;
   END LOOP;
   RETURN result;
+END $$;
+
+-- Oracle forms the SQL uses that neither PostgreSQL nor orafce has for these types. number || number
+-- (Oracle joins the texts): orafce casts numbers implicitly to both varchar2 and nvarchar2, so two of
+-- its operators fit; the nvarchar2 cast is kept for assignments only. EMPTY_BLOB(): an empty BLOB that
+-- the client then writes. DECODE(expr, s1, r1, s2, r2) over numbers (NULL matches NULL).
+ALTER EXTENSION orafce DROP CAST (numeric AS nvarchar2);
+DROP CAST (numeric AS nvarchar2);
+CREATE CAST (numeric AS nvarchar2) WITH INOUT AS ASSIGNMENT;
+CREATE FUNCTION empty_blob() RETURNS bytea
+LANGUAGE sql IMMUTABLE AS $$ SELECT '\x'::bytea $$;
+CREATE FUNCTION decode(e numeric, s1 numeric, r1 numeric, s2 numeric, r2 numeric) RETURNS numeric
+LANGUAGE sql IMMUTABLE AS $$
+  SELECT CASE WHEN e = s1 OR (e IS NULL AND s1 IS NULL) THEN r1
+              WHEN e = s2 OR (e IS NULL AND s2 IS NULL) THEN r2 END
+$$;
+
+-- For the data layer: the rows a statement changed (Npgsql 4.1 does not read MERGE's count).
+CREATE FUNCTION ways_row_count(p_sql text) RETURNS integer
+LANGUAGE plpgsql AS $$
+DECLARE
+  n integer;
+BEGIN
+  EXECUTE p_sql;
+  GET DIAGNOSTICS n = ROW_COUNT;
+  RETURN n;
 END $$;

@@ -66,6 +66,7 @@ namespace TWays.Data
     internal class DbAccess : IDataAccess, ISaver
     {
         private static readonly Dictionary<string, string[]> Keys = new Dictionary<string, string[]>();
+        private static readonly System.Text.RegularExpressions.Regex Merge = new System.Text.RegularExpressions.Regex(@"^\s*MERGE\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
         private readonly DbConnection conn;
         private readonly bool pg;
@@ -98,8 +99,14 @@ namespace TWays.Data
             conn.Dispose();
         }
 
+        /// <summary>
+        /// Npgsql 4.1 does not read PostgreSQL's MERGE row count, so a MERGE runs inside ways_row_count()
+        /// of the schema, with its bind values written in as (untyped) literals.
+        /// </summary>
         public int Execute(string sql, params object[] args)
         {
+            if (pg && Merge.IsMatch(sql))
+                return int.Parse(QueryScalar("select ways_row_count(:1)", OracleSql.Inline(OracleSql.Rewrite(sql), args)));
             return Run(sql, args, cmd => cmd.ExecuteNonQuery());
         }
 

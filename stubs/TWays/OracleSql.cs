@@ -39,6 +39,20 @@ namespace TWays.Data
             return Unmask(s, literals);
         }
 
+        /// <summary>The statement with its :n bind values written in as literals, which PostgreSQL types as untyped binds.</summary>
+        public static string Inline(string sql, object[] args)
+        {
+            List<string> literals = new List<string>();
+            string s = Regex.Replace(Mask(sql, literals), @"(?<!:):(\d+)\b", m =>
+            {
+                object v = args[int.Parse(m.Groups[1].Value) - 1];
+                if (v == null || v is DBNull || (v is string t && t.Length == 0)) return "NULL";
+                if (v is byte[] b) return "'\\x" + BitConverter.ToString(b).Replace("-", "") + "'";
+                return "'" + Utils.ToString(v).Replace("'", "''") + "'";
+            });
+            return Unmask(s, literals);
+        }
+
         /// <summary>Literals become \u0001n\u0001; the empty literal, which Oracle reads as NULL, becomes NULL.</summary>
         private static string Mask(string sql, List<string> literals)
         {
