@@ -2,6 +2,9 @@
 -- plainest working form. run.sh loads it into a new database with the orafce extension, whose
 -- search_path (public, oracle, pg_catalog) gives the Oracle functions the SQL calls.
 
+-- Oracle converts a bound text value assigned to a NUMBER column (as in a sub-select list) itself.
+CREATE CAST (text AS numeric) WITH INOUT AS ASSIGNMENT;
+
 -- Tables and sequences (one sequence S_<TABLE> per table whose key the code draws from one).
 CREATE TABLE bm_base_code (
   code_code varchar(50) NOT NULL,
@@ -287,6 +290,45 @@ CREATE TABLE ct_mode_special (
   mode_id numeric,
   spec_price numeric
 );
+CREATE TABLE dt_announce_master (
+  master_id numeric,
+  sheet_code varchar(50) NOT NULL,
+  sheet_type numeric NOT NULL,
+  storage_id numeric,
+  oper_status numeric DEFAULT 0,
+  memo varchar(200),
+  create_by numeric,
+  create_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  audit_by numeric,
+  audit_date timestamp(0),
+  PRIMARY KEY (master_id)
+);
+CREATE TABLE dt_announce_detail (
+  flow_id numeric,
+  order_id numeric NOT NULL,
+  master_id numeric NOT NULL,
+  item_id numeric NOT NULL,
+  real_qty numeric DEFAULT 0,
+  memo varchar(200),
+  create_by numeric,
+  create_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE dt_announce_org (
+  flow_id numeric,
+  master_id numeric NOT NULL,
+  org_id numeric NOT NULL,
+  memo varchar(200),
+  create_by numeric,
+  create_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
 CREATE TABLE dt_announce_status_log (
   create_by numeric,
   create_date timestamp(0),
@@ -315,7 +357,7 @@ CREATE TABLE dt_diff_detail (
   large_v_avg_cost numeric,
   master_id numeric,
   order_id numeric,
-  order_qty numeric,
+  order_qty numeric DEFAULT 0,
   orgi_price numeric,
   orgi_qty numeric,
   out_org_qty numeric,
@@ -326,7 +368,8 @@ CREATE TABLE dt_diff_detail (
   update_by numeric,
   update_date timestamp(0),
   valid_price numeric,
-  v_avg_cost numeric
+  v_avg_cost numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE dt_diff_master (
   audit_by numeric,
@@ -352,7 +395,9 @@ CREATE TABLE dt_diff_master (
   voucher_code varchar(200),
   voucher_id numeric,
   voucher_type numeric,
-  work_status numeric
+  work_status numeric DEFAULT 0,
+  io_type numeric,
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE dt_diff_status_log (
   create_by numeric,
@@ -364,25 +409,39 @@ CREATE TABLE dt_diff_status_log (
   update_by numeric,
   update_date timestamp(0)
 );
+CREATE TABLE dt_generate_do_log (
+  flow_id numeric,
+  order_id numeric,
+  master_id numeric NOT NULL,
+  sheet_code varchar(50),
+  voucher_id numeric,
+  voucher_code varchar(50),
+  memo varchar(200),
+  create_by numeric,
+  create_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
 CREATE TABLE dt_prepare_detail (
   avg_cost numeric,
   batch_code varchar(100),
-  check_qty numeric NOT NULL,
+  check_qty numeric NOT NULL DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
   item_id numeric NOT NULL,
   large_avg_cost numeric,
-  large_check_qty numeric NOT NULL,
-  large_order_qty numeric NOT NULL,
-  large_orgi_price numeric NOT NULL,
-  large_orgi_qty numeric NOT NULL,
-  large_real_qty numeric NOT NULL,
-  large_sale_price numeric NOT NULL,
-  large_send_qty numeric NOT NULL,
-  large_trans_price numeric NOT NULL,
-  large_trans_qty numeric NOT NULL,
-  large_valid_price numeric NOT NULL,
+  large_check_qty numeric NOT NULL DEFAULT 0,
+  large_order_qty numeric NOT NULL DEFAULT 0,
+  large_orgi_price numeric NOT NULL DEFAULT 0,
+  large_orgi_qty numeric NOT NULL DEFAULT 0,
+  large_real_qty numeric NOT NULL DEFAULT 0,
+  large_sale_price numeric NOT NULL DEFAULT 0,
+  large_send_qty numeric NOT NULL DEFAULT 0,
+  large_trans_price numeric NOT NULL DEFAULT 0,
+  large_trans_qty numeric NOT NULL DEFAULT 0,
+  large_valid_price numeric NOT NULL DEFAULT 0,
   large_v_avg_cost numeric,
   master_id numeric NOT NULL,
   memo varchar(200),
@@ -390,26 +449,26 @@ CREATE TABLE dt_prepare_detail (
   num2 numeric,
   num3 numeric,
   order_id numeric NOT NULL,
-  order_qty numeric NOT NULL,
-  orgi_price numeric NOT NULL,
-  orgi_qty numeric NOT NULL,
+  order_qty numeric NOT NULL DEFAULT 0,
+  orgi_price numeric NOT NULL DEFAULT 0,
+  orgi_qty numeric NOT NULL DEFAULT 0,
   org_id numeric NOT NULL,
   other1 varchar(100),
   other2 varchar(100),
   other3 varchar(100),
   parent_flow_id numeric,
-  real_qty numeric NOT NULL,
+  real_qty numeric NOT NULL DEFAULT 0,
   return_rate numeric,
-  sale_price numeric NOT NULL,
-  send_qty numeric NOT NULL,
-  spec numeric,
+  sale_price numeric NOT NULL DEFAULT 0,
+  send_qty numeric NOT NULL DEFAULT 0,
+  spec numeric DEFAULT 1,
   tax numeric,
-  trans_price numeric NOT NULL,
-  trans_qty numeric NOT NULL,
+  trans_price numeric NOT NULL DEFAULT 0,
+  trans_qty numeric NOT NULL DEFAULT 0,
   update_by numeric,
   update_date timestamp(0),
   valid_date timestamp(0),
-  valid_price numeric NOT NULL,
+  valid_price numeric NOT NULL DEFAULT 0,
   v_avg_cost numeric,
   PRIMARY KEY (flow_id)
 );
@@ -446,7 +505,13 @@ CREATE TABLE dt_prepare_master (
   storage_id numeric,
   trans_status numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  create_org numeric,
+  io_type numeric,
+  is_auto_build_pur numeric,
+  audit_by numeric,
+  audit_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE dt_prepare_status_log (
   create_by numeric,
@@ -480,54 +545,54 @@ CREATE TABLE dt_sheet_dc_dtl (
   PRIMARY KEY (flow_id)
 );
 CREATE TABLE dt_sheet_detail (
-  avg_cost numeric,
+  avg_cost numeric DEFAULT 0,
   batch_code varchar(100),
-  before_modify_price numeric,
-  before_modify_qty numeric,
-  check_qty numeric,
+  before_modify_price numeric DEFAULT 0,
+  before_modify_qty numeric DEFAULT 0,
+  check_qty numeric DEFAULT 0,
   create_by numeric,
   create_date timestamp(0),
   flow_id numeric,
-  is_modify_price numeric,
+  is_modify_price numeric DEFAULT 0,
   item_code varchar(200),
   item_id numeric NOT NULL,
-  large_avg_cost numeric,
-  large_check_qty numeric,
-  large_order_qty numeric,
-  large_orgi_price numeric,
-  large_orgi_qty numeric,
-  large_real_qty numeric,
-  large_sale_price numeric,
-  large_send_qty numeric,
-  large_trans_price numeric,
-  large_valid_price numeric,
-  large_v_avg_cost numeric,
+  large_avg_cost numeric DEFAULT 0,
+  large_check_qty numeric DEFAULT 0,
+  large_order_qty numeric DEFAULT 0,
+  large_orgi_price numeric DEFAULT 0,
+  large_orgi_qty numeric DEFAULT 0,
+  large_real_qty numeric DEFAULT 0,
+  large_sale_price numeric DEFAULT 0,
+  large_send_qty numeric DEFAULT 0,
+  large_trans_price numeric DEFAULT 0,
+  large_valid_price numeric DEFAULT 0,
+  large_v_avg_cost numeric DEFAULT 0,
   master_id numeric NOT NULL,
   memo varchar(200),
   num1 numeric,
   num2 numeric,
   num3 numeric,
   order_id numeric NOT NULL,
-  order_qty numeric,
-  orgi_price numeric,
-  orgi_qty numeric,
+  order_qty numeric DEFAULT 0,
+  orgi_price numeric DEFAULT 0,
+  orgi_qty numeric DEFAULT 0,
   other1 varchar(100),
   other2 varchar(100),
   other3 varchar(100),
   parent_flow_id numeric,
   place_id numeric,
-  real_qty numeric,
-  return_rate numeric,
-  sale_price numeric,
-  send_qty numeric,
-  spec numeric,
-  tax numeric,
-  trans_price numeric,
+  real_qty numeric DEFAULT 0,
+  return_rate numeric DEFAULT 0,
+  sale_price numeric DEFAULT 0,
+  send_qty numeric DEFAULT 0,
+  spec numeric DEFAULT 1,
+  tax numeric DEFAULT 0,
+  trans_price numeric DEFAULT 0,
   update_by numeric,
   update_date timestamp(0),
   valid_date timestamp(0),
-  valid_price numeric,
-  v_avg_cost numeric,
+  valid_price numeric DEFAULT 0,
+  v_avg_cost numeric DEFAULT 0,
   PRIMARY KEY (flow_id)
 );
 CREATE TABLE dt_sheet_last_rec (
@@ -560,9 +625,9 @@ CREATE TABLE dt_sheet_master (
   init_audit_date timestamp(0),
   init_audiy_by numeric,
   io_type numeric,
-  is_lock numeric NOT NULL,
-  is_send numeric NOT NULL,
-  is_sync_sap numeric NOT NULL,
+  is_lock numeric NOT NULL DEFAULT 0,
+  is_send numeric NOT NULL DEFAULT 1,
+  is_sync_sap numeric NOT NULL DEFAULT 0,
   lock_by numeric,
   lock_date timestamp(0),
   master_id numeric,
@@ -601,7 +666,9 @@ CREATE TABLE dt_sheet_master (
   voucher_code varchar(50),
   voucher_id numeric,
   voucher_type numeric,
-  work_status numeric,
+  work_status numeric DEFAULT 0,
+  is_replace numeric,
+  org_id numeric,
   PRIMARY KEY (master_id)
 );
 CREATE TABLE dt_sheet_record (
@@ -3214,10 +3281,9 @@ CREATE TABLE v_prom_mode (
   mode_type numeric,
   status numeric
 );
-CREATE TABLE v_storage_cost_price (
-  item_id numeric,
-  storage_id numeric
-);
+-- The cost price of each item in each storage: its stock's moving average.
+CREATE VIEW v_storage_cost_price AS
+  SELECT storage_id, item_id, avg_cost, large_avg_cost FROM it_stock;
 CREATE TABLE wt_sheet_detail (
   avg_cost numeric,
   flow_id numeric,
