@@ -244,7 +244,7 @@ namespace TWays.Data
             return n;
         }
 
-        /// <summary>The table's primary key in the database, else the DataTable's own.</summary>
+        /// <summary>The table's primary key in the database, else the DataTable's own or its entity's.</summary>
         private string[] KeyOf(DataTable table)
         {
             string name = table.TableName.ToUpperInvariant();
@@ -259,7 +259,10 @@ namespace TWays.Data
                 lock (Keys) Keys[name] = key;
             }
             if (key.Length > 0) return key;
-            return Array.ConvertAll(table.PrimaryKey, c => c.ColumnName.ToUpperInvariant());
+            List<string> own = new List<string>();
+            foreach (DataColumn col in table.Columns)
+                if (Array.IndexOf(table.PrimaryKey, col) >= 0 || col.ExtendedProperties.ContainsKey("IsPrimaryKey")) own.Add(col.ColumnName.ToUpperInvariant());
+            return own.ToArray();
         }
 
         private static void AppendKey(StringBuilder sql, string[] key, DataRow row, List<object> args)

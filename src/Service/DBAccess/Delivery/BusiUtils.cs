@@ -536,6 +536,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     strDocCode = Soldafen.Service.DBAccess.BusiUtils.GetSheetCode(strNextDocId, decUserId.ToString("f0"));
                     strOrgId = TWays.Utils.ToString(dr["ORG_ID"]);
                     decimal decSheetQty = 0;
+                    decimal decSheetAmt = 0;
                     
                     //新建出库单主表
                     ada.Execute(SqlText.insertDtSheetMaster, new object[] { strMasterId, strDocCode, strNextDocId, 
@@ -549,15 +550,16 @@ namespace Soldafen.Service.DBAccess.Delivery
                             decPrice = GetValidPrice(selDetails[i], TWays.Utils.ToString(dr["LEVEL_CODE"]), TWays.Utils.ToDecimal(dr["RATE"]));
                             //插入出库单明细表
                             ada.Execute(SqlText.insertDtSheetDetail, new object[] { i+1, strMasterId, TWays.Utils.ToDecimal(selDetails[i]["ITEM_ID"])
-                                ,TWays.Utils.ToDecimal(selDetails[i]["REAL_QTY"]),decPrice,decPrice,TWays.Utils.ToDecimal(selDetails[i]["SALE_PRICE"]),TWays.Utils.ToDecimal(selDetails[i]["SPEC"])
+                                ,TWays.Utils.ToDecimal(selDetails[i]["REAL_QTY"]),decPrice,decPrice,TWays.Utils.ToDecimal(selDetails[i]["SALE_PRICE"]),TWays.Utils.ToDecimal(selDetails[i]["TRANS_PRICE"]),TWays.Utils.ToDecimal(selDetails[i]["SPEC"])
                             ,decUserId,decUserId});
                             decSheetQty += TWays.Utils.ToDecimal(selDetails[i]["REAL_QTY"]);
+                            decSheetAmt += TWays.Utils.ToDecimal(selDetails[i]["REAL_QTY"]) * decPrice;
 
  
                         }
                     }
                     //更新出库单主表头信息
-                    ada.Execute(SqlText.updateDtSheetMasterForSheetQty, new object[] { decSheetQty,strMasterId });
+                    ada.Execute(SqlText.updateDtSheetMasterForSheetQty, new object[] { decSheetQty,decSheetAmt,strMasterId });
 
                     if (selDetails.Length > 0)
                     {
