@@ -173,7 +173,8 @@ namespace Soldafen.Tests
 
             // a second request of each kind is deleted (marked 1), a DR terminated from the list
             string dr2 = ws.SaveDR(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID", 1602), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1611, 1 })));
-            string dy2 = ws.SaveDY(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID", 1602), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1612, 1 })));
+            string dy2 = ws.SaveDY(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID", 1602)));
+            Assert.Equal("0", One("select count(*) from dt_sheet_detail where master_id = :1", Id(dy2)));
             string da2 = ws.SaveDA(Pack(NewSheet("DT_ANNOUNCE_MASTER", "STORAGE_ID", 1601), Lines("DT_ANNOUNCE_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1611, 1 }),
                 Lines("DT_ANNOUNCE_ORG", "ORG_ID")));
             Assert.Equal("1", ws.DeleteDR(Pack(Load("DT_SHEET_MASTER", "sheet_code = :1", dr2))));
@@ -281,7 +282,7 @@ namespace Soldafen.Tests
         }
 
         [Fact]
-        public void J19TheWarehouseDispatchesPacksAndPreAllocates()
+        public void J19TheWarehouseDispatchesAndPacks()
         {
             Stores(1900);
             // dispatch SD generated from two transfer-outs to store 1902: their lines summed by item at the store's rank price
@@ -314,35 +315,217 @@ namespace Soldafen.Tests
             Assert.Equal("", ws.BlankDC(Pack(Sheet(dc))));
             Assert.Equal("0,0", All("select check_qty from dt_sheet_detail where master_id = :1 order by item_id", Id(sd)));
             Assert.Equal("0>0,0>3", Log("dt_sheet", dc));
+        }
+
+        [Fact]
+        public void PreAllocationMakesTransferOutsForEachStoreAsFarAsTheStockGoes()
+        {
+            Stores(2000);
             // pre-allocation DM: its audit makes an audited transfer-out for each store, at the line's transfer price times the store's rate
-            string dm = ws.SaveDM(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID,CREATE_ORG,MEMO", 1901, 1901, "dm"),
-                Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY,TRANS_PRICE,NUM1", new object[] { 1902, 1911, 4, 10, 1 }, new object[] { 1903, 1912, 3, 20, 1 })));
+            string dm = ws.SaveDM(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID,CREATE_ORG,MEMO", 2001, 2001, "dm"),
+                Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY,TRANS_PRICE,NUM1", new object[] { 2002, 2011, 4, 10, 1 }, new object[] { 2003, 2012, 3, 20, 1 })));
             Assert.StartsWith("10061077" + Today, dm);
             Assert.Equal("1", ws.AuditDM(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dm))));
-            Assert.Equal("1902:1911:4:9.0:36.0,1903:1912:3:18.0:54.0", All("select m.d_storage_id || ':' || d.item_id || ':' || d.real_qty || ':' || d.valid_price || ':' || m.sheet_amt " +
-                "from dt_sheet_master m, dt_sheet_detail d where d.master_id = m.master_id and m.oper_status = 2 and m.create_org = 1901 order by 1"));
-            Assert.Equal("92/96", Stock(1901, 1911));
+            Assert.Equal("2002:2011:4:9.0:10:1:36.0,2003:2012:3:18.0:20:1:54.0", All("select m.d_storage_id || ':' || d.item_id || ':' || d.real_qty || ':' || d.valid_price || ':' || d.trans_price || ':' || d.spec || ':' || m.sheet_amt " +
+                "from dt_sheet_master m, dt_sheet_detail d where d.master_id = m.master_id and m.oper_status = 2 and m.create_org = 2001 order by 1"));
+            Assert.Equal("100/96", Stock(2001, 2011));
             Assert.Equal("0>0,0>2", Log("dt_prepare", dm));
+
             // the newer pre-allocation: transfer-outs generated for the chosen lines as far as the stock goes, then audited and terminated
-            string dmn = ws.SaveDMNew(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID,CREATE_ORG,IS_AUTO_BUILD_PUR", 1901, 1901, 0),
-                Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY,TRANS_PRICE", new object[] { 1902, 1911, 5, 10 }, new object[] { 1903, 1912, 60, 20 })));
+            string dmn = ws.SaveDMNew(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID,CREATE_ORG,IS_AUTO_BUILD_PUR", 2001, 2001, 0),
+                Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY,TRANS_PRICE", new object[] { 2002, 2011, 5, 10 }, new object[] { 2003, 2012, 60, 20 })));
             DataTable chosen = Load("DT_PREPARE_DETAIL", "master_id = (select master_id from dt_prepare_master where sheet_code = :1) order by order_id", dmn);
             foreach (DataRow row in chosen.Rows) row["NUM1"] = 1;
             Assert.Equal("1", ws.GenerateDMNew(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dmn), chosen)));
             Assert.Equal("5,47", All("select trans_qty from dt_prepare_detail where master_id = :1 order by order_id", chosen.Rows[0]["MASTER_ID"]));
             Assert.Equal("1", One("select trans_status from dt_prepare_master where sheet_code = :1", dmn));
-            Assert.Equal("91,0", All("select route_qty from it_stock where storage_id = 1901 order by item_id"));
+            Assert.Equal("91,0", All("select route_qty from it_stock where storage_id = 2001 order by item_id"));
             Assert.Equal("2", One("select count(*) from dt_prepare_do_rec where sheet_code = :1", dmn));
+            Assert.Equal("9", ws.GenerateDMNew(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dmn), chosen))); // nothing left to allocate
             Assert.Equal("1", ws.AuditDMNew(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dmn))));
             Assert.Equal("1", ws.TerminateDMNew(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dmn))));
             Assert.Equal("0>0,0>2,2>4", Log("dt_prepare", dmn));
 
             // one of each kind deleted
-            string dm2 = ws.SaveDM(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID", 1901), Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY", new object[] { 1902, 1911, 1 })));
-            string dmn2 = ws.SaveDMNew(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID", 1901)));
+            string dm2 = ws.SaveDM(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID", 2001), Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY", new object[] { 2002, 2011, 1 })));
+            string dmn2 = ws.SaveDMNew(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID", 2001)));
             Assert.Equal("1", ws.DeleteDM(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dm2))));
             Assert.Equal("1", ws.DeleteDMNew(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dmn2))));
             Assert.Equal("1,1", All("select oper_status from dt_prepare_master where sheet_code in (:1, :2)", dm2, dmn2));
+        }
+
+        private string SaveDS(int from, int to, params object[][] lines)
+        {
+            return ws.SaveDS(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", from, to, from), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,VALID_PRICE", lines)));
+        }
+
+        [Fact]
+        public void TransfersThatCannotGoThroughLeaveNothingBehind()
+        {
+            Stores(2100);
+            // a transfer-out of more than the warehouse has available is refused at its audit
+            string dO = ws.SaveDO(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 2101, 2102, 2101),
+                Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 2112, 10 }, new object[] { 2111, 101 })));
+            Exception ex = Assert.ThrowsAny<Exception>(() => ws.AuditDO(Pack(Sheet(dO))));
+            Assert.Equal("商品[I2111]出库数量不能大于可用库存数量", ex.Message);
+            Assert.Equal("100/100,50/50", All("select stock_qty || '/' || route_qty from it_stock where storage_id = 2101 order by item_id"));
+            Assert.Equal("0>0", Log("dt_sheet", dO));
+
+            // a transfer-in that names no sheet it receives cannot be audited, and none of it is kept
+            string di = ws.SaveDI(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 2102, 2101, 2102), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 2111, 2 })));
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => ws.AuditDI(Pack(Sheet(di))));
+            Assert.Equal("", All("select stock_qty from it_stock where storage_id = 2102"));
+            Assert.Equal("0", One("select oper_status from dt_sheet_master where sheet_code = :1", di));
+        }
+
+        [Fact]
+        public void TerminatingAnAuditedTransferGivesItsStockBack()
+        {
+            Stores(2200);
+            Put(2202, 2211, 10, 5);
+            string dO = ws.SaveDO(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 2201, 2202, 2201),
+                Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,LARGE_REAL_QTY", new object[] { 2211, 10, 10 }, new object[] { 2212, 5, 5 })));
+            ws.AuditDO(Pack(Sheet(dO)));
+            Assert.Equal("100/90", Stock(2201, 2211));
+            Assert.Equal("1", ws.TerminateDO(Pack(Sheet(dO))));
+            Assert.Equal("100/100,50/50", All("select stock_qty || '/' || route_qty from it_stock where storage_id = 2201 order by item_id"));
+            Assert.Equal("0>0,0>2,2>4", Log("dt_sheet", dO));
+
+            // store to store: in process (its step noted in the log), then terminated after its audit
+            string ds = SaveDS(2202, 2203, new object[] { 2211, 4, 5 });
+            ws.AuditDS(Pack(Sheet(ds)));
+            DataTable step = Sheet(ds);
+            step.Rows[0]["DT_STATUS"] = 3;
+            Assert.Equal("1", ws.ProcessDS(Pack(step)));
+            Assert.Equal("3", One("select l.other1 from dt_sheet_status_log l, dt_sheet_master m where l.master_id = m.master_id and m.sheet_code = :1 and l.start_oper_status = 2", ds));
+            Assert.Equal("6/6", Stock(2202, 2211));
+            Assert.Equal("4", One("select real_qty from it_trans where org_id = 2203 and item_id = 2211"));
+            Assert.Equal("1", ws.TerminateDS(Pack(Sheet(ds))));
+            Assert.Equal("10/10", Stock(2202, 2211));
+            Assert.Equal("0", One("select real_qty from it_trans where org_id = 2203 and item_id = 2211"));
+            Assert.Equal("0,1", All("select f.io_type from it_flow f, dt_sheet_master m where f.master_id = m.master_id and m.sheet_code = :1 order by f.flow_id", ds));
+
+            // sheets not yet audited are deleted
+            string do2 = ws.SaveDO(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID", 2201, 2203)));
+            string ds2 = SaveDS(2202, 2203, new object[] { 2211, 1, 5 });
+            string di2 = ws.SaveDI(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID", 2203, 2202)));
+            Assert.Equal("1", ws.DeleteDO(Pack(Sheet(do2))));
+            Assert.Equal("1", ws.DeleteDS(Pack(Sheet(ds2))));
+            Assert.Equal("1", ws.DeleteDI(Pack(Sheet(di2))));
+            Assert.Equal("1,1,1", All("select oper_status from dt_sheet_master where sheet_code in (:1, :2, :3)", do2, ds2, di2));
+        }
+
+        [Fact]
+        public void AReturnRequestTakesReturnsUntilAllOfItIsBack()
+        {
+            Stores(2300);
+            Put(2302, 2311, 20, 5);
+            string sy = ws.SaveSY(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 2302, 2301, 2302), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 2311, 5 })));
+            ws.AuditSY(Pack(Sheet(sy)));
+            string line = One("select flow_id from dt_sheet_detail where master_id = :1", Id(sy));
+            Func<int, string> giveBack = qty => ws.SaveSR(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID,VOUCHER_ID,VOUCHER_CODE,VOUCHER_TYPE", 2302, 2301, 2302, Id(sy), sy, 10061085),
+                Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY", new object[] { line, 2311, qty })));
+            ws.AuditSR(Pack(Sheet(giveBack(2))));
+            Assert.Equal("1:2", One("select m.work_status || ':' || d.order_qty from dt_sheet_master m, dt_sheet_detail d where d.master_id = m.master_id and m.sheet_code = :1", sy));
+            ws.AuditSR(Pack(Sheet(giveBack(3))));
+            Assert.Equal("2:5", One("select m.work_status || ':' || d.order_qty from dt_sheet_master m, dt_sheet_detail d where d.master_id = m.master_id and m.sheet_code = :1", sy));
+
+            string sr = giveBack(1);
+            Exception ex = Assert.ThrowsAny<Exception>(() => ws.AuditSR(Pack(Sheet(sr))));
+            Assert.Equal("原单[" + sy + "]已全部退货，不能多次退货！", ex.Message);
+            Assert.Equal("15/15", Stock(2302, 2311));
+            Assert.Equal("0", One("select oper_status from dt_sheet_master where sheet_code = :1", sr));
+        }
+
+        [Fact]
+        public void AStoreReturnReceivedShortRaisesADifferenceSheet()
+        {
+            Stores(2400);
+            Put(2402, 2411, 20, 5);
+            Put(2402, 2412, 20, 8);
+            // a store return, numbered as one: the receipt tells store returns by their number
+            string sr = ws.SaveSR(Pack(NewSheet("DT_SHEET_MASTER", "SHEET_CODE,STORAGE_ID,D_STORAGE_ID,ORG_ID", "SR" + Today + "24", 2402, 2401, 2402),
+                Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,VALID_PRICE", new object[] { 2411, 4, 5 }, new object[] { 2412, 2, 8 })));
+            Assert.Equal("SR" + Today + "24", sr);
+            ws.AuditSR(Pack(Sheet(sr)));
+            Assert.Equal("门店退货单审核", One("select memo from it_trans_flow where sheet_code = :1 and item_id = 2411", sr));
+
+            // the warehouse receives 3 of the first item and none of the second
+            string sent = One("select flow_id from dt_sheet_detail where master_id = :1 and item_id = 2411", Id(sr));
+            Assert.Equal("1", ws.BatchReceiptSR(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID,VOUCHER_ID,VOUCHER_CODE", 2401, 2402, 2401, Id(sr), sr),
+                Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY,VALID_PRICE", new object[] { sent, 2411, 3, 5 }))));
+            string di = One("select sheet_code from dt_sheet_master where voucher_id = :1", Id(sr));
+            Assert.Equal("103/103", Stock(2401, 2411));
+            Assert.Equal("2", One("select work_status from dt_sheet_master where sheet_code = :1", sr));
+            Assert.Equal("门店退货直调收货单审核", One("select memo from it_trans_flow where sheet_code = :1", di));
+            Assert.Equal("2401:2402:" + di, One("select org_id || ':' || d_org_id || ':' || voucher_code from dt_diff_master where voucher_id = :1", Id(di)));
+            Assert.Equal("2411:1:1,2412:2:1", All("select d.item_id || ':' || d.real_qty || ':' || d.io_type from dt_diff_detail d, dt_diff_master m where d.master_id = m.master_id and m.voucher_id = :1 order by 1", Id(di)));
+        }
+
+        private string SaveSD(int b, params object[][] lines)
+        {
+            return ws.SaveSD(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", b + 1, b + 2, b + 1),
+                Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,LARGE_REAL_QTY,VALID_PRICE", lines)));
+        }
+
+        [Fact]
+        public void ADispatchHoldsTheAvailableStockUntilItIsDeletedOrTerminated()
+        {
+            Stores(2500);
+            Exec("insert into bm_item_info (item_id, item_code, spec) values (2513, 'I2513', 1)");
+            Assert.Equal("商品[I2511]出库数量不能大于可用库存数量", Assert.ThrowsAny<Exception>(() => SaveSD(2500, new object[] { 2511, 101, 101, 6 })).Message);
+            Assert.Equal("商品[I2513]库存不存在", Assert.ThrowsAny<Exception>(() => SaveSD(2500, new object[] { 2513, 1, 1, 6 })).Message);
+            Assert.Equal("0", One("select count(*) from dt_sheet_master where storage_id = 2501"));
+
+            string sd = SaveSD(2500, new object[] { 2511, 10, 10, 6 }, new object[] { 2512, 5, 5, 9 });
+            Assert.Equal("90,45", All("select route_qty from it_stock where storage_id = 2501 order by item_id"));
+            Assert.Equal("10,5", All("select before_modify_qty from dt_sheet_detail where master_id = :1 order by item_id", Id(sd)));
+            // saved again with 12 instead of 10: only the 2 more are held
+            DataTable lines = Load("DT_SHEET_DETAIL", "master_id = :1 order by item_id", Id(sd));
+            lines.Rows[0]["REAL_QTY"] = 12;
+            Assert.Equal(sd, ws.SaveSD(Pack(Sheet(sd), lines)));
+            Assert.Equal("88,45", All("select route_qty from it_stock where storage_id = 2501 order by item_id"));
+            Assert.Equal("1", ws.DeleteSD(Pack(Sheet(sd))));
+            Assert.Equal("100,50", All("select route_qty from it_stock where storage_id = 2501 order by item_id"));
+
+            string sd2 = SaveSD(2500, new object[] { 2512, 7, 7, 9 });
+            Assert.Equal("1", ws.TerminateSD(Pack(Sheet(sd2))));
+            Assert.Equal("100,50", All("select route_qty from it_stock where storage_id = 2501 order by item_id"));
+            Assert.Equal("0>0,0>4", Log("dt_sheet", sd2));
+        }
+
+        [Fact]
+        public void ADispatchIsReviewedInTwoStepsAndMayGoOutAsAnAssetDisposal()
+        {
+            Stores(2600);
+            string sd = SaveSD(2600, new object[] { 2611, 10, 10, 6 }, new object[] { 2612, 4, 4, 9 });
+            Assert.Equal("1", ws.InitAuditSD(Pack(Sheet(sd))));
+            Assert.Equal("1", ws.ReviewAuditSD(Pack(Sheet(sd))));
+            Assert.Equal("8:7:7", One("select oper_status || ':' || init_audiy_by || ':' || review_audiy_by from dt_sheet_master where sheet_code = :1", sd));
+            Assert.Equal("1", ws.ReverseAuditSD(Pack(Sheet(sd))));
+            Assert.Equal("0>0,0>9,9>8,8>0", Log("dt_sheet", sd));
+
+            // disposed of as assets: the dispatch is audited and a packing list of all it sends is made with it
+            DataTable sent = Query("select flow_id, item_id, real_qty from dt_sheet_detail where master_id = :1 order by item_id", Id(sd));
+            Assert.Equal("1", ws.AuditAssetSD(Pack(Sheet(sd), NewSheet("DT_SHEET_MASTER", "STORAGE_ID,VOUCHER_ID,VOUCHER_CODE", 2601, Id(sd), sd),
+                Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY", sent.Rows.Cast<DataRow>().Select(r => r.ItemArray).ToArray()))));
+            Assert.Equal("2:2", One("select oper_status || ':' || check_status from dt_sheet_master where sheet_code = :1", sd));
+            Assert.Equal("90/90,46/46", All("select stock_qty || '/' || route_qty from it_stock where storage_id = 2601 order by item_id"));
+            Assert.Equal("10061052:14", One("select sheet_type || ':' || sheet_qty from dt_sheet_master where voucher_id = :1", Id(sd)));
+        }
+
+        [Fact]
+        public void SavingAPackingListAgainReplacesItsCounts()
+        {
+            Stores(2700);
+            string sd = SaveSD(2700, new object[] { 2711, 10, 10, 6 });
+            string line = One("select flow_id from dt_sheet_detail where master_id = :1", Id(sd));
+            string dc = ws.SaveDC(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,VOUCHER_ID", 2701, Id(sd)), Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY", new object[] { line, 2711, 4 })));
+            Assert.Equal("4:1", One("select d.check_qty || ':' || m.check_status from dt_sheet_detail d, dt_sheet_master m where d.master_id = m.master_id and d.flow_id = :1", line));
+            DataTable counted = Load("DT_SHEET_DETAIL", "master_id = :1", Id(dc));
+            counted.Rows[0]["REAL_QTY"] = 10;
+            Assert.Equal(dc, ws.SaveDC(Pack(Load("DT_SHEET_MASTER", "sheet_code = :1", dc), counted)));
+            Assert.Equal("10:2", One("select d.check_qty || ':' || m.check_status from dt_sheet_detail d, dt_sheet_master m where d.master_id = m.master_id and d.flow_id = :1", line));
         }
     }
 }
