@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Web.Services.Protocols;
 using Soldafen.Service;
 using Xunit;
 
@@ -23,13 +22,12 @@ namespace Soldafen.Tests
             return dt;
         }
 
-        private static DataRow Fill(DataTable dt, string columns, object[] values)
+        private static void Fill(DataTable dt, string columns, object[] values)
         {
             DataRow row = dt.NewRow();
             string[] cols = columns.Split(',');
             for (int i = 0; i < cols.Length; i++) row[cols[i]] = values[i] ?? DBNull.Value;
             dt.Rows.Add(row);
-            return row;
         }
 
         /// <summary>A new sheet's master row, as the client fills it before saving.</summary>
