@@ -3846,7 +3846,8 @@ CREATE SEQUENCE s_wt_sheet_master;
 CREATE SEQUENCE s_wt_sheet_record;
 CREATE SEQUENCE s_wt_sheet_status_log;
 
--- Sheet numbers: the sheet type, the day and a running number of that type and day.
+-- Sheet numbers: the sheet type's letters (its code among the sheet types, base code type 1006, in
+-- data.sql; else the type as given), the day and a running number of that type and day.
 CREATE TABLE gm_sheet_code_no (
   sheet_type varchar(20) NOT NULL,
   code_date varchar(8) NOT NULL,
@@ -3858,7 +3859,8 @@ LANGUAGE sql AS $$
   INSERT INTO gm_sheet_code_no AS n (sheet_type, code_date, last_no)
   VALUES (p_sheet_type, to_char(localtimestamp, 'YYYYMMDD'), 1)
   ON CONFLICT (sheet_type, code_date) DO UPDATE SET last_no = n.last_no + 1
-  RETURNING n.sheet_type || substr(n.code_date, 3) || lpad(n.last_no::text, 5, '0')
+  RETURNING coalesce((SELECT code_code FROM bm_base_code WHERE type_id = 1006 AND code_id::text = p_sheet_type), p_sheet_type)
+    || substr(n.code_date, 3) || lpad(n.last_no::text, 5, '0')
 $$;
 
 -- FN_GETPINYIN: the pinyin initials of a text's Chinese characters (by the ICU Chinese collation),

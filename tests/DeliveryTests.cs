@@ -142,7 +142,7 @@ namespace Soldafen.Tests
             string da = ws.SaveDA(Pack(NewSheet("DT_ANNOUNCE_MASTER", "STORAGE_ID", 1601),
                 Lines("DT_ANNOUNCE_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1611, 3 }, new object[] { 1612, 4 }),
                 Lines("DT_ANNOUNCE_ORG", "ORG_ID", new object[] { 1602 }, new object[] { 1603 })));
-            Assert.StartsWith("10061039" + Today, da);
+            Assert.StartsWith("DA" + Today, da);
             Assert.Equal("1:1611:3,2:1612:4", All("select d.order_id || ':' || d.item_id || ':' || d.real_qty from dt_announce_detail d, dt_announce_master m where d.master_id = m.master_id and m.sheet_code = :1 order by 1", da));
             Assert.Equal("2", One("select count(*) from dt_announce_org o, dt_announce_master m where o.master_id = m.master_id and m.sheet_code = :1", da));
             Assert.Equal("1", ws.AuditDA(Pack(Load("DT_ANNOUNCE_MASTER", "sheet_code = :1", da))));
@@ -155,8 +155,8 @@ namespace Soldafen.Tests
                 Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1611, 2 }, new object[] { 1612, 1 })));
             string dy = ws.SaveDY(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID", 1602, 1601),
                 Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 1611, 5 })));
-            Assert.StartsWith("10061025" + Today, dr);
-            Assert.StartsWith("10061024" + Today, dy);
+            Assert.StartsWith("DR" + Today, dr);
+            Assert.StartsWith("DY" + Today, dy);
             Assert.Equal("1", ws.AuditDR(Pack(Load("DT_SHEET_MASTER", "sheet_code = :1", dr))));
             Assert.Equal("1", ws.AuditDY(Pack(Load("DT_SHEET_MASTER", "sheet_code = :1", dy))));
             DataTable agreed = Load("DT_SHEET_MASTER", "sheet_code = :1", dr);
@@ -194,7 +194,7 @@ namespace Soldafen.Tests
             string dO = ws.SaveDO(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,TARGET_ID,ORG_ID", 1701, 1702, 1702, 1701),
                 Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,LARGE_REAL_QTY,VALID_PRICE", new object[] { 1711, 10, 10, 6 }, new object[] { 1712, 4, 4, 9 }),
                 Lines("DT_GENERATE_DO_LOG", "SHEET_CODE,VOUCHER_CODE", new object[] { null, "DY-1" })));
-            Assert.StartsWith("10061027" + Today, dO);
+            Assert.StartsWith("DO" + Today, dO);
             Assert.Equal(dO, One("select sheet_code from dt_generate_do_log where master_id = :1", Id(dO)));
             Assert.Equal("1", ws.AuditDO(Pack(Sheet(dO))));
             Assert.Equal("100/90", Stock(1701, 1711));
@@ -228,7 +228,7 @@ namespace Soldafen.Tests
             string dd = ws.SaveDD(Pack(NewSheet("DT_DIFF_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID,D_ORG_ID", 1702, 1701, 1702, 1701),
                 Lines("DT_DIFF_DETAIL", "ITEM_ID,IO_TYPE,REAL_QTY,IN_ORG_QTY,OUT_ORG_QTY,LARGE_REAL_QTY,VALID_PRICE,V_AVG_COST,LARGE_V_AVG_COST,SPEC,IN_ORG_ID",
                     new object[] { 1711, 1, 2, 2, 2, 2, 6, 6, 6, 1, 1702 }, new object[] { 1712, 0, 1, 1, 1, 1, 9, 9, 9, 1, 1701 })));
-            Assert.StartsWith("10061051" + Today, dd);
+            Assert.StartsWith("DD" + Today, dd);
             Assert.Equal("1", ws.AuditDD(Pack(Load("DT_DIFF_MASTER", "sheet_code = :1", dd))));
             Assert.Equal("8/8", Stock(1702, 1711));
             Assert.Equal("2/2", Stock(1702, 1712));
@@ -247,7 +247,7 @@ namespace Soldafen.Tests
             // return request SY of store 1802 to the warehouse: saved, audited (line costs from the store's stock), processed into a return SR
             string sy = ws.SaveSY(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 1802, 1801, 1802),
                 Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,VALID_PRICE", new object[] { 1811, 3, 5 }, new object[] { 1812, 2, 8 })));
-            Assert.StartsWith("10061085" + Today, sy);
+            Assert.StartsWith("SY" + Today, sy);
             Assert.Equal("1", ws.AuditSY(Pack(Sheet(sy))));
             Assert.Equal("5,8", All("select avg_cost from dt_sheet_detail where master_id = :1 order by order_id", Id(sy)));
             DataTable request = Sheet(sy);
@@ -258,7 +258,7 @@ namespace Soldafen.Tests
                 Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY,VALID_PRICE", asked.Rows.Cast<DataRow>().Select(r => r.ItemArray).ToArray()))));
             Assert.Equal("0>0,0>2,2>5", Log("dt_sheet", sy));
             string sr = One("select sheet_code from dt_sheet_master where voucher_id = :1", Id(sy));
-            Assert.StartsWith("10061047" + Today, sr);
+            Assert.StartsWith("SR" + Today, sr);
 
             // its audit: the store's stock goes down, the warehouse has the goods in transit, the request is all returned
             Assert.Equal("1", ws.AuditSR(Pack(Sheet(sr))));
@@ -290,7 +290,7 @@ namespace Soldafen.Tests
                 Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY,MEMO", new object[] { 1911, 3, "b" })));
             string sd = ws.GenerateSD(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 1901, 1902, 1901),
                 Lines("DT_SHEET_VOUCHER_DTL", "VOUCHER_ID,VOUCHER_CODE,VOUCHER_TYPE", new object[] { Id(do1), do1, 10061027 }, new object[] { Id(do2), do2, 10061027 })));
-            Assert.StartsWith("10061048" + Today, sd);
+            Assert.StartsWith("SD" + Today, sd);
             Assert.Equal("1911:8:6:a,b,1912:2:9:-", All("select item_id || ':' || real_qty || ':' || valid_price || ':' || coalesce(memo, '-') from dt_sheet_detail where master_id = :1 order by item_id", Id(sd)));
             Assert.Equal("2,2", All("select work_status from dt_sheet_master where sheet_code in (:1, :2)", do1, do2));
             Assert.Equal("66", One("select sheet_amt from dt_sheet_master where sheet_code = :1", sd));
@@ -306,7 +306,7 @@ namespace Soldafen.Tests
             lines.Rows[1]["REAL_QTY"] = 1;
             string dc = ws.SaveDC(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,VOUCHER_ID,VOUCHER_CODE", 1901, Id(sd), sd),
                 Lines("DT_SHEET_DETAIL", "PARENT_FLOW_ID,ITEM_ID,REAL_QTY,VALID_PRICE", lines.Rows.Cast<DataRow>().Select(r => r.ItemArray).ToArray())));
-            Assert.StartsWith("10061052" + Today, dc);
+            Assert.StartsWith("DC" + Today, dc);
             Assert.Equal("8,1", All("select check_qty from dt_sheet_detail where master_id = :1 order by item_id", Id(sd)));
             Assert.Equal("1", One("select check_status from dt_sheet_master where sheet_code = :1", sd));
             Assert.Equal("9/57", One("select sheet_qty || '/' || sheet_amt from dt_sheet_master where sheet_code = :1", dc));
@@ -322,7 +322,7 @@ namespace Soldafen.Tests
             // pre-allocation DM: its audit makes an audited transfer-out for each store, at the line's transfer price times the store's rate
             string dm = ws.SaveDM(Pack(NewSheet("DT_PREPARE_MASTER", "STORAGE_ID,CREATE_ORG,MEMO", 2001, 2001, "dm"),
                 Lines("DT_PREPARE_DETAIL", "ORG_ID,ITEM_ID,REAL_QTY,TRANS_PRICE,NUM1", new object[] { 2002, 2011, 4, 10, 1 }, new object[] { 2003, 2012, 3, 20, 1 })));
-            Assert.StartsWith("10061077" + Today, dm);
+            Assert.StartsWith("DM" + Today, dm);
             Assert.Equal("1", ws.AuditDM(Pack(Load("DT_PREPARE_MASTER", "sheet_code = :1", dm))));
             Assert.Equal("2002:2011:4:9.0:10:1:36.0,2003:2012:3:18.0:20:1:54.0", All("select m.d_storage_id || ':' || d.item_id || ':' || d.real_qty || ':' || d.valid_price || ':' || d.trans_price || ':' || d.spec || ':' || m.sheet_amt " +
                 "from dt_sheet_master m, dt_sheet_detail d where d.master_id = m.master_id and m.oper_status = 2 and m.create_org = 2001 order by 1"));

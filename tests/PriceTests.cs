@@ -71,7 +71,7 @@ namespace Soldafen.Tests
             Setup(4601);
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             string px = ws.SavePX(Pack(Master(today), Details(R(4601, 12), R(4602, 15)), Orgs(4601, 4602)));
-            Assert.Matches("^10061012" + DateTime.Now.ToString("yyMMdd") + @"\d{5}$", px);
+            Assert.Matches("^PX" + DateTime.Now.ToString("yyMMdd") + @"\d{5}$", px);
             Assert.Equal("1 2", Scalar("select string_agg(order_id::text, ' ' order by order_id) from jt_price_detail d, jt_price_master m where d.master_id = m.master_id and m.sheet_code = :1 and d.create_by = 9", px));
             Assert.Equal("1", ws.AuditPX(Pack(Sheet(px))));
             Assert.Equal("2 1 0>0,0>2", State(px));

@@ -67,14 +67,14 @@ namespace Soldafen.Tests
             string[] codes = {
                 special,
                 ws.SaveModeDiscount(Pack(Mode(4402, "10061053"), Items(4402), Tiers(4402))),
-                ws.SaveModeBuysend(Pack(Mode(4403, "10061042"), Items(4403), Lines("CT_MODE_SEND", "ITEM_ID,SEND_QTY", 4403, R(3, 1), R(4, 1)))),
+                ws.SaveModeBuysend(Pack(Mode(4403, "10061044"), Items(4403), Lines("CT_MODE_SEND", "ITEM_ID,SEND_QTY", 4403, R(3, 1), R(4, 1)))),
                 ws.SaveModeExcessPre(Pack(Mode(4404, "10061043"), Items(4404), Tiers(4404))),
                 ws.SaveModeExcessAward(Pack(Mode(4405, "10061055"), Items(4405), Tiers(4405))),
                 ws.SaveMN(Pack(Mode(4406, "10061061"), Items(4406), Coupons(4406, 4401))),
                 ws.SaveMQ(Pack(Mode(4407, "10061062"), Items(4407), Coupons(4407, 4402), Tiers(4407))),
                 ws.SaveMP(Pack(Mode(4408, "10061063"), Items(4408), Coupons(4408, 4402), Tiers(4408))) };
             Assert.Equal(string.Join(" ", codes), Scalar("select string_agg(sheet_code, ' ' order by mode_id) from ct_mode_master where mode_id between 4401 and 4408"));
-            Assert.Equal("4401 10061022 2 0 0 0 0|4402 10061053 0 2 2 0 0|4403 10061042 0 2 0 2 0|4404 10061043 0 2 2 0 0|4405 10061055 0 2 2 0 0|4406 10061061 0 2 0 0 1|4407 10061062 0 2 2 0 1|4408 10061063 0 2 2 0 1", Modes(4401, 4408));
+            Assert.Equal("4401 10061022 2 0 0 0 0|4402 10061053 0 2 2 0 0|4403 10061044 0 2 0 2 0|4404 10061043 0 2 2 0 0|4405 10061055 0 2 2 0 0|4406 10061061 0 2 0 0 1|4407 10061062 0 2 2 0 1|4408 10061063 0 2 2 0 1", Modes(4401, 4408));
             Assert.Equal("1 1", Scalar("select string_agg(is_default::text, ' ' order by coup_id) from cm_coupon where coup_id in (4401, 4402)"));
 
             Assert.Equal("1", ws.SaveOC(Pack(Table("CM_ONLY_COUPON", "OCOUP_ID,OCOUP_CODE,COUP_ID,STATUS", R(null, "X4401", 4401, 0), R(null, "X4402", 4401, 0)))));

@@ -84,7 +84,14 @@ namespace Soldafen.Tests
             return One("select stock_qty::float8 || '/' || route_qty::float8 || '/' || round(avg_cost, 4)::float8 from it_stock where storage_id = :1 and item_id = :2", storage, item);
         }
 
-        internal static string Day(string sheetType) { return sheetType + DateTime.Now.ToString("yyMMdd"); }
+        /// <summary>The start of today's sheet numbers of a type: its letters (data.sql), else the type.</summary>
+        internal static string Day(string sheetType)
+        {
+            string[] letters = { "10061001 PO", "10061002 PI", "10061004 RO", "10061006 SO", "10061008 RI", "10061015 CP", "10061016 FG",
+                "10061017 RP", "10061018 FC", "10061030 OP", "10061031 FO", "10061042 RA", "10061049 YD", "10061091 VA" };
+            string known = Array.Find(letters, l => l.StartsWith(sheetType + " "));
+            return (known == null ? sheetType : known.Substring(9)) + DateTime.Now.ToString("yyMMdd");
+        }
     }
 
     /// <summary>J09 purchase ordering (YD, PO), J10 purchase receipt (PI), J11 purchase returns (RA, RO).</summary>

@@ -99,7 +99,7 @@ namespace Soldafen.Tests
             Item(14101, 1, 1410, 10, 2.5m);
             Item(14102, 1, 1410, 5, 4);
             string code = ws.SaveOO(Pack(Head(0, 1410), Lines(14101, 3, 2.5m, 14102, 2, 4)));
-            Assert.StartsWith("10061014" + DateTime.Now.ToString("yyMMdd"), code);
+            Assert.StartsWith("OO" + DateTime.Now.ToString("yyMMdd"), code);
             decimal id = Id(code);
             Assert.Equal("1,2", Q("select order_id from it_sheet_detail where master_id = :1 order by item_id", id));
             Assert.Equal("10", Stock(1410, 14101));
@@ -153,7 +153,7 @@ namespace Soldafen.Tests
             Item(14401, 1, 1440, 1, 1);
             Item(14402, 1, 1440, null, 3);
             string code = ws.SavePG(Pack(Head(1, 1440), Lines(14401, 2, 1, 14402, 4, 3)));
-            Assert.StartsWith("10061066", code);
+            Assert.StartsWith("PG", code);
             decimal id = Id(code);
             ws.AuditPG(Pack(Sheet(id)));
             Assert.Equal("3,4", Q("select stock_qty from it_stock where storage_id = 1440 order by item_id"));
@@ -175,7 +175,7 @@ namespace Soldafen.Tests
             DataTable lines = Add(Shape("IT_PRICE_DETAIL"), "ITEM_ID", 14501m, "OLD_COST_PRICE", 2m, "NEW_COST_PRICE", 2.5m);
             Add(lines, "ITEM_ID", 14502m, "OLD_COST_PRICE", 6m, "NEW_COST_PRICE", 5m);
             string code = ws.SavePC(Pack(Add(Shape("IT_PRICE_MASTER"), "STORAGE_ID", 1450m), lines));
-            Assert.StartsWith("10061011", code);
+            Assert.StartsWith("PC", code);
             decimal id = Id(code, "it_price_master");
 
             ws.AuditPC(Pack(Load("IT_PRICE_MASTER", "master_id", id)));
@@ -195,7 +195,7 @@ namespace Soldafen.Tests
             Item(14602, 1, 1460, 4, 5);
             ws.Execute("insert into it_stock (flow_id, item_id, storage_id, stock_qty, route_qty, avg_cost, large_avg_cost) values (s_it_stock.nextval, 14601, 1461, 5, 5, 4, 0)", null, "", "");
             string code = ws.SaveIO(Pack(Head(0, 1460, 1461), Lines(14601, 3, 2, 14602, 4, 5)));
-            Assert.StartsWith("10061013", code);
+            Assert.StartsWith("IO", code);
             decimal id = Id(code);
             Assert.Equal("7,0", Q("select route_qty from it_stock where storage_id = 1460 order by item_id"));
 
@@ -223,7 +223,7 @@ namespace Soldafen.Tests
             Item(14701, 1, 1470, 6, 1);
             Item(14702, 1, 1470, 6, 2);
             string code = ws.SaveOT(Pack(Head(0, 1470, 1471), Lines(14701, 1, 1, 14702, 2, 2)));
-            Assert.StartsWith("10061041", code);
+            Assert.StartsWith("OT", code);
             ws.AuditOT(Pack(Sheet(Id(code))));
             Assert.Equal("1470/5,1470/4,1471/1,1471/2", Q("select storage_id || '/' || stock_qty from it_stock where item_id in (14701, 14702) order by storage_id, item_id"));
 
@@ -239,7 +239,7 @@ namespace Soldafen.Tests
             Item(14801, 1, 1480, null, 1);
             Item(14802, 1, 1480, null, 3);
             string code = ws.SaveJC(Pack(Head(1, 1480, null, "IT_ITEM_STORE_MASTER"), Lines("IT_ITEM_STORE_DETAIL", 14801, 4, 1, 14802, 2, 3)));
-            Assert.StartsWith("10061071", code);
+            Assert.StartsWith("JC", code);
             decimal jc = Id(code, "it_item_store_master");
             ws.AuditJC(Pack(Load("IT_ITEM_STORE_MASTER", "master_id", jc)));
             Assert.Equal("4,2", Q("select stock_qty from it_store_stock where storage_id = 1480 order by item_id"));
@@ -250,7 +250,7 @@ namespace Soldafen.Tests
             DataTable deposit = Load("IT_ITEM_STORE_DETAIL", "master_id", jc);
             foreach (DataRow r in lines.Rows) r["PARENT_FLOW_ID"] = deposit.Select("ITEM_ID = " + r["ITEM_ID"])[0]["FLOW_ID"];
             string lq = ws.SaveLQ(Pack(Head(1, 1480, null, "IT_ITEM_STORE_MASTER", jc), lines));
-            Assert.StartsWith("10061072", lq);
+            Assert.StartsWith("LQ", lq);
             decimal id = Id(lq, "it_item_store_master");
             Assert.Equal("0", Q("select io_type from it_item_store_master where master_id = :1", id));
             ws.AuditLQ(Pack(Load("IT_ITEM_STORE_MASTER", "master_id", id)));
@@ -272,7 +272,7 @@ namespace Soldafen.Tests
             data[0] = Add(Shape("IT_CHECK_INIT"), "STORAGE_ID", storage, "CHECK_RANGE", range);
             more.CopyTo(data, 1);
             string code = ws.SavePdInit(Pack(data));
-            Assert.StartsWith("10061009", code);
+            Assert.StartsWith("PD", code);
             return decimal.Parse(Q("select check_id from it_check_init where check_code = :1", code));
         }
 
@@ -316,7 +316,7 @@ namespace Soldafen.Tests
             Assert.Equal("14901/5/9,14902/3/8", Q("select item_id || '/' || stock_qty || '/' || sale_price from it_check_sum where check_id = :1 order by item_id", check));
             Assert.Equal("14901,14902", Q("select item_id from it_check_bak where check_id = :1 order by item_id", check));
 
-            Assert.StartsWith("10061010", Count(check, 14901, 4, 14902, 6, 14903, 1, 14904, 2));
+            Assert.StartsWith("CR", Count(check, 14901, 4, 14902, 6, 14903, 1, 14904, 2));
             Assert.Equal("14901/4/-1,14902/6/3,14904/2/2", Sums(check));
 
             Assert.Equal(Q("select check_code from it_check_init where check_id = :1", check), ws.SavePDProcess(Pack(CountHead(check), Processed(check))));
