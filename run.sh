@@ -49,6 +49,7 @@ start_db() {
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "create extension orafce"
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "alter database $DB_NAME set search_path = public, oracle, pg_catalog"
   PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/schema.sql >/dev/null
+  PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/data.sql >/dev/null
 }
 
 start_redis() {

@@ -2,6 +2,9 @@
 -- plainest working form. run.sh loads it into a new database with the orafce extension, whose
 -- search_path (public, oracle, pg_catalog) gives the Oracle functions the SQL calls.
 
+-- Oracle converts text into a NUMBER column on assignment; so may PostgreSQL.
+CREATE CAST (text AS numeric) WITH INOUT AS ASSIGNMENT;
+
 -- Tables and sequences (one sequence S_<TABLE> per table whose key the code draws from one).
 CREATE TABLE bm_base_code (
   code_code varchar(50) NOT NULL,
@@ -47,10 +50,12 @@ CREATE TABLE bm_color_group (
   group_id numeric
 );
 CREATE TABLE bm_item_brand (
+  brand_code varchar(50),
   brand_id numeric,
   num1 numeric
 );
 CREATE TABLE bm_item_cate (
+  cate_code varchar(50),
   cate_id numeric,
   parent_cate_id numeric
 );
@@ -76,7 +81,7 @@ CREATE TABLE bm_item_info (
   item_size numeric,
   item_status numeric,
   item_type numeric,
-  large_in_price numeric,
+  large_in_price numeric DEFAULT 0,
   last_in_date varchar(200),
   last_out_date varchar(200),
   last_sup_id numeric,
@@ -84,12 +89,12 @@ CREATE TABLE bm_item_info (
   parent_item_id numeric,
   place_code varchar(200),
   publish_date timestamp(0),
-  purchase_tax numeric,
+  purchase_tax numeric DEFAULT 0,
   purtype_id numeric,
   rep_min_qty numeric,
-  return_rate numeric,
-  return_type numeric,
-  sales_tax numeric,
+  return_rate numeric DEFAULT 0,
+  return_type numeric DEFAULT 0,
+  sales_tax numeric DEFAULT 0,
   sale_price numeric,
   sap_attr1 varchar(200),
   season varchar(200),
@@ -100,7 +105,7 @@ CREATE TABLE bm_item_info (
   style_id numeric,
   sup_id numeric,
   sup_item_code varchar(200),
-  sup_rate numeric,
+  sup_rate numeric DEFAULT 0,
   trans_price numeric,
   unit varchar(200),
   update_by numeric,
@@ -112,7 +117,7 @@ CREATE TABLE bm_item_info (
 );
 CREATE TABLE bm_item_picture (
   item_id numeric,
-  pic_content varchar(200),
+  pic_content bytea,
   pic_type numeric
 );
 CREATE TABLE bm_item_style (
@@ -133,7 +138,8 @@ CREATE TABLE bm_place (
   storage_id numeric
 );
 CREATE TABLE bm_purtype (
-  purtype_code varchar(200)
+  purtype_code varchar(200),
+  purtype_id numeric
 );
 CREATE TABLE bm_size (
   create_by numeric,
@@ -1015,7 +1021,8 @@ CREATE TABLE gm_api_config (
   num1 numeric,
   secret varchar(200),
   status numeric,
-  version varchar(200)
+  version varchar(200),
+  PRIMARY KEY (config_id)
 );
 CREATE TABLE gm_api_err_log (
   create_by numeric,
@@ -1023,7 +1030,7 @@ CREATE TABLE gm_api_err_log (
   guid_code varchar(200),
   key varchar(200),
   log_code varchar(200),
-  log_content varchar(200),
+  log_content varchar(2000),
   log_content_in bytea,
   log_content_out bytea,
   log_desc varchar(200),
@@ -1031,7 +1038,8 @@ CREATE TABLE gm_api_err_log (
   log_type numeric,
   method_name varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_log (
   create_by numeric,
@@ -1045,7 +1053,8 @@ CREATE TABLE gm_api_log (
   log_type numeric,
   method_name varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_rec_log (
   create_by numeric,
@@ -1054,11 +1063,12 @@ CREATE TABLE gm_api_rec_log (
   key varchar(200),
   log_id numeric,
   method_name varchar(200),
-  oper_param varchar(200),
-  oper_sql varchar(200),
-  oper_type numeric,
+  oper_param varchar(2000),
+  oper_sql varchar(2000),
+  oper_type varchar(20),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_task (
   class_name varchar(200),
@@ -1069,7 +1079,8 @@ CREATE TABLE gm_api_task (
   num3 numeric,
   status numeric,
   task_code varchar(200),
-  task_id numeric
+  task_id numeric,
+  PRIMARY KEY (task_id)
 );
 CREATE TABLE gm_api_task_log (
   create_by numeric,
@@ -1078,12 +1089,13 @@ CREATE TABLE gm_api_task_log (
   key varchar(200),
   log_code varchar(200),
   log_id numeric,
-  log_message varchar(200),
+  log_message varchar(2000),
   oper_date timestamp(0),
   start_date timestamp(0),
   task_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_douyin_acct (
   brand_id numeric,
@@ -1248,6 +1260,7 @@ CREATE TABLE gm_pos_sync_sap_log (
   update_date timestamp(0)
 );
 CREATE TABLE gm_sys_dic (
+  dic_code varchar(50),
   dic_type numeric
 );
 CREATE TABLE gm_user (
@@ -1269,7 +1282,8 @@ CREATE TABLE gm_user (
 CREATE TABLE gr_api_config_task (
   config_id numeric,
   is_check numeric,
-  task_id numeric
+  task_id numeric,
+  PRIMARY KEY (config_id, task_id)
 );
 CREATE TABLE gr_org_pay_acct (
   acct_id numeric,

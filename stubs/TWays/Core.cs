@@ -84,7 +84,6 @@ namespace TWays.Core
                 if (field == null || EntitySet.Columns.Contains(field.Name)) continue;
                 DataColumn col = EntitySet.Columns.Add(field.Name, field.DataType ?? typeof(string));
                 if (!string.IsNullOrEmpty(field.DefaultValue)) col.DefaultValue = Convert.ChangeType(field.DefaultValue, col.DataType);
-                if (field.IsPrimaryKey) EntitySet.PrimaryKey = new[] { col };
                 lock (Columns) Columns[p.Name] = field.Name;
             }
         }

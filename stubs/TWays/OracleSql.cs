@@ -18,16 +18,20 @@ namespace TWays.Data
         private static readonly Regex Qualifier = new Regex(@"\b[A-Za-z_][A-Za-z0-9_]*\.(?=[A-Za-z_])");
         private static readonly Regex ListAgg = new Regex(@"\bLISTAGG\s*\(([^()]*?),\s*([^(),]+)\)\s*WITHIN\s+GROUP\s*\(\s*ORDER\s+BY\s+([^()]*)\)", I);
         private static readonly Regex MatchedUpdate = new Regex(@"\bWHEN\s+MATCHED\s+THEN\s+UPDATE\s+SET\b", I);
-        private static readonly Regex RowNumLimit = new Regex(@"\bROWNUM\s*(<=|=|<)\s*(\d+)", I);
+        private static readonly Regex RowNumLimit = new Regex(@"\bROWNUM\s*(<=|=|<)\s*(\d+(?:\s*[-+*]\s*\d+)*)", I);
         private static readonly Regex RowNum = new Regex(@"\bROWNUM\b", I);
         private static readonly Regex FromSubSelect = new Regex(@"\bFROM\s*\(", I);
         private static readonly Regex ClauseEnd = new Regex(@"^\s*(\)|$|WHERE\b|GROUP\b|ORDER\b|UNION\b|;)", I);
+        private static readonly Regex Decode = new Regex(@"\bDECODE\s*\(", I);
+        private static readonly Regex DeleteNoFrom = new Regex(@"^\s*DELETE\s+(?!FROM\b)(?=[A-Za-z_])", I);
+        private static readonly Regex BareLabel = new Regex(@"(?<=[\w\u0001)])(\s+)(YEAR|MONTH|DAY|HOUR|MINUTE|SECOND)(?=\s*(,|\bFROM\b))", I);
         private static readonly Regex StopWord = new Regex(@"^(WHERE|WHEN|FROM|RETURNING)\b", I);
 
         public static string Rewrite(string sql)
         {
             List<string> literals = new List<string>();
             string s = Mask(sql, literals);
+            s = DecodeToCase(s);
             s = SysDate.Replace(s, "LOCALTIMESTAMP(0)");
             s = NextVal.Replace(s, "nextval('$1')");
             s = ListAgg.Replace(s, "string_agg(($1)::text, $2 ORDER BY $3)");
@@ -36,6 +40,8 @@ namespace TWays.Data
             s = InsertList.Replace(s, m => "INSERT (" + Qualifier.Replace(m.Groups[1].Value, "") + ")");
             s = Limit(s);
             s = AliasSubSelects(s);
+            s = DeleteNoFrom.Replace(s, "DELETE FROM ");
+            s = BareLabel.Replace(s, "$1AS $2");
             return Unmask(s, literals);
         }
 
@@ -70,6 +76,34 @@ namespace TWays.Data
                 else if (s[i] == ')' && --depth == 0) return i;
             }
             return -1;
+        }
+
+        /// <summary>
+        /// DECODE(e, s1, r1, ..., d) becomes CASE WHEN e IS NOT DISTINCT FROM s1 THEN r1 ... ELSE d END,
+        /// which takes mixed types and a NULL search as Oracle does. The last DECODE goes first, so
+        /// a nested one is rewritten before the one around it.
+        /// </summary>
+        private static string DecodeToCase(string s)
+        {
+            MatchCollection ms = Decode.Matches(s);
+            for (int n = ms.Count - 1; n >= 0; n--)
+            {
+                int open = ms[n].Index + ms[n].Length - 1, close = Close(s, open);
+                if (close < 0) continue;
+                List<string> args = new List<string>();
+                for (int i = open + 1, depth = 0, from = open + 1; i <= close; i++)
+                {
+                    if (s[i] == '(') depth++;
+                    else if (s[i] == ')' && depth-- > 0) continue;
+                    if ((s[i] == ',' && depth == 0) || i == close) { args.Add(s.Substring(from, i - from).Trim()); from = i + 1; }
+                }
+                StringBuilder sb = new StringBuilder("CASE");
+                for (int i = 1; i + 1 < args.Count; i += 2)
+                    sb.Append(" WHEN ").Append(args[0]).Append(" IS NOT DISTINCT FROM ").Append(args[i]).Append(" THEN ").Append(args[i + 1]);
+                if (args.Count % 2 == 0) sb.Append(" ELSE ").Append(args[args.Count - 1]);
+                s = s.Substring(0, ms[n].Index) + sb.Append(" END") + s.Substring(close + 1);
+            }
+            return s;
         }
 
         /// <summary>PostgreSQL names no alias on a SET target: "set t.a = 1, (t.b, t.c) = (...)" loses "t.".</summary>
@@ -130,24 +164,34 @@ namespace TWays.Data
             return s;
         }
 
-        /// <summary>"ROWNUM &lt;= n" at the top level becomes a true condition and LIMIT n; ROWNUM elsewhere row_number().</summary>
+        /// <summary>
+        /// "ROWNUM &lt;= n" becomes a true condition and LIMIT n at the end of its query, at the top
+        /// level or in a sub-select; ROWNUM elsewhere row_number().
+        /// </summary>
         private static string Limit(string s)
         {
-            Match m = RowNumLimit.Match(s);
-            if (m.Success && Depth(s, m.Index) == 0)
+            for (Match m = RowNumLimit.Match(s); m.Success; m = RowNumLimit.Match(s))
             {
-                int n = int.Parse(m.Groups[2].Value) - (m.Groups[1].Value == "<" ? 1 : 0);
+                string n = m.Groups[2].Value;
+                bool less = m.Groups[1].Value == "<";
+                n = Regex.IsMatch(n, @"^\d+$") ? (int.Parse(n) - (less ? 1 : 0)).ToString() : less ? "(" + n + ") - 1" : n;
                 s = s.Substring(0, m.Index) + "1 = 1" + s.Substring(m.Index + m.Length);
-                s = s.TrimEnd().TrimEnd(';') + " LIMIT " + n;
+                int end = LevelEnd(s, m.Index);
+                string head = s.Substring(0, end).TrimEnd();
+                s = (end == s.Length ? head.TrimEnd(';') : head) + " LIMIT " + n + (end == s.Length ? "" : " " + s.Substring(end));
             }
             return RowNum.Replace(s, "row_number() over ()");
         }
 
-        private static int Depth(string s, int at)
+        /// <summary>The index of the parenthesis that closes the query around at, or the end.</summary>
+        private static int LevelEnd(string s, int at)
         {
-            int depth = 0;
-            for (int i = 0; i < at; i++) depth += s[i] == '(' ? 1 : s[i] == ')' ? -1 : 0;
-            return depth;
+            for (int i = at, depth = 0; i < s.Length; i++)
+            {
+                if (s[i] == '(') depth++;
+                else if (s[i] == ')' && depth-- == 0) return i;
+            }
+            return s.Length;
         }
 
         /// <summary>A sub-select in FROM without an alias gets one, which PostgreSQL 15 requires.</summary>

@@ -255,8 +255,8 @@ namespace Soldafen.Service.Task.Delivery
                     }
                     if (isTrue)
                     {
-                        /* 判断仓库是否存在，并且获取组织ID */
-                        storageId = BusiUtils.CheckStorageCodeOrgId(storageCode, ref _Result, ref isTrue);
+                        /* 判断仓库是否存在，并且获取仓库ID */
+                        storageId = BusiUtils.CheckStorageCode(storageCode, ref _Result, ref isTrue);
                     }
                     if (isTrue)
                     {

@@ -219,7 +219,7 @@ namespace Soldafen.Service.Task.Delivery
                     if (valflag) { BusiUtils.CheckIsNullInput(_storageCode, "1001", "参数[仓库编码|storageCode]不能为空", ref _Result, ref valflag); }
                     // The warehouse id returned here becomes both STORAGE_ID and TARGET_ID on the
                     // delivery sheet.
-                    if (valflag) { _StorageId = BusiUtils.CheckStorageCodeOrgId(_storageCode, ref _Result, ref valflag); }
+                    if (valflag) { _StorageId = BusiUtils.CheckStorageCode(_storageCode, ref _Result, ref valflag); }
                     if (valflag) { BusiUtils.CheckIsNullInput(_orgCode, "1001", "参数[收货组织编码|orgCode]不能为空", ref _Result, ref valflag); }
                     if (valflag) { _DStorageId = BusiUtils.CheckOrgCode(_orgCode, ref _Result, ref valflag); }
                     if (valflag) { BusiUtils.CheckIsNullInput(_sendDate, "1001", "参数[发货日期|sendDate]不能为空", ref _Result, ref valflag); }
