@@ -24,7 +24,7 @@ namespace TWays.Data
         private static readonly Regex ClauseEnd = new Regex(@"^\s*(\)|$|WHERE\b|GROUP\b|ORDER\b|UNION\b|;)", I);
         private static readonly Regex Decode = new Regex(@"\bDECODE\s*\(", I);
         private static readonly Regex DeleteNoFrom = new Regex(@"^\s*DELETE\s+(?!FROM\b)(?=[A-Za-z_])", I);
-        private static readonly Regex BareLabel = new Regex(@"(?<=[\w\u0001)])(\s+)(YEAR|MONTH|DAY|HOUR|MINUTE|SECOND)(?=\s*(,|\bFROM\b))", I);
+        private static readonly Regex BareLabel = new Regex(@"(?<=[\u0001)0-9])(\s+)(YEAR|MONTH|DAY|HOUR|MINUTE|SECOND)(?=\s*(,|\bFROM\b))", I);
         private static readonly Regex StopWord = new Regex(@"^(WHERE|WHEN|FROM|RETURNING)\b", I);
 
         public static string Rewrite(string sql)
@@ -40,8 +40,8 @@ namespace TWays.Data
             s = InsertList.Replace(s, m => "INSERT (" + Qualifier.Replace(m.Groups[1].Value, "") + ")");
             s = Limit(s);
             s = AliasSubSelects(s);
-            s = DeleteNoFrom.Replace(s, "DELETE FROM ");
-            s = BareLabel.Replace(s, "$1AS $2");
+            s = DeleteNoFrom.Replace(s, "DELETE FROM ");           // "DELETE t WHERE ..."
+            s = BareLabel.Replace(s, "$1AS $2");                    // "'2024' YEAR," labels a column
             return Unmask(s, literals);
         }
 
