@@ -66,6 +66,7 @@ CREATE TABLE bm_item_brand (
   PRIMARY KEY (brand_id)
 );
 CREATE TABLE bm_item_cate (
+  cate_code varchar(50),
   cate_id numeric,
   parent_cate_id numeric
 );
@@ -91,7 +92,7 @@ CREATE TABLE bm_item_info (
   item_size numeric,
   item_status numeric,
   item_type numeric,
-  large_in_price numeric,
+  large_in_price numeric DEFAULT 0,
   last_in_date varchar(200),
   last_out_date varchar(200),
   last_sup_id numeric,
@@ -99,12 +100,12 @@ CREATE TABLE bm_item_info (
   parent_item_id numeric,
   place_code varchar(200),
   publish_date timestamp(0),
-  purchase_tax numeric,
+  purchase_tax numeric DEFAULT 0,
   purtype_id numeric,
   rep_min_qty numeric,
-  return_rate numeric,
-  return_type numeric,
-  sales_tax numeric,
+  return_rate numeric DEFAULT 0,
+  return_type numeric DEFAULT 0,
+  sales_tax numeric DEFAULT 0,
   sale_price numeric,
   sap_attr1 varchar(200),
   season varchar(200),
@@ -115,7 +116,7 @@ CREATE TABLE bm_item_info (
   style_id numeric,
   sup_id numeric,
   sup_item_code varchar(200),
-  sup_rate numeric,
+  sup_rate numeric DEFAULT 0,
   trans_price numeric,
   unit varchar(200),
   update_by numeric,
@@ -150,7 +151,8 @@ CREATE TABLE bm_place (
   storage_id numeric
 );
 CREATE TABLE bm_purtype (
-  purtype_code varchar(200)
+  purtype_code varchar(200),
+  purtype_id numeric
 );
 CREATE TABLE bm_size (
   create_by numeric,
@@ -1250,7 +1252,8 @@ CREATE TABLE gm_api_config (
   num1 numeric,
   secret varchar(200),
   status numeric,
-  version varchar(200)
+  version varchar(200),
+  PRIMARY KEY (config_id)
 );
 CREATE TABLE gm_api_err_log (
   create_by numeric,
@@ -1258,7 +1261,7 @@ CREATE TABLE gm_api_err_log (
   guid_code varchar(200),
   key varchar(200),
   log_code varchar(200),
-  log_content varchar(200),
+  log_content varchar(2000),
   log_content_in bytea,
   log_content_out bytea,
   log_desc varchar(200),
@@ -1266,7 +1269,8 @@ CREATE TABLE gm_api_err_log (
   log_type numeric,
   method_name varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_log (
   create_by numeric,
@@ -1280,7 +1284,8 @@ CREATE TABLE gm_api_log (
   log_type numeric,
   method_name varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_rec_log (
   create_by numeric,
@@ -1289,11 +1294,12 @@ CREATE TABLE gm_api_rec_log (
   key varchar(200),
   log_id numeric,
   method_name varchar(200),
-  oper_param varchar(200),
-  oper_sql varchar(200),
-  oper_type numeric,
+  oper_param varchar(2000),
+  oper_sql varchar(2000),
+  oper_type varchar(20),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_api_task (
   class_name varchar(200),
@@ -1304,7 +1310,8 @@ CREATE TABLE gm_api_task (
   num3 numeric,
   status numeric,
   task_code varchar(200),
-  task_id numeric
+  task_id numeric,
+  PRIMARY KEY (task_id)
 );
 CREATE TABLE gm_api_task_log (
   create_by numeric,
@@ -1313,12 +1320,13 @@ CREATE TABLE gm_api_task_log (
   key varchar(200),
   log_code varchar(200),
   log_id numeric,
-  log_message varchar(200),
+  log_message varchar(2000),
   oper_date timestamp(0),
   start_date timestamp(0),
   task_id numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (log_id)
 );
 CREATE TABLE gm_douyin_acct (
   brand_id numeric,
@@ -1504,6 +1512,7 @@ CREATE TABLE gm_role (
   PRIMARY KEY (role_id)
 );
 CREATE TABLE gm_sys_dic (
+  dic_code varchar(50),
   dic_type numeric
 );
 CREATE TABLE gm_user (
@@ -1526,7 +1535,8 @@ CREATE TABLE gm_user (
 CREATE TABLE gr_api_config_task (
   config_id numeric,
   is_check numeric,
-  task_id numeric
+  task_id numeric,
+  PRIMARY KEY (config_id, task_id)
 );
 CREATE TABLE gr_org_pay_acct (
   acct_id numeric,
@@ -3892,17 +3902,12 @@ END $$;
 -- Oracle forms the SQL uses that neither PostgreSQL nor orafce has for these types. number || number
 -- (Oracle joins the texts): orafce casts numbers implicitly to both varchar2 and nvarchar2, so two of
 -- its operators fit; the nvarchar2 cast is kept for assignments only. EMPTY_BLOB(): an empty BLOB that
--- the client then writes. DECODE(expr, s1, r1, s2, r2) over numbers (NULL matches NULL).
+-- the client then writes. (DECODE becomes CASE in the data layer.)
 ALTER EXTENSION orafce DROP CAST (numeric AS nvarchar2);
 DROP CAST (numeric AS nvarchar2);
 CREATE CAST (numeric AS nvarchar2) WITH INOUT AS ASSIGNMENT;
 CREATE FUNCTION empty_blob() RETURNS bytea
 LANGUAGE sql IMMUTABLE AS $$ SELECT '\x'::bytea $$;
-CREATE FUNCTION decode(e numeric, s1 numeric, r1 numeric, s2 numeric, r2 numeric) RETURNS numeric
-LANGUAGE sql IMMUTABLE AS $$
-  SELECT CASE WHEN e = s1 OR (e IS NULL AND s1 IS NULL) THEN r1
-              WHEN e = s2 OR (e IS NULL AND s2 IS NULL) THEN r2 END
-$$;
 
 -- For the data layer: the rows a statement changed (Npgsql 4.1 does not read MERGE's count).
 CREATE FUNCTION ways_row_count(p_sql text) RETURNS integer
