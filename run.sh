@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds and runs the service on Mono with its PostgreSQL database and Redis, on this machine.
 #   ./run.sh start   installs what is missing, builds, starts everything and prints the service's address
-#   ./run.sh test    the same without the web server, then runs the tests: ends with "N passed, N failed"
+#   ./run.sh test    the same, then runs the tests (and stops everything): ends with "N passed, N failed"
 #   ./run.sh stop    stops what start left running
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -107,7 +107,7 @@ case "${1:-start}" in
     ;;
   test)
     trap '"$0" stop' EXIT
-    install; build; start_db; start_redis; start_platforms; local_config
+    install; build; start_db; start_redis; start_platforms; local_config; start_web
     dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
     runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
     set +e
@@ -122,7 +122,7 @@ case "${1:-start}" in
     [ "$((failed + errors))" -eq 0 ] && [ "$total" -gt 0 ]
     ;;
   stop)
-    [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -s stop || true
+    [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -s stop 2>/dev/null || true
     pkill -f "fastcgi-mono-server4.exe.*$FCGI_PORT" || true
     pkill -f "Platforms.exe $HOST:$STUB_PORT" || true
     redis-cli -h $HOST -p $REDIS_PORT shutdown nosave 2>/dev/null || true
