@@ -26,6 +26,7 @@ namespace TWays.Data
         private static readonly Regex DeleteNoFrom = new Regex(@"^\s*DELETE\s+(?!FROM\b)(?=[A-Za-z_])", I);
         private static readonly Regex BareLabel = new Regex(@"(?<=[\u0001)0-9])(\s+)(YEAR|MONTH|DAY|HOUR|MINUTE|SECOND)(?=\s*(,|\bFROM\b))", I);
         private static readonly Regex StopWord = new Regex(@"^(WHERE|WHEN|FROM|RETURNING)\b", I);
+        private static readonly Regex OuterJoin = new Regex(@"(\w+\.\w+)\s*=\s*(\w+)\.(\w+)\s*\(\+\)", I);
         private static readonly Regex StartWith = new Regex(@"\bFROM\s+([A-Za-z_][A-Za-z0-9_$.]*)\s+START\s+WITH\b", I);
         private static readonly Regex ConnectByPrior = new Regex(@"^CONNECT\s+BY\s+(PRIOR\s+)?(?:\w+\.)?(\w+)\s*=\s*(PRIOR\s+)?(?:\w+\.)?(\w+)", I);
 
@@ -34,6 +35,7 @@ namespace TWays.Data
             List<string> literals = new List<string>();
             string s = Mask(sql, literals);
             s = ConnectBy(s);
+            s = OuterJoins(s);
             s = DecodeToCase(s);
             s = SysDate.Replace(s, "LOCALTIMESTAMP(0)");
             s = NextVal.Replace(s, "nextval('$1')");
@@ -208,6 +210,49 @@ namespace TWays.Data
                 }
             }
             return s;
+        }
+
+        /// <summary>
+        /// "FROM x a, y b WHERE a.c = b.c(+) AND ..." becomes "FROM x a LEFT JOIN y b ON a.c = b.c WHERE 1 = 1 AND ...":
+        /// the table of the (+) side leaves the comma list of its FROM and is joined to the rest.
+        /// </summary>
+        private static string OuterJoins(string s)
+        {
+            for (Match m = OuterJoin.Match(s); m.Success; m = OuterJoin.Match(s))
+            {
+                int depth = Depth(s, m.Index), where = -1, from = -1;
+                for (int i = m.Index - 1; i >= 0 && from < 0; i--)
+                {
+                    if (Depth(s, i) != depth || (i > 0 && char.IsLetterOrDigit(s[i - 1]))) continue;
+                    if (where < 0 && Regex.IsMatch(s.Substring(i, Math.Min(6, s.Length - i)), @"^WHERE\b", I)) where = i;
+                    else if (where >= 0 && Regex.IsMatch(s.Substring(i, Math.Min(5, s.Length - i)), @"^FROM\b", I)) from = i + 4;
+                }
+                if (from < 0) return s;
+                List<string> items = new List<string>();
+                for (int i = from, d = 0, start = from; i <= where; i++)
+                {
+                    if (i < where && s[i] == '(') d++;
+                    else if (i < where && s[i] == ')') d--;
+                    else if (i == where || (s[i] == ',' && d == 0)) { items.Add(s.Substring(start, i - start).Trim()); start = i + 1; }
+                }
+                string alias = m.Groups[2].Value;
+                int joined = items.FindIndex(t => Regex.IsMatch(t, @"\b" + alias + "$", I));
+                if (joined < 0) return s;
+                string table = items[joined];
+                items.RemoveAt(joined);
+                string cond = m.Groups[1].Value + " = " + alias + "." + m.Groups[3].Value;
+                s = s.Substring(0, m.Index) + "1 = 1" + s.Substring(m.Index + m.Length);
+                s = s.Substring(0, from) + " " + string.Join(", ", items) + " LEFT JOIN " + table + " ON " + cond + " " + s.Substring(where);
+            }
+            return s;
+        }
+
+        /// <summary>How many parentheses are open at a position.</summary>
+        private static int Depth(string s, int at)
+        {
+            int depth = 0;
+            for (int i = 0; i < at; i++) depth += s[i] == '(' ? 1 : s[i] == ')' ? -1 : 0;
+            return depth;
         }
 
         /// <summary>
