@@ -49,6 +49,19 @@ start_db() {
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "create extension orafce"
   pg psql -h $HOST -p $PG_PORT -d $DB_NAME -qc "alter database $DB_NAME set search_path = public, oracle, pg_catalog"
   PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/schema.sql >/dev/null
+  PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -q -v ON_ERROR_STOP=1 -f db/data.sql >/dev/null
+  PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -qc "update gm_pay_account set ret_service = replace(ret_service, '127.0.0.1:8089', '$HOST:$STUB_PORT'); update gm_douyin_acct set other1 = replace(other1, '127.0.0.1:8089', '$HOST:$STUB_PORT')" >/dev/null
+}
+
+# The WeChat Pay client certificate, which the refund loads from D:\cert\apiclient_cert.p12 with the
+# merchant id as password: under MONO_IOMAP, D:/cert/ in the working folder (the tests': tests/bin).
+cert() {
+  if [ ! -f "$RUN/apiclient_cert.p12" ]; then
+    openssl req -x509 -newkey rsa:2048 -nodes -keyout "$RUN/cert.key" -out "$RUN/cert.pem" -days 3650 -subj /CN=soldafen 2>/dev/null
+    openssl pkcs12 -export -legacy -in "$RUN/cert.pem" -inkey "$RUN/cert.key" -out "$RUN/apiclient_cert.p12" -passout "pass:$(
+      PGPASSWORD=$DB_PASSWORD psql -h $HOST -p $PG_PORT -U $DB_USER -d $DB_NAME -tAc "select partner from gm_pay_account where acct_id = 1")"
+  fi
+  for dir in . tests/bin; do mkdir -p "$dir/D:/cert" && cp "$RUN/apiclient_cert.p12" "$dir/D:/cert/"; done
 }
 
 start_redis() {
@@ -100,12 +113,12 @@ start_web() {
 
 case "${1:-start}" in
   start)
-    install; build; start_db; start_redis; start_platforms; local_config; start_web
+    install; build; start_db; cert; start_redis; start_platforms; local_config; start_web
     echo "Service: http://$HOST:$HTTP_PORT/WebService.asmx  http://$HOST:$HTTP_PORT/ApiService.asmx"
     ;;
   test)
     trap '"$0" stop' EXIT
-    install; build; start_db; start_redis; start_platforms; local_config
+    install; build; start_db; cert; start_redis; start_platforms; local_config
     dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly\;NoSummary
     runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
     set +e

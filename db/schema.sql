@@ -653,12 +653,81 @@ CREATE TABLE dt_sheet_voucher_dtl (
   voucher_type numeric,
   PRIMARY KEY (flow_id)
 );
+CREATE TABLE et_after_sales_detail (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  item_code varchar(50),
+  master_id numeric NOT NULL,
+  order_id numeric,
+  other1 varchar(100),
+  real_price numeric,
+  real_qty numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE et_after_sales_master (
+  create_by numeric,
+  create_date timestamp(0),
+  master_id numeric,
+  org_id numeric,
+  other1 varchar(100) NOT NULL,
+  sheet_amt numeric,
+  sheet_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
+);
 CREATE TABLE et_product_detail (
-  master_id numeric
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  item_code varchar(50),
+  master_id numeric NOT NULL,
+  order_id numeric,
+  other1 varchar(100),
+  qty numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE et_product_master (
+  create_by numeric,
+  create_date timestamp(0),
   master_id numeric,
-  pkg_bn varchar(200)
+  other1 varchar(100),
+  pkg_bn varchar(200) NOT NULL,
+  pkg_name varchar(200),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
+);
+CREATE TABLE et_sales_detail (
+  create_by numeric,
+  create_date timestamp(0),
+  flow_id numeric,
+  item_code varchar(50),
+  master_id numeric NOT NULL,
+  order_id numeric,
+  other1 varchar(100),
+  real_price numeric,
+  real_qty numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE et_sales_master (
+  create_by numeric,
+  create_date timestamp(0),
+  master_id numeric,
+  org_id numeric,
+  other1 varchar(100) NOT NULL,
+  sheet_amt numeric,
+  sheet_date timestamp(0),
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE fm_org_acct (
   acct_code varchar(200),
@@ -1086,9 +1155,14 @@ CREATE TABLE gm_api_task_log (
   update_date timestamp(0)
 );
 CREATE TABLE gm_douyin_acct (
+  acct_id numeric,
+  app_key varchar(200),
+  app_secret varchar(200),
   brand_id numeric,
   num1 numeric,
-  status numeric
+  other1 varchar(200),
+  status numeric,
+  PRIMARY KEY (acct_id)
 );
 CREATE TABLE gm_douyin_online_org (
   org_id numeric,
@@ -1225,16 +1299,17 @@ CREATE TABLE gm_pay_account (
   acct_id numeric,
   acct_name varchar(200),
   acct_type numeric,
-  auth_key numeric,
-  cal_service numeric,
-  crt_service numeric,
-  oth_service numeric,
+  auth_key varchar(200),
+  cal_service varchar(200),
+  crt_service varchar(200),
+  oth_service varchar(200),
   partner varchar(200),
-  qry_service numeric,
-  ret_service numeric,
+  qry_service varchar(200),
+  ret_service varchar(200),
   seller_email varchar(200),
   status numeric,
-  subject varchar(200)
+  subject varchar(200),
+  PRIMARY KEY (acct_id)
 );
 CREATE TABLE gm_pos_sync_sap_log (
   create_by numeric,
@@ -2044,10 +2119,17 @@ CREATE TABLE lt_alipay_flow (
   update_date timestamp(0)
 );
 CREATE TABLE lt_deposit_org_detail (
+  create_by numeric,
+  create_date timestamp(0),
   flow_id numeric,
-  master_id numeric,
+  master_id numeric NOT NULL,
+  memo varchar(200),
   oper_date timestamp(0),
-  real_amt numeric
+  order_id numeric,
+  real_amt numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE lt_deposit_org_flow (
   create_by numeric,
@@ -2064,6 +2146,22 @@ CREATE TABLE lt_deposit_org_flow (
   target_id numeric,
   update_by numeric,
   update_date timestamp(0)
+);
+CREATE TABLE lt_deposit_org_master (
+  audit_by numeric,
+  audit_date timestamp(0),
+  create_by numeric,
+  create_date timestamp(0),
+  master_id numeric,
+  memo varchar(200),
+  oper_status numeric NOT NULL,
+  real_amt numeric,
+  sheet_code varchar(50) NOT NULL,
+  sheet_type numeric NOT NULL,
+  target_id numeric NOT NULL,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (master_id)
 );
 CREATE TABLE lt_deposit_org_status_log (
   create_by numeric,
@@ -2114,6 +2212,41 @@ CREATE TABLE lt_pos_bat_proc_rec (
   update_by numeric,
   update_date timestamp(0)
 );
+CREATE TABLE lt_pos_deposit_flow (
+  create_by numeric,
+  create_date timestamp(0),
+  cust_name varchar(100),
+  cust_phone varchar(50),
+  deposit_amt numeric NOT NULL,
+  flow_by numeric,
+  flow_date timestamp(0),
+  flow_id numeric,
+  memo varchar(200),
+  pay_date timestamp(0),
+  pay_sheet_code varchar(50),
+  pos_id numeric,
+  sheet_code varchar(50) NOT NULL,
+  storage_id numeric,
+  update_by numeric,
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE lt_pos_offline_pay_flow (
+  encrypt_code varchar(50),
+  flow_by numeric,
+  flow_date timestamp(0),
+  flow_id numeric,
+  offline_code varchar(50),
+  order_id numeric NOT NULL,
+  pay_amt numeric,
+  pay_way numeric NOT NULL,
+  pos_id numeric NOT NULL,
+  sale_amt numeric,
+  sale_way numeric NOT NULL,
+  sheet_code varchar(50) NOT NULL,
+  storage_id numeric NOT NULL,
+  PRIMARY KEY (flow_id)
+);
 CREATE TABLE lt_pos_offline_proc_rec (
   create_by numeric,
   create_date timestamp(0),
@@ -2124,20 +2257,53 @@ CREATE TABLE lt_pos_offline_proc_rec (
   update_by numeric,
   update_date timestamp(0)
 );
-CREATE TABLE lt_pos_offline_sale_flow (
+CREATE TABLE lt_pos_offline_prom_flow (
+  flow_date timestamp(0),
+  flow_id numeric,
   item_id numeric,
+  offline_code varchar(50),
+  order_id numeric NOT NULL,
+  pre_amt numeric,
+  pre_way numeric,
+  sheet_code varchar(50) NOT NULL,
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE lt_pos_offline_sale_flow (
+  encrypt_code varchar(50),
+  flow_by numeric,
+  flow_date timestamp(0),
+  flow_id numeric,
+  item_id numeric NOT NULL,
   num2 numeric,
+  offline_code varchar(50),
+  order_id numeric NOT NULL,
+  pos_id numeric NOT NULL,
+  real_qty numeric,
+  sale_way numeric NOT NULL,
+  storage_id numeric NOT NULL,
+  valid_price numeric,
   place_id numeric,
   purchase_tax numeric,
   return_rate numeric,
   return_type numeric,
   sales_tax numeric,
-  sheet_code varchar(200),
+  sheet_code varchar(50) NOT NULL,
   spec numeric,
   sup_id numeric,
   sup_rate numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE lt_pos_offline_split_flow (
+  flow_date timestamp(0),
+  flow_id numeric,
+  item_id numeric,
+  offline_code varchar(50),
+  order_id numeric,
+  sheet_code varchar(50) NOT NULL,
+  split_amt numeric,
+  PRIMARY KEY (flow_id)
 );
 CREATE TABLE lt_pos_pay_flow (
   coin_id numeric,
@@ -2336,6 +2502,22 @@ CREATE TABLE lt_pos_sale_flow (
   update_by numeric,
   update_date timestamp(0),
   valid_price numeric,
+  PRIMARY KEY (flow_id)
+);
+CREATE TABLE lt_pos_split_flow (
+  cate_id numeric,
+  create_by numeric,
+  create_date timestamp(0),
+  flow_by numeric,
+  flow_date timestamp(0),
+  flow_id numeric,
+  item_id numeric,
+  memo varchar(200),
+  order_id numeric,
+  sheet_code varchar(50) NOT NULL,
+  split_amt numeric,
+  update_by numeric,
+  update_date timestamp(0),
   PRIMARY KEY (flow_id)
 );
 CREATE TABLE lt_pos_sync_sap (
@@ -3117,9 +3299,9 @@ CREATE TABLE vm_card_info (
   last_pay_org numeric,
   last_sale_date timestamp(0),
   last_sale_org numeric,
-  now_amt numeric,
+  now_amt varchar(200),
   now_point numeric,
-  now_rebate_amt numeric,
+  now_rebate_amt varchar(200),
   rank_id numeric,
   rebate_amt numeric,
   refer_card_id numeric,
@@ -3277,8 +3459,9 @@ CREATE SEQUENCE seq_gm_elm_org_item_stock;
 CREATE SEQUENCE seq_gm_mt_org_item_set;
 CREATE SEQUENCE seq_gm_mt_org_item_stock;
 CREATE SEQUENCE seq_lt_online_pay_rec_bak;
-CREATE SEQUENCE seq_lt_pos_pay_flow;
-CREATE SEQUENCE seq_lt_pos_sale_flow;
+-- The online orders number their POS flows from these, the POS from s_lt_pos_*: a range apart.
+CREATE SEQUENCE seq_lt_pos_pay_flow START 1000000000;
+CREATE SEQUENCE seq_lt_pos_sale_flow START 1000000000;
 CREATE SEQUENCE seq_lt_umspay_flow;
 CREATE SEQUENCE s_bat_code;
 CREATE SEQUENCE s_bm_color;
@@ -3453,6 +3636,38 @@ LANGUAGE sql AS $$
   ON CONFLICT (sheet_type, code_date) DO UPDATE SET last_no = n.last_no + 1
   RETURNING n.sheet_type || substr(n.code_date, 3) || lpad(n.last_no::text, 5, '0')
 $$;
+
+-- POS sheet numbers: the POS id, the day and a running number of that POS and day, or ERROR for
+-- a POS not active in LM_POS_INFO (the deployment's own numbering rule is not in the repository).
+CREATE FUNCTION pr_get_pos_sheet_code(p_pos_id varchar, p_user_id varchar, OUT p_sheet_code varchar)
+LANGUAGE plpgsql AS $$
+BEGIN
+  IF NOT EXISTS (SELECT 1 FROM lm_pos_info WHERE pos_id::text = p_pos_id AND status = 1) THEN
+    p_sheet_code := 'ERROR';
+    RETURN;
+  END IF;
+  INSERT INTO gm_sheet_code_no AS n (sheet_type, code_date, last_no)
+  VALUES ('POS' || p_pos_id, to_char(localtimestamp, 'YYYYMMDD'), 1)
+  ON CONFLICT (sheet_type, code_date) DO UPDATE SET last_no = n.last_no + 1
+  RETURNING p_pos_id || substr(n.code_date, 3) || lpad(n.last_no::text, 4, '0') INTO p_sheet_code;
+END $$;
+
+-- FN_PWDOFKEY(text, key, mode): mode 0 encrypts a stored-value amount with the key, mode 1 decrypts
+-- it. The deployment's cipher is not in the repository: this stand-in XORs the UTF-8 bytes with
+-- the key's and writes them as hex.
+CREATE FUNCTION fn_pwdofkey(p_text varchar, p_key varchar, p_mode numeric) RETURNS varchar
+LANGUAGE plpgsql IMMUTABLE AS $$
+DECLARE
+  k bytea := convert_to(p_key, 'UTF8');
+  b bytea;
+BEGIN
+  IF p_text IS NULL THEN RETURN NULL; END IF;
+  b := CASE WHEN p_mode = 0 THEN convert_to(p_text, 'UTF8') ELSE decode(p_text, 'hex') END;
+  FOR i IN 0 .. length(b) - 1 LOOP
+    b := set_byte(b, i, get_byte(b, i) # get_byte(k, i % length(k)));
+  END LOOP;
+  RETURN CASE WHEN p_mode = 0 THEN encode(b, 'hex') ELSE convert_from(b, 'UTF8') END;
+END $$;
 
 -- FN_GETPINYIN: the pinyin initials of a text's Chinese characters (by the ICU Chinese collation),
 -- other characters upper-cased; the mnemonic codes of names.

@@ -3442,6 +3442,21 @@ namespace Soldafen.Service
         }
         #endregion
 
+        #region 抖音
+        /// <summary>
+        /// 抖音订单保存
+        /// </summary>
+        /// <param name="lsData"></param>
+        /// <returns></returns>
+        [WebMethod(Description = "抖音订单保存")]
+        [SoapHeader("msgSoap", Direction = SoapHeaderDirection.InOut)]
+        public string SaveAgreeOrRefuseDyOrder(byte[] lsData)
+        {
+            Soldafen.Service.DBAccess.OnlineOrder.BusiManage.SaveAgreeOrRefuseDyOrder(TWays.Utils.DecompressionList(lsData));
+            return "1";
+        }
+        #endregion
+
         #region Redis缓存
         /// <summary>
         /// 根据Redis的KEY返回VALUE

@@ -282,7 +282,7 @@ namespace TWays.Data
             using (DbCommand cmd = conn.CreateCommand())
             {
                 cmd.Transaction = tx;
-                cmd.CommandText = pg ? OracleSql.Rewrite(sql) : sql;
+                cmd.CommandText = pg ? OracleSql.Rewrite(args == null ? sql : OracleSql.Positional(sql, args.Length)) : sql;
                 for (int i = 0; args != null && i < args.Length; i++) cmd.Parameters.Add(Parameter(cmd, i + 1, args[i]));
                 if (tx == null || !pg) return action(cmd);
                 using (DbCommand sp = conn.CreateCommand())

@@ -3,6 +3,7 @@
 // literals are masked first, so nothing inside them changes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -23,6 +24,7 @@ namespace TWays.Data
         private static readonly Regex FromSubSelect = new Regex(@"\bFROM\s*\(", I);
         private static readonly Regex ClauseEnd = new Regex(@"^\s*(\)|$|WHERE\b|GROUP\b|ORDER\b|UNION\b|;)", I);
         private static readonly Regex StopWord = new Regex(@"^(WHERE|WHEN|FROM|RETURNING)\b", I);
+        private static readonly Regex Placeholder = new Regex(@"(?<![:\w]):(\d+)\b");
 
         public static string Rewrite(string sql)
         {
@@ -37,6 +39,20 @@ namespace TWays.Data
             s = Limit(s);
             s = AliasSubSelects(s);
             return Unmask(s, literals);
+        }
+
+        /// <summary>
+        /// Oracle binds by position: a statement that repeats a placeholder name and is given one
+        /// value for each placeholder gets its placeholders numbered in order (":1 ... :1" -> ":1 ... :2").
+        /// </summary>
+        public static string Positional(string sql, int values)
+        {
+            List<string> literals = new List<string>();
+            string s = Mask(sql, literals);
+            MatchCollection ms = Placeholder.Matches(s);
+            if (ms.Count != values || ms.Cast<Match>().Select(m => m.Value).Distinct().Count() == ms.Count) return sql;
+            int n = 0;
+            return Unmask(Placeholder.Replace(s, m => ":" + ++n), literals);
         }
 
         /// <summary>Literals become \u0001n\u0001; the empty literal, which Oracle reads as NULL, becomes NULL.</summary>

@@ -269,7 +269,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             if (!string.IsNullOrEmpty(strResult))
             {
                 JObject ValidateErrors = (JObject)JsonConvert.DeserializeObject(strResult);
-                string data = Utils.ToString(ValidateErrors["data"]);
+                string data = Utils.ToStringNew(ValidateErrors["data"]);
                 if (!string.IsNullOrEmpty(data))
                 {
                     JObject dataObj = (JObject)JsonConvert.DeserializeObject(data);

@@ -67,6 +67,7 @@ namespace Soldafen.Service.DBAccess.Pos
 			Reader.Read();
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.Load(Reader);
+			WebResponse.Close();
 			string strMsgTmp = string.Empty;
 			XmlNode node = xmlDoc.SelectSingleNode("xml/return_code");
 			if (node != null)
