@@ -95,7 +95,8 @@ INSERT INTO gm_api_task (task_id, task_code, class_name, is_rec_log, status) VAL
 -- The configuration may call every task.
 INSERT INTO gr_api_config_task (config_id, task_id, is_check) SELECT 1, task_id, 1 FROM gm_api_task;
 
--- (stubs/Platforms); run.sh puts this machine's STUB_PORT into them after loading.
+-- The outside services' addresses point at the stand-in (stubs/Platforms); run.sh puts this
+-- machine's STUB_PORT into them after loading.
 
 -- WeChat Pay: the merchant account (ACCT_TYPE 2) of the stores' refunds, used by store 1001.
 INSERT INTO gm_pay_account (acct_id, acct_code, acct_name, acct_type, partner, seller_email, auth_key, subject,
