@@ -82,6 +82,7 @@ local_config() {
   <add key="ElmServiceUrl" value="http://$HOST:$HTTP_PORT" />
   <add key="MtServiceUrl" value="http://$HOST:$HTTP_PORT" />
   <add key="ELMUrl" value="http://$HOST:$STUB_PORT/elm/" />
+  <add key="ELMOAuthUrl" value="http://$HOST:$STUB_PORT/elm/oauth/token" />
   <add key="MTUrl" value="http://$HOST:$STUB_PORT/mt/" />
   <add key="SAP_API_URL" value="http://$HOST:$STUB_PORT/sap/{0}" />
 </appSettings>

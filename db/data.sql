@@ -109,3 +109,12 @@ INSERT INTO gr_org_pay_acct (org_id, acct_id, acct_type, is_check) VALUES (1001,
 -- Douyin life-service: the app account of brand 1, OTHER1 the API's base address.
 INSERT INTO gm_douyin_acct (acct_id, brand_id, app_key, app_secret, num1, other1, status)
 VALUES (1, 1, 'awsoldafen0001', '5f1c8d9e2b7a4c36a0e1f2d3c4b5a697', 0, 'http://127.0.0.1:8089/douyin', 1);
+
+-- Ele.me: the open-platform app of brand 1 (APP_ID is the platform's source, numeric as the tasks'
+-- filters need); its API and OAuth addresses are the ELMUrl and ELMOAuthUrl settings. The online
+-- payment (9010) and platform red packet (9000) pay ways its POS sales are paid by.
+INSERT INTO gm_elm_acct (elm_id, elm_name, brand_id, app_id, app_secret, access_token, status)
+VALUES (1, '饿了么', 1, '35711', '9a3c6e1f0b2d4857a6c9e3f1d2b4a687', 'elmtoken0001soldafen', 1);
+INSERT INTO bm_base_code (code_id, type_id, code_code, code_name, is_default, is_visible, status) VALUES
+  (10069010, 1006, '9010', '饿了么在线支付', 0, 1, 1),
+  (10069000, 1006, '9000', '饿了么红包', 0, 1, 1);

@@ -4134,3 +4134,7 @@ BEGIN
   GET DIAGNOSTICS n = ROW_COUNT;
   RETURN n;
 END $$;
+
+-- TO_NUMBER(SYSDATE - d): Oracle's date difference is a number of days, PostgreSQL's an interval.
+CREATE FUNCTION to_number(p_days interval) RETURNS numeric
+LANGUAGE sql IMMUTABLE AS $$ SELECT extract(epoch FROM p_days) / 86400 $$;

@@ -43,6 +43,7 @@ namespace Soldafen.OnlineOrder
             Stream s = response.GetResponseStream();
             StreamReader streamReader = new StreamReader(s, Encoding.UTF8);
             string returnData = streamReader.ReadToEnd();
+            response.Close();
             //修正ASCII码编写的字符串转换特殊字符问题
             returnData = Unicode2String(returnData);
             return returnData;
@@ -333,7 +334,7 @@ namespace Soldafen.OnlineOrder
             string resultStr = string.Empty;
             try
             {
-                string url = "https://api-be.ele.me/";
+                string url = System.Configuration.ConfigurationManager.AppSettings["ELMUrl"] ?? "https://api-be.ele.me/";
 
                 IDictionary<string, string> parameters = new Dictionary<string, string>();
                 parameters.Add("access_token", accessToken);
@@ -448,7 +449,7 @@ namespace Soldafen.OnlineOrder
         /// <returns></returns>
         public static string GetAccessToken(string appId, string appSecret, string code)
         {
-            string postUrl = "https://open-auth.ele.me/oauth/token";
+            string postUrl = System.Configuration.ConfigurationManager.AppSettings["ELMOAuthUrl"] ?? "https://open-auth.ele.me/oauth/token";
             // The secret and code go in the form body unencoded, so values containing "&" or "="
             // would split the form.
             string postDataStr = "grant_type=authorization_code&need_refresh_token=true&client_id=" + appId + "&client_secret=" + appSecret + "&code=" + code;
@@ -477,7 +478,7 @@ namespace Soldafen.OnlineOrder
         /// <returns></returns>
         public static string RefreshAccessToken(string appId, string appSecret, string refreshToken)
         {
-            string postUrl = "https://open-auth.ele.me/oauth/token";
+            string postUrl = System.Configuration.ConfigurationManager.AppSettings["ELMOAuthUrl"] ?? "https://open-auth.ele.me/oauth/token";
             string postDataStr = "grant_type=refresh_token&client_id=" + appId + "&client_secret=" + appSecret + "&refresh_token=" + refreshToken;
 
             // Both the secret and the refresh token are masked in the log line.

@@ -70,7 +70,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 // as text, and body holds errno, error and data. Each layer is
                                 // re-parsed from its string form.
                                 JObject jobj = (JObject)JsonConvert.DeserializeObject(result);
-                                string body = Utils.ToString(jobj["body"]);
+                                string body = Utils.ToStringNew(jobj["body"]);
 
                                 JObject jobjBody = (JObject)JsonConvert.DeserializeObject(body);
                                 string errno = Utils.ToString(jobjBody["errno"]);
@@ -79,13 +79,13 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 // platform's error text and rejects the order.
                                 if (errno == "0")//业务执行成功
                                 {
-                                    string data = Utils.ToString(jobjBody["data"]);
+                                    string data = Utils.ToStringNew(jobjBody["data"]);
                                     if (!string.IsNullOrEmpty(data))
                                     {
                                         JObject jobjData = (JObject)JsonConvert.DeserializeObject(data);
                                         emaster.Add();
 
-                                        string shop = Utils.ToString(jobjData["shop"]);
+                                        string shop = Utils.ToStringNew(jobjData["shop"]);
                                         //门店信息
                                         if (!string.IsNullOrEmpty(shop))
                                         {
@@ -117,7 +117,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         if (bflag)
                                         {
                                             //用户属性
-                                            string user = Utils.ToString(jobjData["user"]);
+                                            string user = Utils.ToStringNew(jobjData["user"]);
                                             if (!string.IsNullOrEmpty(user))
                                             {
                                                 JObject jobjUser = (JObject)JsonConvert.DeserializeObject(user);
@@ -152,7 +152,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         if (bflag)
                                         {
                                             //订单属性
-                                            string order = Utils.ToString(jobjData["order"]);
+                                            string order = Utils.ToStringNew(jobjData["order"]);
                                             if (!string.IsNullOrEmpty(order))
                                             {
                                                 JObject jobjOrder = (JObject)JsonConvert.DeserializeObject(order);
@@ -352,7 +352,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         if (bflag)
                                         {
                                             //配送信息
-                                            string discount = Utils.ToString(jobjData["discount"]);
+                                            string discount = Utils.ToStringNew(jobjData["discount"]);
                                             // An empty discount value rejects the whole order. An
                                             // empty JSON array "[]" is not empty as a string, so
                                             // it passes and both delivery fees stay 0.
@@ -384,7 +384,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         if (bflag)
                                         {
                                             //订单项
-                                            string products = Utils.ToString(jobjData["products"]);
+                                            string products = Utils.ToStringNew(jobjData["products"]);
                                             if (!string.IsNullOrEmpty(products))
                                             {
                                                 JArray jarrProducts = JArray.Parse(products);

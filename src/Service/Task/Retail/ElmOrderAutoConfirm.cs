@@ -152,10 +152,7 @@ namespace Soldafen.Service.Task.Retail
                             s_accessToken = Utils.ToString(acctDrs[0]["ACCESS_TOKEN"]);
 
                             nonce_str = System.Guid.NewGuid().ToString().ToUpper();
-                            // The order id is inserted into the JSON text unescaped; this string
-                            // is what OrderConfirm receives as its sign argument.
-                            sign = "{\"order_id\":\"" + orderID + "\"}";
-                            response = ElmHelper.OrderConfirm(s_appId, s_appSecret, s_accessToken, nonce_str, sign);
+                            response = ElmHelper.OrderConfirm(s_appId, s_appSecret, s_accessToken, nonce_str, orderID);
 
                             // "1" marks a call that returned but was not accepted; it becomes "2"
                             // only when the inner errno is "0".
@@ -166,7 +163,7 @@ namespace Soldafen.Service.Task.Retail
                                 // The reply nests JSON as a string: the outer "body" is parsed a
                                 // second time to reach errno.
                                 JObject jsonFirst = (JObject)JsonConvert.DeserializeObject(response);
-                                string body = Utils.ToString(jsonFirst["body"]);
+                                string body = Utils.ToStringNew(jsonFirst["body"]);
                                 JObject jsonSecond = (JObject)JsonConvert.DeserializeObject(body);
                                 string errno = Utils.ToString(jsonSecond["errno"]);
                                 if (errno == "0")

@@ -154,7 +154,7 @@ namespace Soldafen.Service.Task.Retail
                                 // The outer reply's "body" is itself a JSON string and must be
                                 // parsed again.
                                 JObject jsonFirst = (JObject)JsonConvert.DeserializeObject(response);
-                                string body = Utils.ToString(jsonFirst["body"]);
+                                string body = Utils.ToStringNew(jsonFirst["body"]);
                                 JObject jsonSecond = (JObject)JsonConvert.DeserializeObject(body);
                                 string errno = Utils.ToString(jsonSecond["errno"]);
                                 if (errno == "0")
