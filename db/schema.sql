@@ -3052,7 +3052,8 @@ CREATE TABLE ot_elmordern_master (
   voucher_code varchar(50),
   voucher_id numeric,
   work_status numeric,
-  PRIMARY KEY (master_id)
+  PRIMARY KEY (master_id),
+  UNIQUE (order_id)
 );
 CREATE TABLE ot_elmordern_pick (
   confirm_status numeric NOT NULL,
@@ -3110,7 +3111,8 @@ CREATE TABLE ot_elmplat_master (
   platform_shop_id numeric,
   update_by numeric,
   update_date timestamp(0),
-  PRIMARY KEY (master_id)
+  PRIMARY KEY (master_id),
+  UNIQUE (order_id)
 );
 CREATE TABLE ot_elmplat_service_err_log (
   create_by numeric,

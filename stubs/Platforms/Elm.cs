@@ -2,7 +2,7 @@
 // JSON {source, secret, access_token?, code?}: the app's secret, a token it accepts and an
 // authorisation code it may exchange once), orders (POST /elm/test/orders, {source, data}: data as
 // order.get answers it), refunds (POST /elm/test/reverse, {order_id, merchant_income,
-// base_logistics_amount, reverse}: one entry of order.reverse.query's reverse_order_list) and a shop's
+// base_logistics_amount, reverse}: an entry of order.reverse.query's reverse_order_list, replacing the one of its refund_order_id) and a shop's
 // items with their stock (POST /elm/test/stock, {shop_id, stocks: {upc: qty}}); GET /elm/test/orders/<id>
 // and /elm/test/stock/<shop> show what it holds. It answers the open API (POST /elm/, the form fields
 // source, cmd, body, ticket, timestamp, version, encrypt, access_token and sign, the upper-case MD5 of
@@ -61,7 +61,9 @@ namespace Platforms
                         order = Orders[(string)req["order_id"]];
                         order.Reverse["merchant_income"] = req["merchant_income"];
                         order.Reverse["base_logistics_amount"] = req["base_logistics_amount"];
-                        ((JArray)order.Reverse["reverse_order_list"]).Add(req["reverse"]);
+                        JArray list = (JArray)order.Reverse["reverse_order_list"];
+                        foreach (JToken old in list.Where(r => (string)r["refund_order_id"] == (string)req["reverse"]["refund_order_id"]).ToList()) old.Remove();
+                        list.Add(req["reverse"]);
                         return "ok";
                     case "test/stock":
                         req = JObject.Parse(body);

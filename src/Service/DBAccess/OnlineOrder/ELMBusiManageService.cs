@@ -141,8 +141,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 try
                 {
                     //备份文件夹名
-                    string parentDir = info.FullName.Replace(string.Format("\\{0}", info.Name), "");
-                    string folderName = parentDir.Substring(parentDir.LastIndexOf("\\") + 1);
+                    string folderName = info.Directory.Name;
                     //文件名：cmd#guid.dat
                     string[] fileName = info.Name.Replace(".dat", "").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                     if (fileName.Length != 2)//了避免饿了么文件未写完就读取文件解析而抛出异常，议约定文件格式为cmd#guid.dat

@@ -390,7 +390,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             // The body is a JSON string inside the response, so it is parsed
                             // again. Any parse error is caught and logged, and false is returned.
                             JObject msgInfo = (JObject)JsonConvert.DeserializeObject(reverseData);
-                            string body = Utils.ToString(msgInfo["body"]);
+                            string body = Utils.ToStringNew(msgInfo["body"]);
                             JObject body_jo = (JObject)JsonConvert.DeserializeObject(body);
 
                             string errno = Utils.ToString(body_jo["errno"]);
@@ -398,7 +398,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             // and returns false.
                             if (errno == "0")
                             {
-                                string data = Utils.ToString(body_jo["data"]);
+                                string data = Utils.ToStringNew(body_jo["data"]);
                                 if (!string.IsNullOrEmpty(data))
                                 {
                                     JObject data_jo = (JObject)JsonConvert.DeserializeObject(data);
@@ -410,7 +410,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                     // yields 0.
                                     shopFeeNow = Utils.ConvertToDecimal(merchant_income)/100;
                                     baseLogisticsFee= Utils.ConvertToDecimal(base_logistics_amount) / 100;
-                                    string reverse_order_list = Utils.ToString(data_jo["reverse_order_list"]);
+                                    string reverse_order_list = Utils.ToStringNew(data_jo["reverse_order_list"]);
                                     if (!string.IsNullOrEmpty(reverse_order_list))
                                     {
                                         JArray reverse_order = JArray.Parse(reverse_order_list);
@@ -485,8 +485,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
 
         private static void OrderReverseSave(IDataAccess ada, DataRow drOrder, string orderId, string refundId, string refundMasterId, string masterId, decimal operType, string guid, JObject joReverse, string cmd, ref DataRow drRefund, ref DataRow[] refundDetail,out decimal is_refund_all)
         {
-            string return_goods_info = Utils.ToString(joReverse["return_goods_info"]);
-            string sub_reverse_order_list = Utils.ToString(joReverse["sub_reverse_order_list"]);
+            string return_goods_info = Utils.ToStringNew(joReverse["return_goods_info"]);
+            string sub_reverse_order_list = Utils.ToStringNew(joReverse["sub_reverse_order_list"]);
             //主单信息
             string operator_role = Utils.ToString(joReverse["operator_role"]);//退款发起人角色
             string scene = Utils.ToString(joReverse["scene"]);//商家提供退款理由

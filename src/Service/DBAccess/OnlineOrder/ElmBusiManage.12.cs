@@ -236,7 +236,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (!string.IsNullOrEmpty(responseStr))
                 {
                     JObject json = (JObject)JsonConvert.DeserializeObject(responseStr);
-                    string body = Utils.ToString(json["body"]);
+                    string body = Utils.ToStringNew(json["body"]);
                     JObject bodyJson = (JObject)JsonConvert.DeserializeObject(body);
                     string errno = Utils.ToString(bodyJson["errno"]);
                     if (errno == "0")
@@ -250,13 +250,13 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         //settled_merchant_commission_amount Int    已结算的商户佣金              settledCommissionAmount
                         //base_logistics_amount  Int   基础运费金额                         baseFreightAmount
                         //pay_channel_fee	       int 支付通道手续费             payChannelFee
-                        string data = Utils.ToString(bodyJson["data"]);//单位都是分
+                        string data = Utils.ToStringNew(bodyJson["data"]);//单位都是分
                         // When errno is 0 but data is empty, nothing is logged and the method
                         // returns a failure with an empty message.
                         if (!string.IsNullOrEmpty(data))
                         {
                             JObject dataJson = (JObject)JsonConvert.DeserializeObject(data);
-                            string reverseOrderList = Utils.ToString(dataJson["reverse_order_list"]);
+                            string reverseOrderList = Utils.ToStringNew(dataJson["reverse_order_list"]);
                             string trueOrderId = Utils.ToString(dataJson["order_id"]);
                             string withoutUserRedPacket = Utils.ToString(dataJson["remain_total_price"]);
                             string userActualPay = Utils.ToString(dataJson["remain_user_total_amount"]);

@@ -441,7 +441,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                     // response missing either level throws, and the per-file catch
                                     // logs it.
                                     JObject joResult = (JObject)JsonConvert.DeserializeObject(response);
-                                    string body = Utils.ToString(joResult["body"]);
+                                    string body = Utils.ToStringNew(joResult["body"]);
                                     JObject joBody = (JObject)JsonConvert.DeserializeObject(body);
                                     string errno = Utils.ToString(joBody["errno"]);
                                     if (errno == "0")
@@ -654,7 +654,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
         {
             string dataDir = Path.Combine(Utils.GetRootPath(), "ElmCsvLog");
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            string error = Utils.ToString(joBody["error"]);
+            string error = Utils.ToStringNew(joBody["error"]);
             error = Regex.Unescape(error);
             try
             {
@@ -663,7 +663,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (error.Contains("failed_list"))
                 {
                     JObject joError = (JObject)JsonConvert.DeserializeObject(error);
-                    string failedList = Utils.ToString(joError["failed_list"]);
+                    string failedList = Utils.ToStringNew(joError["failed_list"]);
                     string content = string.Empty;
                     foreach (JObject joItem in JArray.Parse(failedList).Children())
                     {

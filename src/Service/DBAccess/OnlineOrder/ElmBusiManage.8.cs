@@ -330,14 +330,14 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     #region  处理判断返回信息
                     JObject jo = (JObject)JsonConvert.DeserializeObject(orJson);
 
-                    string body = Utils.ToString(jo["body"]);
+                    string body = Utils.ToStringNew(jo["body"]);
 
                     JObject joBody = (JObject)JsonConvert.DeserializeObject(body);
                     string errorCode = Utils.ToString(joBody["errno"]);
 
                     if (errorCode == "0")
                     {
-                        string data = Utils.ToString(joBody["data"]);
+                        string data = Utils.ToStringNew(joBody["data"]);
                         if (!string.IsNullOrEmpty(data))
                         {
                             JObject dataJo = (JObject)JsonConvert.DeserializeObject(data);
@@ -374,18 +374,18 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         #region  处理判断返回信息
                                         jo = (JObject)JsonConvert.DeserializeObject(orJson);
 
-                                        body = Utils.ToString(jo["body"]);
+                                        body = Utils.ToStringNew(jo["body"]);
 
                                         joBody = (JObject)JsonConvert.DeserializeObject(body);
                                         errorCode = Utils.ToString(joBody["errno"]);
 
                                         if (errorCode == "0")
                                         {
-                                            data = Utils.ToString(joBody["data"]);
+                                            data = Utils.ToStringNew(joBody["data"]);
                                             if (!string.IsNullOrEmpty(data))
                                             {
                                                 dataJo = (JObject)JsonConvert.DeserializeObject(data);
-                                                string orList = Utils.ToString(dataJo["list"]);
+                                                string orList = Utils.ToStringNew(dataJo["list"]);
                                                 if (!string.IsNullOrEmpty(orList))
                                                 {
                                                     JArray orListJa = JArray.Parse(orList);

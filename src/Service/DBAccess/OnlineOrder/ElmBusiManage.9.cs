@@ -56,19 +56,19 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             // a string, which holds "errno" and "data", and "data" holds "order"
                             // and "shop" as strings again; each layer is parsed on its own.
                             JObject priData = (JObject)JsonConvert.DeserializeObject(orderGet);
-                            string body = Utils.ToString(priData["body"]);
+                            string body = Utils.ToStringNew(priData["body"]);
                             JObject body1 = (JObject)JsonConvert.DeserializeObject(body);
                             string errno = Utils.ToString(body1["errno"]);
                             // Only errno "0" counts as a good reply; any other value is logged
                             // with the platform's "error" text as a failure.
                             if (errno == "0")
                             {
-                                string data = Utils.ToString(body1["data"]);
+                                string data = Utils.ToStringNew(body1["data"]);
                                 if (!string.IsNullOrEmpty(data))
                                 {
                                     JObject data1 = (JObject)JsonConvert.DeserializeObject(data);
-                                    string order = Utils.ToString(data1["order"]);
-                                    string shop = Utils.ToString(data1["shop"]);
+                                    string order = Utils.ToStringNew(data1["order"]);
+                                    string shop = Utils.ToStringNew(data1["shop"]);
                                     // Both order and shop must be present; one without the other
                                     // is treated as an empty reply.
                                     if (!string.IsNullOrEmpty(order) && !string.IsNullOrEmpty(shop))

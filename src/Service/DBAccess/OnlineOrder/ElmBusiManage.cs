@@ -320,7 +320,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (!string.IsNullOrEmpty(returnMsg))
                 {
                     Newtonsoft.Json.Linq.JObject jResult = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(returnMsg);
-                    string strbody = Utils.ToString(jResult["body"]);
+                    string strbody = Utils.ToStringNew(jResult["body"]);
                     // The platform reply nests a second JSON document as a string under "body".
                     // That inner document is parsed again to read errno, and only errno "0" counts
                     // as success.

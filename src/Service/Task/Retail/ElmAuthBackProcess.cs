@@ -145,7 +145,7 @@ namespace Soldafen.Service.Task.Retail
                     }
                     if (isRun)
                     {
-                        DataSet ds = conn.Query(ElmSqlText.selectElmAppInfo,new string[] { appNo });
+                        DataSet ds = conn.Query(string.Format(ElmSqlText.selectElmAppInfo, EscapeSql(appNo)));
 
                         string appId = Utils.ToString(ds.Tables[0].Rows[0]["APP_ID"]); //其他入驻以下信息
                         string AppSecret = Utils.ToString(ds.Tables[0].Rows[0]["APP_SECRET"]);//其他入驻以下信息
