@@ -3053,7 +3053,7 @@ CREATE TABLE ot_elmordern_master (
   voucher_id numeric,
   work_status numeric,
   PRIMARY KEY (master_id),
-  UNIQUE (order_id)
+  UNIQUE (order_id, sheet_type)
 );
 CREATE TABLE ot_elmordern_pick (
   confirm_status numeric NOT NULL,

@@ -505,7 +505,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             }
                         }
                     }
-                    msg = string.Format("此次共查到{0}条待处理消息，成功{1}条。" + msg, total, successCount);
+                    msg = string.Format("此次共查到{0}条待处理消息，成功{1}条。{2}", total, successCount, msg);
                     if (total == successCount)
                     {
                         Utils.SaveLog(logDir, logFileName, msg);
