@@ -250,12 +250,16 @@ namespace Soldafen.Tests
 
             Assert.Equal(0, (int)ElmFixture.Push("ElmCallAPIWrite", "order.status.push", ElmFixture.Status(id, 9), complete)["errno"]);
             Assert.Equal(0, (int)ElmFixture.Push("ElmCallAPIWrite", "order.status.push", ElmFixture.Status(unknown, 5), failing)["errno"]);
+            string refund = "8" + id.Substring(1);
+            ElmFixture.Refund(id, refund, store, "10", 3000);
+            Assert.Equal(0, (int)ElmFixture.Push("ElmCallAPIWrite", "order.reverse.push", ElmFixture.Reverse(id, refund, "10"))["errno"]);
             Assert.Equal("30141001", ElmFixture.Oper(id));
 
             JObject read = Api.Call("ElmCallAPIRead", new JObject());
             Assert.Equal("0000", (string)read["status"]);
             Assert.StartsWith("饿了么此次共查到", (string)read["message"]);
             Assert.Equal("30141004", ElmFixture.Oper(id));
+            Assert.Equal("30151001", ElmFixture.Oper(refund));
             Assert.True(File.Exists(Path.Combine(ElmFixture.Root, "ElmServiceData", "Archive", id, "order.status.push#" + complete + ".dat")));
 
             string queued = Path.Combine(ElmFixture.Root, "ElmServiceData", unknown, "order.status.push#" + failing + ".dat");

@@ -458,7 +458,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             string source = Utils.ToString(obj["source"]);
             string sign = Utils.ToString(obj["sign"]);
             string encrypt = Utils.ToString(obj["encrypt"]);
-            string body = Utils.ToString(obj["body"]);
+            string body = Utils.ToStringNew(obj["body"]);
             Soldafen.OnlineOrder.Utils.InsertServiceLog(Convert.ToInt32(InterfaceLogType.In).ToString(), cmd, body, guid);
             body = Regex.Unescape(body);
             string retinfo = string.Empty;
