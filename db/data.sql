@@ -109,3 +109,7 @@ INSERT INTO gr_org_pay_acct (org_id, acct_id, acct_type, is_check) VALUES (1001,
 -- Douyin life-service: the app account of brand 1, OTHER1 the API's base address.
 INSERT INTO gm_douyin_acct (acct_id, brand_id, app_key, app_secret, num1, other1, status)
 VALUES (1, 1, 'awsoldafen0001', '5f1c8d9e2b7a4c36a0e1f2d3c4b5a697', 0, 'http://127.0.0.1:8089/douyin', 1);
+
+-- Meituan: the app account of brand 1 (APP_ID as the service's order pulls name it), whose calls go
+-- to the MTUrl setting's address.
+INSERT INTO gm_mt_acct (app_id, app_secret, brand_id, status) VALUES ('MT_APP_ID', 'c6f1e2a9d84b4e5f9a0b7c3d2e1f4a58', 1, 1);

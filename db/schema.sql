@@ -1476,6 +1476,7 @@ CREATE TABLE gm_import_template (
 );
 CREATE TABLE gm_mt_acct (
   app_id varchar(200),
+  app_secret varchar(200),
   brand_id numeric,
   status numeric
 );
@@ -3194,7 +3195,7 @@ CREATE TABLE ot_mtordern_master (
   io_type numeric NOT NULL,
   is_appeal numeric,
   is_can_return_goods numeric,
-  is_lock numeric NOT NULL,
+  is_lock numeric NOT NULL DEFAULT 0,
   is_part_refund numeric,
   is_pre_order numeric,
   is_pre_sale_order numeric,
@@ -3321,7 +3322,7 @@ CREATE TABLE ot_order_sale_relate (
   discount_amt numeric,
   flow_id numeric,
   memo varchar(200),
-  order_id numeric,
+  order_id varchar(50),
   order_type numeric,
   pay_amt numeric,
   sale_way numeric,
@@ -4134,3 +4135,7 @@ BEGIN
   GET DIAGNOSTICS n = ROW_COUNT;
   RETURN n;
 END $$;
+
+-- TO_NUMBER(SYSDATE - date): Oracle's date difference is a number of days, PostgreSQL's an interval.
+CREATE OR REPLACE FUNCTION to_number(p interval) RETURNS numeric
+LANGUAGE sql IMMUTABLE AS $$ SELECT extract(epoch FROM p) / 86400 $$;

@@ -175,7 +175,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         // its code is "0". Any other code is logged, and the page is then treated
                         // as having zero orders.
                         JObject responseResult = (JObject)JsonConvert.DeserializeObject(res);
-                        string resultError = Utils.ToString(responseResult["error"]);
+                        string resultError = Utils.ToStringNew(responseResult["error"]);
                         if (string.IsNullOrEmpty(resultError))
                         {
                             isOk = true;
@@ -202,7 +202,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         }
                         if (isOk)
                         {
-                            string orderlist = Utils.ToString(responseResult["data"]);
+                            string orderlist = Utils.ToStringNew(responseResult["data"]);
                             JObject resultData = (JObject)JsonConvert.DeserializeObject(orderlist);
                             string orderCount = Utils.ToString(resultData["result"]);
                             string orderIds = Utils.ToString(resultData["order_ids"]);
@@ -361,7 +361,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 {
                     bool isOk = false;
                     JObject responseResult = (JObject)JsonConvert.DeserializeObject(res);
-                    string resultError = Utils.ToString(responseResult["error"]);
+                    string resultError = Utils.ToStringNew(responseResult["error"]);
                     if (string.IsNullOrEmpty(resultError))
                     {
                         isOk = true;
@@ -385,7 +385,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     }
                     if (isOk)
                     {
-                        string orderlist = Utils.ToString(responseResult["data"]);
+                        string orderlist = Utils.ToStringNew(responseResult["data"]);
                         JObject resultData = (JObject)JsonConvert.DeserializeObject(orderlist);
                         string orderCount = Utils.ToString(resultData["result"]);
                         string orderIds = Utils.ToString(resultData["order_ids"]);
@@ -605,13 +605,13 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     if (!string.IsNullOrEmpty(res))
                     {
                         JObject responseResult = (JObject)JsonConvert.DeserializeObject(res);
-                        String resultExtraInfo = Utils.ToString(responseResult["extra_info"]);
+                        String resultExtraInfo = Utils.ToStringNew(responseResult["extra_info"]);
                         // extra_info has to be present, because deserialising an empty value
                         // leaves result1 null and the indexer then throws into the catch.
                         JObject result1 = (JObject)JsonConvert.DeserializeObject(resultExtraInfo);
                         vernier = Utils.ToString(result1["vernier"]);
                         String hasNext = Utils.ToString(result1["has_next"]);
-                        String resultData = Utils.ToString(responseResult["data"]);
+                        String resultData = Utils.ToStringNew(responseResult["data"]);
                         // An empty list comes back as the literal "[]". Any other value is parsed
                         // as an array of refund items.
                         if (!resultData.Equals("[]"))

@@ -285,11 +285,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     Newtonsoft.Json.Linq.JObject jsonObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(jsonStr);
                     // An empty "error" field is the only sign of success. A non-empty value is
                     // parsed as a JSON object holding "code" and "msg".
-                    string error = Utils.ToString(jsonObj["error"]);  
+                    string error = Utils.ToStringNew(jsonObj["error"]);  
                      
                     if (string.IsNullOrEmpty(error))
                     {
-                        string data = Utils.ToString(jsonObj["data"]);
+                        string data = Utils.ToStringNew(jsonObj["data"]);
 
                         // "data" is reparsed from its string form into an object. If it is not a
                         // JSON object, the cast throws, and the exception path logs the failure.
@@ -387,11 +387,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (!string.IsNullOrEmpty(jsonStr))
                 {
                     Newtonsoft.Json.Linq.JObject jsonObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(jsonStr);
-                    string error = Utils.ToString(jsonObj["error"]);
+                    string error = Utils.ToStringNew(jsonObj["error"]);
 
                     if (string.IsNullOrEmpty(error))
                     {
-                        string data = Utils.ToString(jsonObj["data"]);
+                        string data = Utils.ToStringNew(jsonObj["data"]);
                         string succList = Utils.ToString(jsonObj["success_list"]);
 
                         // An empty string or a literal "[]" means there are no refunds. That case
@@ -416,11 +416,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 string reqPictures = Utils.ToString(jobj["pictures"]);
                                 string reqServiceType = Utils.ToString(jobj["service_type"]);
                                 string reqStatus = Utils.ToString(jobj["status"]);
-                                string reqLogisticsInfo = Utils.ToString(jobj["logistics_info"]);
+                                string reqLogisticsInfo = Utils.ToStringNew(jobj["logistics_info"]);
                                 string reqIncmpCode = Utils.ToString(jobj["incmp_code"]);
                                 string reqIncmpModules = Utils.ToString(jobj["incmp_modules"]);
-                                string reqFood = Utils.ToString(jobj["food"]);
-                                string reqwmAppRetailForOrderPartRefundList = Utils.ToString(jobj["wmAppRetailForOrderPartRefundList"]);
+                                string reqFood = Utils.ToStringNew(jobj["food"]);
+                                string reqwmAppRetailForOrderPartRefundList = Utils.ToStringNew(jobj["wmAppRetailForOrderPartRefundList"]);
 
                                 Newtonsoft.Json.Linq.JObject refundObj = new Newtonsoft.Json.Linq.JObject();
                                 refundObj.Add("app_id", appID);
@@ -552,11 +552,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (!string.IsNullOrEmpty(jsonStr))
                 {
                     Newtonsoft.Json.Linq.JObject jsonObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(jsonStr);
-                    string errorOb = Utils.ToString(jsonObj["error"]);
+                    string errorOb = Utils.ToStringNew(jsonObj["error"]);
 
                     if (string.IsNullOrEmpty(errorOb))
                     {
-                        string dataOb = Utils.ToString(jsonObj["data"]);
+                        string dataOb = Utils.ToStringNew(jsonObj["data"]);
                         Newtonsoft.Json.Linq.JObject dataObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(dataOb);
 
                         string rcode = Utils.ToString(dataObj["result"]);
@@ -631,11 +631,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 if (!string.IsNullOrEmpty(jsonStr))
                 {
                     Newtonsoft.Json.Linq.JObject jsonObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(jsonStr);
-                    string error = Utils.ToString(jsonObj["error"]);
+                    string error = Utils.ToStringNew(jsonObj["error"]);
 
                     if (string.IsNullOrEmpty(error))
                     {
-                        string data = Utils.ToString(jsonObj["data"]);
+                        string data = Utils.ToStringNew(jsonObj["data"]);
                         Newtonsoft.Json.Linq.JObject orderObj = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(data);
 
                         string ocode = Utils.ToString(orderObj["result"]);

@@ -470,7 +470,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                                 // marked complete in this run.
                                                 default:
                                                     {
-                                                        string error_list = Utils.ToString(result_object["error_list"]);
+                                                        string error_list = Utils.ToStringNew(result_object["error_list"]);
                                                         msg = "店铺:" + orgCode + "请求流水号:" + requestId + "失败:" + error_list;
                                                         Utils.SaveLog(logDir, logFileName, msg);
                                                         Utils.SaveLog(logDir, errLogFileName, msg);
@@ -642,7 +642,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             string str = string.Empty;
             foreach (JObject item in jsonStr.Children())
             {
-                string msg = Utils.ToString(item["msg"]);
+                string msg = Utils.ToStringNew(item["msg"]);
                 try
                 {
                     // When msg parses as an array, each entry becomes one row with its

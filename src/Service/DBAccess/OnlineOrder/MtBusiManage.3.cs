@@ -54,7 +54,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 {
                     //取平台子文件夹DecryptResult或其他
                     string tmpDir = fi.FullName.Replace("\\" + fi.Name, "");
-                    string platFolder = tmpDir.Substring(tmpDir.LastIndexOf("\\") + 1);
+                    string platFolder = fi.Directory.Name;
                     // The file name must be two '#'-separated parts, the method name first and the
                     // guid second; anything else ends the loop here.
                     string[] tmp = fi.Name.Replace(".dat", "").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
@@ -602,8 +602,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 string logistics_info = Utils.ToString(jsonObj["logistics_info"]);
                 string incmp_code = Utils.ToString(jsonObj["incmp_code"]);
                 string incmp_modules = Utils.ToString(jsonObj["incmp_modules"]);
-                string food = Utils.ToString(jsonObj["food"]);
-                string wmAppRetailForOrderPartRefundList = Utils.ToString(jsonObj["wmAppRetailForOrderPartRefundList"]);
+                string food = Utils.ToStringNew(jsonObj["food"]);
+                string wmAppRetailForOrderPartRefundList = Utils.ToStringNew(jsonObj["wmAppRetailForOrderPartRefundList"]);
                 string memo = method + "|" + order_id + "|" + refund_id + "|" + GetRefundStatus(refund_status);
                 string operStatus = RefundOperStatusByRefundStatus(refund_status);
                 string MASTER_ID_Push = string.Empty, OPER_STATUS_Push = string.Empty;

@@ -40,7 +40,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 string is_appeal = Utils.ToString(data["is_appeal"]);
                 string service_type = Utils.ToString(data["service_type"]);
                 string pictures = Utils.ToString(data["pictures"]);
-                string logistics_info = Utils.ToString(data["logistics_info"]);
+                string logistics_info = Utils.ToStringNew(data["logistics_info"]);
                 string expressCompany = string.Empty;
                 string expressNumber = string.Empty;
                 string logreason = string.Empty;
@@ -58,7 +58,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 string source = Utils.ToString(data["incmp_modules"]);
                 string payload = Utils.ToString(data["user_refund_goods_shipping_fee"]);
                 string amount = Utils.ToString(data["money"]);
-                string foodjson = Utils.ToString(data["food"]);
+                string foodjson = Utils.ToStringNew(data["food"]);
                 string returngoodsway = Utils.ToString(data["return_goods_way"]);
                 string iscanreturngoods = Utils.ToString(data["is_can_return_goods"]);
                 string isreturngoods = Utils.ToString(data["is_return_goods"]);
@@ -82,7 +82,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         return result;
                     }
                     JObject refund_detail2 = (JObject)JsonConvert.DeserializeObject(refund_detail);
-                    refundfoodjson = Utils.ToString(refund_detail2["wmAppRetailForOrderPartRefundList"]);        //部分退款菜品
+                    refundfoodjson = Utils.ToStringNew(refund_detail2["wmAppRetailForOrderPartRefundList"]);        //部分退款菜品
 
 
                     // These fields are re-read from the same push. Note that reason is now taken

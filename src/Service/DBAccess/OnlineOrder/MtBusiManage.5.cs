@@ -356,7 +356,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
 
                             if (result)
                             {
-                                string poi_receive_detail_yuan = Utils.ToString(data["poi_receive_detail_yuan"]);
+                                string poi_receive_detail_yuan = Utils.ToStringNew(data["poi_receive_detail_yuan"]);
                                 // A push without poi_receive_detail_yuan is rejected outright,
                                 // because the cost fields below cannot be filled without it.
                                 if (string.IsNullOrEmpty(poi_receive_detail_yuan))
@@ -373,7 +373,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                     // throws into the outer catch.
                                     JObject poiReceiveJson = (JObject)JsonConvert.DeserializeObject(poi_receive_detail_yuan);
 
-                                    string actOrderChargeByMt = Utils.ToString(poiReceiveJson["actOrderChargeByMt"]);//美团承担活动
+                                    string actOrderChargeByMt = Utils.ToStringNew(poiReceiveJson["actOrderChargeByMt"]);//美团承担活动
                                     if (!string.IsNullOrEmpty(actOrderChargeByMt))
                                     {
                                         JArray actList = JArray.Parse(actOrderChargeByMt);
@@ -388,7 +388,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         dE_TIP_MT_ORDERN_MASTER.CurrentRow[OtMtordernMaster.MT_CHARGE] = mtChargeMoney;
                                     }
 
-                                    string actOrderChargeByPoi = Utils.ToString(poiReceiveJson["actOrderChargeByPoi"]);//商家活动
+                                    string actOrderChargeByPoi = Utils.ToStringNew(poiReceiveJson["actOrderChargeByPoi"]);//商家活动
                                     if (!string.IsNullOrEmpty(actOrderChargeByPoi))
                                     {
                                         JArray actList = JArray.Parse(actOrderChargeByPoi);
@@ -415,7 +415,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                     dE_TIP_MT_ORDERN_MASTER.CurrentRow[OtMtordernMaster.LOGISTICS_FEE] = logisticsFeeMoney;
                                     dE_TIP_MT_ORDERN_MASTER.CurrentRow[OtMtordernMaster.POI_RECEIVE] = poiReceiveMoney;
 
-                                    var reconciliationExtrasDetail = Utils.ToString(poiReceiveJson["reconciliationExtras"]);  //美团扣点
+                                    var reconciliationExtrasDetail = Utils.ToStringNew(poiReceiveJson["reconciliationExtras"]);  //美团扣点
                                     if (!string.IsNullOrEmpty(reconciliationExtrasDetail))
                                     {
                                         JObject reconciliationExtras = (JObject)JsonConvert.DeserializeObject(reconciliationExtrasDetail);
@@ -440,7 +440,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             if (result)
                             {
 
-                                string detail = Utils.ToString(data["detail"]);
+                                string detail = Utils.ToStringNew(data["detail"]);
 
                                 // An empty or "[]" detail list skips item building entirely, so
                                 // the order is saved with no detail rows and no sheet amount or

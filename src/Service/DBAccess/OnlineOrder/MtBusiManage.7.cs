@@ -342,7 +342,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             if (res_type.Equals("2") || res_type.Equals("4") || res_type.Equals("5") || res_type.Equals("6"))
             {
                 //“res_type”:”2”- 商家无权处理，转用户处理；“res_type”:”4”-系统同意退款；“res_type”:”5”-系统驳回退款；“res_type”:”6”-退款超时；此时返回预计退款明细
-                string refund_partial_estimate_charge = Utils.ToString(orderReturnJoRefund["refund_partial_estimate_charge"]);
+                string refund_partial_estimate_charge = Utils.ToStringNew(orderReturnJoRefund["refund_partial_estimate_charge"]);
                 if (!string.IsNullOrEmpty(refund_partial_estimate_charge))
                 {
                     JObject jaPartialEstimate = (JObject)JsonConvert.DeserializeObject(refund_partial_estimate_charge);
@@ -371,10 +371,10 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     if (!string.IsNullOrEmpty(detail))
                     {
                         JObject orderReturnJo = (JObject)JsonConvert.DeserializeObject(detail);
-                        string error = Utils.ToString(orderReturnJo["error"]);
+                        string error = Utils.ToStringNew(orderReturnJo["error"]);
                         if (string.IsNullOrEmpty(error))
                         {
-                            string data = Utils.ToString(orderReturnJo["data"]);
+                            string data = Utils.ToStringNew(orderReturnJo["data"]);
                             if (!data.Equals("[]"))
                             {
                                 JArray jadata = JArray.Parse(data);

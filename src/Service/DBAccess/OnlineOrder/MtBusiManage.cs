@@ -271,7 +271,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     }
                     else
                     {
-                        string errJsons = Utils.ToString(root["error_list"]);
+                        string errJsons = Utils.ToStringNew(root["error_list"]);
                         msg = "店铺:" + orgCode + "请求流水号:" + ticket + "失败:" + errJsons;
                         Utils.SaveLog(logDir, logFileName, msg);
                         Utils.SaveLog(logDir, errLogFileName, msg);
