@@ -3195,7 +3195,7 @@ CREATE TABLE ot_mtordern_master (
   io_type numeric NOT NULL,
   is_appeal numeric,
   is_can_return_goods numeric,
-  is_lock numeric NOT NULL DEFAULT 0,
+  is_lock numeric NOT NULL,
   is_part_refund numeric,
   is_pre_order numeric,
   is_pre_sale_order numeric,

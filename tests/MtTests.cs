@@ -267,7 +267,7 @@ namespace Soldafen.Tests
         }
 
         [Fact]
-        public void PushesQueuedByTheWriterAreReplayedByTheReadTaskAndAFailingOneStaysQueued()
+        public void PushesQueuedByTheWriterAreReplayedByTheReadTaskAndAFailingOneIsSetAsideAfterItsRetries()
         {
             const int id = 811400;
             Mt.Store(id);
@@ -290,7 +290,11 @@ namespace Soldafen.Tests
             Assert.Equal("30161002|4", Master(81140001));
             Assert.False(File.Exists(Path.Combine(root, "81140001", "OrderConfirmed#" + confirmed + ".dat")));
             Assert.True(File.Exists(Path.Combine(root, "Archive", "81140001", "OrderConfirmed#" + confirmed + ".dat")));
-            Assert.True(File.Exists(Path.Combine(root, "81140099", "OrderCancelled#" + failing + ".dat")));
+            string queued = Path.Combine(root, "81140099", "OrderCancelled#" + failing + ".dat");
+            Assert.True(File.Exists(queued));
+            for (int run = 0; run < 7 && File.Exists(queued); run++) Api.Call("MtCallAPIRead", new JObject());
+            Assert.False(File.Exists(queued));
+            Assert.True(File.Exists(Path.Combine(root, "ArchiveErr", "81140099", "OrderCancelled#" + failing + ".dat")));
         }
 
         [Fact]
