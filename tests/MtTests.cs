@@ -99,7 +99,7 @@ namespace Soldafen.Tests
             };
         }
 
-        /// <summary>The first row's values, or every row's, joined by | (rows by ;), amounts without trailing zeros.</summary>
+        /// <summary>Each row's values joined by | (rows by ;), amounts without trailing zeros.</summary>
         internal static string Line(string sql, params object[] args)
         {
             return string.Join(";", PosFixture.Rows(sql, args).Rows.Cast<DataRow>()
