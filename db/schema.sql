@@ -1476,6 +1476,7 @@ CREATE TABLE gm_import_template (
 );
 CREATE TABLE gm_mt_acct (
   app_id varchar(200),
+  app_secret varchar(200),
   brand_id numeric,
   status numeric
 );
@@ -3323,7 +3324,7 @@ CREATE TABLE ot_order_sale_relate (
   discount_amt numeric,
   flow_id numeric,
   memo varchar(200),
-  order_id numeric,
+  order_id varchar(50),
   order_type numeric,
   pay_amt numeric,
   sale_way numeric,
@@ -4137,6 +4138,6 @@ BEGIN
   RETURN n;
 END $$;
 
--- TO_NUMBER(SYSDATE - d): Oracle's date difference is a number of days, PostgreSQL's an interval.
-CREATE FUNCTION to_number(p_days interval) RETURNS numeric
-LANGUAGE sql IMMUTABLE AS $$ SELECT extract(epoch FROM p_days) / 86400 $$;
+-- TO_NUMBER(SYSDATE - date): Oracle's date difference is a number of days, PostgreSQL's an interval.
+CREATE OR REPLACE FUNCTION to_number(p interval) RETURNS numeric
+LANGUAGE sql IMMUTABLE AS $$ SELECT extract(epoch FROM p) / 86400 $$;

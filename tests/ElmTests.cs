@@ -374,7 +374,7 @@ namespace Soldafen.Tests
         [Fact]
         public void TheBrandsOnlineItemsAreMappedToTheStoreAndItsStockIsWrittenToThePlatform()
         {
-            const int store = 811000;
+            const int store = 813000;
             ElmFixture.Store(store);
             Online(store + 1, store + 2);
 
@@ -382,62 +382,62 @@ namespace Soldafen.Tests
             Assert.Equal(2L, Convert.ToInt64(Api.Value("select count(*) from gm_elm_org_item_set where org_id = :1 and item_id in (:2, :3) and status = 1", store, store + 1, store + 2)));
             OnPlatform(store);
             Assert.Equal("0000", (string)Api.Call("WriteElmStock", new JObject { ["orgCodes"] = "E" + store })["status"]);
-            Assert.Equal(10, (int)Shop(store)["E811001"]);
-            Assert.Equal(4, (int)Shop(store)["E811002"]);
+            Assert.Equal(10, (int)Shop(store)["E813001"]);
+            Assert.Equal(4, (int)Shop(store)["E813002"]);
             Assert.Equal(1m, Api.Value("select num1 from gm_elm_online_org where org_id = :1", store));
         }
 
         [Fact]
         public void EveryRunWritesTheWholeStockAnotherBrandsItemIsUnmappedAndAStockThePlatformRefusesIsLogged()
         {
-            const int store = 811100;
+            const int store = 813100;
             ElmFixture.Store(store);
-            ElmFixture.Store(811150, 2);
-            Api.Exec("insert into bm_item_info (item_id, item_code, item_name, brand_id, spec) values (811103, 'E811103', '他牌', 2, 1)",
-                "insert into gm_elm_org_item_set (set_id, org_id, item_id, status) values (811103, 811100, 811103, 1)",
-                "insert into it_stock (flow_id, item_id, storage_id, stock_qty, route_qty) values (s_it_stock.nextval, 811103, 811100, 6, 6)");
-            Online(store + 1, store + 2, 811151);
+            ElmFixture.Store(813150, 2);
+            Api.Exec("insert into bm_item_info (item_id, item_code, item_name, brand_id, spec) values (813103, 'E813103', '他牌', 2, 1)",
+                "insert into gm_elm_org_item_set (set_id, org_id, item_id, status) values (813103, 813100, 813103, 1)",
+                "insert into it_stock (flow_id, item_id, storage_id, stock_qty, route_qty) values (s_it_stock.nextval, 813103, 813100, 6, 6)");
+            Online(store + 1, store + 2, 813151);
             Api.Call("GetElmOrgItemInfo", new JObject());
             OnPlatform(store);
-            Assert.Equal(0m, Api.Value("select status from gm_elm_org_item_set where item_id = 811103"));
+            Assert.Equal(0m, Api.Value("select status from gm_elm_org_item_set where item_id = 813103"));
             Assert.Equal("0000", (string)Api.Call("WriteElmStock", new JObject { ["orgCodes"] = "E" + store })["status"]);
-            Assert.Equal(0, (int)Shop(store)["E811103"]);
+            Assert.Equal(0, (int)Shop(store)["E813103"]);
 
-            ElmFixture.Post("test/stock", new JObject { ["shop_id"] = "E" + store, ["stocks"] = new JObject { ["E811101"] = 99, ["E811102"] = 4, ["E811103"] = 0 } });
-            Api.Exec("update it_stock set route_qty = 1.5 where item_id = 811102");
+            ElmFixture.Post("test/stock", new JObject { ["shop_id"] = "E" + store, ["stocks"] = new JObject { ["E813101"] = 99, ["E813102"] = 4, ["E813103"] = 0 } });
+            Api.Exec("update it_stock set route_qty = 1.5 where item_id = 813102");
             string csvFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElmCsvLog", "E" + store + "错误日志.csv");
             File.Delete(csvFile);
-            JObject answer = Api.Call("WriteElmStock", new JObject { ["orgCodes"] = "E" + store + ",E811150" });
+            JObject answer = Api.Call("WriteElmStock", new JObject { ["orgCodes"] = "E" + store + ",E813150" });
             Assert.Equal("2000", (string)answer["status"]);
             Assert.StartsWith("生成店铺商品信息结束 共2条店铺,成功0个。", (string)answer["message"]);
-            Assert.True(JToken.DeepEquals(new JObject { ["E811101"] = 10, ["E811102"] = 4, ["E811103"] = 0 }, Shop(store)));
-            Assert.Contains("E811102,\t库存数量不合法", File.ReadAllText(csvFile, Encoding.GetEncoding("GBK")));
+            Assert.True(JToken.DeepEquals(new JObject { ["E813101"] = 10, ["E813102"] = 4, ["E813103"] = 0 }, Shop(store)));
+            Assert.Contains("E813102,\t库存数量不合法", File.ReadAllText(csvFile, Encoding.GetEncoding("GBK")));
         }
 
         [Fact]
         public void TheChangeSyncWritesTheStockOfItemsChangedSinceItsLastRun()
         {
-            const int store = 811200;
+            const int store = 813200;
             ElmFixture.Store(store);
             Online(store + 1, store + 2);
             OnPlatform(store, store + 1, store + 2);
             Api.Call("GetElmOrgItemInfo", new JObject());
 
             Api.Call("WriteElmStockChange", new JObject { ["orgCodes"] = "E" + store });
-            Assert.True(ElmFixture.Until(() => (int)Shop(store)["E811201"] == 10 && (int)Shop(store)["E811202"] == 4));
+            Assert.True(ElmFixture.Until(() => (int)Shop(store)["E813201"] == 10 && (int)Shop(store)["E813202"] == 4));
             Assert.True(ElmFixture.Until(() => Api.Value("select other1 from gm_elm_online_org where org_id = :1", store) != null));
 
-            Api.Exec("update it_stock set stock_qty = 3, update_date = sysdate where item_id = 811201",
-                "update it_stock set stock_qty = 1, update_date = sysdate - 1 where item_id = 811202");
+            Api.Exec("update it_stock set stock_qty = 3, update_date = sysdate where item_id = 813201",
+                "update it_stock set stock_qty = 1, update_date = sysdate - 1 where item_id = 813202");
             Api.Call("WriteElmStockChange", new JObject { ["orgCodes"] = "E" + store });
-            Assert.True(ElmFixture.Until(() => (int)Shop(store)["E811201"] == 3));
-            Assert.Equal(4, (int)Shop(store)["E811202"]);
+            Assert.True(ElmFixture.Until(() => (int)Shop(store)["E813201"] == 3));
+            Assert.Equal(4, (int)Shop(store)["E813202"]);
         }
 
         [Fact]
         public void TheDailySyncWritesBatchFilesThatTheReadTaskSendsArchivesAndMarksComplete()
         {
-            const int store = 811300;
+            const int store = 813300;
             ElmFixture.Store(store);
             Online(store + 1, store + 2);
             OnPlatform(store, store + 1);
@@ -449,11 +449,11 @@ namespace Soldafen.Tests
             string queue = Path.Combine(root, "ElmServiceData", "E" + store);
             Assert.True(ElmFixture.Until(() => Directory.Exists(queue) && Directory.GetFiles(queue).Length == 1));
             string batch = Path.GetFileNameWithoutExtension(Directory.GetFiles(queue)[0]);
-            Assert.Equal(0, (int)Shop(store)["E811301"]);
+            Assert.Equal(0, (int)Shop(store)["E813301"]);
 
             Assert.Equal("0000", (string)Api.Call("WriteElmStockAllSyncRead", new JObject())["status"]);
             Assert.True(ElmFixture.Until(() => File.Exists(mark)));
-            Assert.True(JToken.DeepEquals(new JObject { ["E811301"] = 10 }, Shop(store)));
+            Assert.True(JToken.DeepEquals(new JObject { ["E813301"] = 10 }, Shop(store)));
             Assert.True(File.Exists(Path.Combine(root, "Archive", "ElmServiceData", "E" + store, batch)));
             Assert.Empty(Directory.GetFiles(queue));
             Assert.True(ElmFixture.Until(() => Convert.ToString(Api.Value("select max(flow_type) from gm_elm_org_item_stock where org_code = :1", "E" + store)) == "0"));
