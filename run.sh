@@ -19,6 +19,8 @@ install() {
   [ -x $PGBIN/postgres ] || missing+=(postgresql)
   [ -f /usr/share/postgresql/15/extension/orafce.control ] || missing+=(postgresql-15-orafce)
   command -v redis-server >/dev/null || missing+=(redis-server)
+  command -v openssl >/dev/null || missing+=(openssl)
+  command -v curl >/dev/null || missing+=(curl)
   if [ ${#missing[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${missing[@]}" >/dev/null
