@@ -65,7 +65,7 @@ namespace TWays.Data
     /// </summary>
     internal class DbAccess : IDataAccess, ISaver
     {
-        private static readonly Dictionary<string, string[]> Keys = new Dictionary<string, string[]>();
+        private static readonly Dictionary<string, string[]> Catalog = new Dictionary<string, string[]>();
         private static readonly System.Text.RegularExpressions.Regex Merge = new System.Text.RegularExpressions.Regex(@"^\s*MERGE\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
         private readonly DbConnection conn;
@@ -206,9 +206,7 @@ namespace TWays.Data
         public int Save(DataTable table)
         {
             string name = table.TableName;
-            HashSet<string> columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            foreach (DataRow r in Query("select column_name from information_schema.columns where table_schema = current_schema() and table_name = lower(:1)", name).Tables[0].Rows)
-                columns.Add((string)r[0]);
+            HashSet<string> columns = new HashSet<string>(Names("select column_name from information_schema.columns where table_schema = current_schema() and table_name = lower(:1)", name), StringComparer.OrdinalIgnoreCase);
             if (columns.Count == 0) throw new InvalidOperationException("table not found: " + name);
             string[] key = KeyOf(table);
             int n = 0;
@@ -254,22 +252,26 @@ namespace TWays.Data
         /// <summary>The table's primary key in the database, else the DataTable's own or its entity's.</summary>
         private string[] KeyOf(DataTable table)
         {
-            string name = table.TableName.ToUpperInvariant();
-            string[] key;
-            lock (Keys) Keys.TryGetValue(name, out key);
-            if (key == null)
-            {
-                List<string> cols = new List<string>();
-                foreach (DataRow r in Query("select kcu.column_name from information_schema.table_constraints tc join information_schema.key_column_usage kcu on kcu.constraint_name = tc.constraint_name and kcu.table_schema = tc.table_schema where tc.constraint_type = 'PRIMARY KEY' and tc.table_schema = current_schema() and tc.table_name = lower(:1) order by kcu.ordinal_position", name).Tables[0].Rows)
-                    cols.Add(((string)r[0]).ToUpperInvariant());
-                key = cols.ToArray();
-                lock (Keys) Keys[name] = key;
-            }
+            string[] key = Names("select kcu.column_name from information_schema.table_constraints tc join information_schema.key_column_usage kcu on kcu.constraint_name = tc.constraint_name and kcu.table_schema = tc.table_schema where tc.constraint_type = 'PRIMARY KEY' and tc.table_schema = current_schema() and tc.table_name = lower(:1) order by kcu.ordinal_position", table.TableName);
             if (key.Length > 0) return key;
             List<string> own = new List<string>();
             foreach (DataColumn col in table.Columns)
                 if (Array.IndexOf(table.PrimaryKey, col) >= 0 || col.ExtendedProperties.ContainsKey("IsPrimaryKey")) own.Add(col.ColumnName.ToUpperInvariant());
             return own.ToArray();
+        }
+
+        /// <summary>The upper-case column names a catalog query gives for a table, read once per query and table.</summary>
+        private string[] Names(string sql, string table)
+        {
+            string[] names;
+            string id = sql + "|" + table.ToUpperInvariant();
+            lock (Catalog) Catalog.TryGetValue(id, out names);
+            if (names != null) return names;
+            List<string> cols = new List<string>();
+            foreach (DataRow r in Query(sql, table).Tables[0].Rows) cols.Add(((string)r[0]).ToUpperInvariant());
+            names = cols.ToArray();
+            lock (Catalog) Catalog[id] = names;
+            return names;
         }
 
         private static void AppendKey(StringBuilder sql, string[] key, DataRow row, List<object> args)

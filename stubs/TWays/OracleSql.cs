@@ -56,7 +56,7 @@ namespace TWays.Data
         public static string Inline(string sql, object[] args)
         {
             List<string> literals = new List<string>();
-            string s = Regex.Replace(Mask(sql, literals), @"(?<!:):(\d+)\b", m =>
+            string s = Placeholder.Replace(Mask(sql, literals), m =>
             {
                 object v = args[int.Parse(m.Groups[1].Value) - 1];
                 if (v == null || v is DBNull || (v is string t && t.Length == 0)) return "NULL";
@@ -236,10 +236,11 @@ namespace TWays.Data
         {
             for (Match m = OuterJoin.Match(s); m.Success; m = OuterJoin.Match(s))
             {
-                int depth = Depth(s, m.Index), where = -1, from = -1;
+                int depth = 0, where = -1, from = -1;
                 for (int i = m.Index - 1; i >= 0 && from < 0; i--)
                 {
-                    if (Depth(s, i) != depth || (i > 0 && char.IsLetterOrDigit(s[i - 1]))) continue;
+                    depth += s[i] == ')' ? 1 : s[i] == '(' ? -1 : 0;
+                    if (depth != 0 || (i > 0 && char.IsLetterOrDigit(s[i - 1]))) continue;
                     if (where < 0 && Regex.IsMatch(s.Substring(i, Math.Min(6, s.Length - i)), @"^WHERE\b", I)) where = i;
                     else if (where >= 0 && Regex.IsMatch(s.Substring(i, Math.Min(5, s.Length - i)), @"^FROM\b", I)) from = i + 4;
                 }
@@ -261,14 +262,6 @@ namespace TWays.Data
                 s = s.Substring(0, from) + " " + string.Join(", ", items) + " LEFT JOIN " + table + " ON " + cond + " " + s.Substring(where);
             }
             return s;
-        }
-
-        /// <summary>How many parentheses are open at a position.</summary>
-        private static int Depth(string s, int at)
-        {
-            int depth = 0;
-            for (int i = 0; i < at; i++) depth += s[i] == '(' ? 1 : s[i] == ')' ? -1 : 0;
-            return depth;
         }
 
         /// <summary>
