@@ -116,9 +116,11 @@ INSERT INTO gm_mt_acct (app_id, app_secret, brand_id, status) VALUES ('MT_APP_ID
 
 -- Ele.me: the open-platform app of brand 1 (APP_ID is the platform's source, numeric as the tasks'
 -- filters need); its API and OAuth addresses are the ELMUrl and ELMOAuthUrl settings. The pay ways
--- (base code type 1006) its POS sales are paid by: online payment 9010 and platform discount 9000.
+-- (base code type 1006) its POS sales are paid by: online payment 9010 and platform discount 9000;
+-- Meituan's online payment is 9012.
 INSERT INTO gm_elm_acct (elm_id, elm_name, brand_id, app_id, app_secret, access_token, status)
 VALUES (1, '饿了么', 1, '35711', '9a3c6e1f0b2d4857a6c9e3f1d2b4a687', 'elmtoken0001soldafen', 1);
 INSERT INTO bm_base_code (code_id, type_id, code_code, code_name, is_default, is_visible, status) VALUES
   (10069010, 1006, '9010', '饿了么在线支付', 0, 1, 1),
-  (10069000, 1006, '9000', '平台优惠', 0, 1, 1);
+  (10069000, 1006, '9000', '平台优惠', 0, 1, 1),
+  (10069012, 1006, '9012', '微信支付', 0, 1, 1);

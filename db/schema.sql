@@ -28,7 +28,8 @@ CREATE TABLE bm_base_code_type (
   is_visible numeric,
   type_code varchar(200),
   type_id numeric,
-  type_name varchar(200)
+  type_name varchar(200),
+  PRIMARY KEY (type_id)
 );
 CREATE TABLE bm_color (
   color_code varchar(200),
@@ -43,11 +44,13 @@ CREATE TABLE bm_color (
   memo varchar(200),
   status numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (color_id)
 );
 CREATE TABLE bm_color_group (
   group_code varchar(200),
-  group_id numeric
+  group_id numeric,
+  PRIMARY KEY (group_id)
 );
 CREATE TABLE bm_customer (
   cust_code varchar(50),
@@ -68,7 +71,8 @@ CREATE TABLE bm_item_brand (
 CREATE TABLE bm_item_cate (
   cate_code varchar(50),
   cate_id numeric,
-  parent_cate_id numeric
+  parent_cate_id numeric,
+  PRIMARY KEY (cate_id)
 );
 CREATE TABLE bm_item_info (
   barcode varchar(200),
@@ -124,7 +128,8 @@ CREATE TABLE bm_item_info (
   vip_price numeric,
   vip_price1 numeric,
   vip_price5 numeric,
-  year numeric
+  year numeric,
+  PRIMARY KEY (item_id)
 );
 CREATE TABLE bm_item_picture (
   item_id numeric,
@@ -148,11 +153,13 @@ CREATE TABLE bm_item_style (
 );
 CREATE TABLE bm_place (
   place_id numeric,
-  storage_id numeric
+  storage_id numeric,
+  PRIMARY KEY (place_id)
 );
 CREATE TABLE bm_purtype (
   purtype_code varchar(200),
-  purtype_id numeric
+  purtype_id numeric,
+  PRIMARY KEY (purtype_id)
 );
 CREATE TABLE bm_size (
   create_by numeric,
@@ -167,11 +174,13 @@ CREATE TABLE bm_size (
   size_name varchar(200),
   status numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (size_id)
 );
 CREATE TABLE bm_size_group (
   group_code varchar(200),
-  group_id numeric
+  group_id numeric,
+  PRIMARY KEY (group_id)
 );
 CREATE TABLE bm_storage (
   create_by numeric,
@@ -185,7 +194,8 @@ CREATE TABLE bm_storage (
   storage_name varchar(200),
   storage_type numeric,
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (storage_id)
 );
 CREATE TABLE bm_supplier (
   rank_id numeric,
@@ -585,7 +595,7 @@ CREATE TABLE dt_prepare_master (
   sheet_code varchar(200),
   sheet_type numeric,
   storage_id numeric,
-  trans_status numeric,
+  trans_status numeric DEFAULT 0,
   update_by numeric,
   update_date timestamp(0),
   create_org numeric,
@@ -888,7 +898,8 @@ CREATE TABLE fm_org_acct (
   org_id numeric,
   other1 varchar(200),
   update_by numeric,
-  update_date timestamp(0)
+  update_date timestamp(0),
+  PRIMARY KEY (acct_id)
 );
 -- Client-saved; the code names only FLOW_ID, the other columns are a plain account flow's.
 CREATE TABLE ft_acct_org_flow (
@@ -1653,7 +1664,8 @@ CREATE TABLE hm_employee (
   emp_code varchar(200),
   emp_id numeric,
   emp_status numeric,
-  org_id numeric
+  org_id numeric,
+  PRIMARY KEY (emp_id)
 );
 CREATE TABLE hm_employee_attribute (
   attri_code varchar(200),
@@ -2293,17 +2305,20 @@ CREATE TABLE it_trans_flow (
 );
 CREATE TABLE jm_acct_level (
   level_code varchar(200),
-  level_id numeric
+  level_id numeric,
+  PRIMARY KEY (level_id)
 );
 CREATE TABLE jm_org_rank (
   level_id numeric,
   rank_code varchar(200),
   rank_id numeric,
-  rate numeric
+  rate numeric,
+  PRIMARY KEY (rank_id)
 );
 CREATE TABLE jm_sup_rank (
   rank_code varchar(200),
-  rank_id numeric
+  rank_id numeric,
+  PRIMARY KEY (rank_id)
 );
 CREATE TABLE jt_org_price (
   create_by numeric,
@@ -2421,7 +2436,8 @@ CREATE TABLE lm_gift_info (
   status numeric,
   update_by numeric,
   update_date timestamp(0),
-  use_desc varchar(200)
+  use_desc varchar(200),
+  PRIMARY KEY (gift_id)
 );
 CREATE TABLE lm_gift_limit (
   create_by numeric,
@@ -2443,7 +2459,8 @@ CREATE TABLE lm_pos_info (
   create_date timestamp(0),
   pos_id numeric,
   status numeric,
-  storage_id numeric
+  storage_id numeric,
+  PRIMARY KEY (pos_id)
 );
 CREATE TABLE ltd_pos_pay_flow (
   sheet_code varchar(200)
@@ -3784,30 +3801,9 @@ CREATE TABLE vt_send_flow (
   update_date timestamp(0),
   PRIMARY KEY (flow_id)
 );
-CREATE TABLE v_cate_info_ex (
-  cate_id numeric
-);
-CREATE TABLE v_item_info (
-  item_code varchar(200),
-  item_id numeric
-);
-CREATE TABLE v_item_info_ex (
-  cate_id numeric,
-  item_id numeric
-);
-CREATE TABLE v_pos_sale_flow (
-  create_date timestamp(0),
-  item_id numeric,
-  org_code varchar(200),
-  org_name varchar(200),
-  show_real_amt numeric,
-  show_real_qty numeric
-);
-CREATE TABLE v_prom_mode (
-  mode_id numeric,
-  mode_type numeric,
-  status numeric
-);
+-- The promotions' modes, as the stock count reads their type and status.
+CREATE VIEW v_prom_mode AS
+  SELECT mode_id, mode_type, status FROM ct_mode_master;
 -- The cost price of each item in each storage: its stock's moving average.
 CREATE VIEW v_storage_cost_price AS
   SELECT storage_id, item_id, avg_cost, large_avg_cost FROM it_stock;
@@ -4061,6 +4057,21 @@ $$;
 
 -- POS sheet numbers: the POS id, the day and a running number of that POS and day, or ERROR for
 -- a POS not active in LM_POS_INFO (the deployment's own numbering rule is not in the repository).
+-- Stand-in for the gift-code procedure (its rule is not in the repository): a code of P_BUILD_LENGTH
+-- characters, P_BUILD_PREFIX then digits, that is not yet a GIFT_CODE of the table P_BUILD_NAME.
+CREATE FUNCTION pr_auto_build_gift_code(p_build_type varchar, p_build_length varchar, p_build_prefix varchar,
+  p_build_name varchar, OUT p_gift_code varchar)
+LANGUAGE plpgsql AS $$
+DECLARE
+  digits int := p_build_length::int - length(p_build_prefix);
+  taken boolean := true;
+BEGIN
+  WHILE taken LOOP
+    p_gift_code := p_build_prefix || lpad(floor(random() * 10 ^ digits)::bigint::text, digits, '0');
+    EXECUTE format('SELECT EXISTS (SELECT 1 FROM %I WHERE gift_code = $1)', lower(p_build_name))
+      INTO taken USING p_gift_code;
+  END LOOP;
+END $$;
 CREATE FUNCTION pr_get_pos_sheet_code(p_pos_id varchar, p_user_id varchar, OUT p_sheet_code varchar)
 LANGUAGE plpgsql AS $$
 BEGIN

@@ -117,6 +117,16 @@ namespace Soldafen.Tests
         }
 
         [Fact]
+        public void AnItemEditedOnItsLoadedRowIsChangedInPlace()
+        {
+            Assert.Equal("3", ws.SaveItem(Pack(Style(4241, "毛衣", null), Items(4241, 2), Statements(new string[0]))));
+            DataTable style = Load("bm_item_style", "style_id = 4241"), items = Load("bm_item_info", "style_id = 4241 order by item_id");
+            items.Rows[1]["SALE_PRICE"] = 88m;
+            Assert.Equal("1", ws.SaveItem(Pack(style, items, Statements(new string[0]))));
+            Assert.Equal("4241:0 4242:88 2", Scalar("select string_agg(item_id || ':' || coalesce(sale_price, 0), ' ' order by item_id) || ' ' || count(*) from bm_item_info where style_id = 4241"));
+        }
+
+        [Fact]
         public void WithoutTheDefaultOrderPlatformTagANewStyleIsRefusedAndNothingIsKept()
         {
             Sql("update bm_base_code set code_code = 'off' where code_id = 102201");

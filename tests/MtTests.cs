@@ -147,7 +147,7 @@ namespace Soldafen.Tests
             Assert.Equal("30161004|8", Master(oid));
             string sheet = PosFixture.Scalar("select other1 from ot_mtordern_master where order_id = :1", oid.ToString());
             Assert.Equal("811001|2|10|9|10211001;811002|1|20|20|10211001", Mt.Line("select item_id, real_qty, orgi_price, valid_price, sale_way from lt_pos_sale_flow where sheet_code = :1 and pos_id = :2 order by item_id", sheet, id));
-            Assert.Equal("1|35.5|38|;2|4.5|38|1", Mt.Line("select order_id, pay_amt, sale_amt, num4 from lt_pos_pay_flow where sheet_code = :1 order by order_id", sheet));
+            Assert.Equal("1|9012|35.5|38|;2|9000|4.5|38|1", Mt.Line("select p.order_id, c.code_code, p.pay_amt, p.sale_amt, p.num4 from lt_pos_pay_flow p left join bm_base_code c on c.code_id = p.pay_way where p.sheet_code = :1 order by p.order_id", sheet));
             Assert.Equal(sheet + "|35.5|4.5|10211001", Mt.Line("select sheet_code, pay_amt, discount_amt, sale_way from ot_order_sale_relate where order_id = :1", oid.ToString()));
             Assert.Equal("30161001>30161001;30161001>30161002;30161002>30161004", Mt.Line("select l.start_oper_status || '>' || l.end_oper_status from ot_mtordern_status_log l join ot_mtordern_master m on m.master_id = l.master_id where m.order_id = :1 and l.log_type = 1 order by l.log_id", oid.ToString()));
         }

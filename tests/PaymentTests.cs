@@ -127,6 +127,16 @@ namespace Soldafen.Tests
         }
 
         [Fact]
+        public void AnOrganisationAccountIsRenamedAndToppedUpOnItsLoadedRow()
+        {
+            Exec("insert into fm_org_acct (acct_id, acct_code, acct_name, org_id) values (535, 'A535', '旧户', 535)");
+            DataTable acct = Load("FM_ORG_ACCT", "acct_id = 535").Set(0, "ACCT_NAME", "新户");
+            DataTable flow = Lines("FT_ACCT_ORG_FLOW", new object[] { "FLOW_ID", 535, "ACCT_ID", 535, "ORG_ID", 535, "AMT", 200 });
+            Assert.Equal("1", Ws.SaveOrgAcctManage(Pack(acct, flow)));
+            Assert.Equal("新户 1 200", One("select a.acct_name || ' ' || count(*) over () || ' ' || f.amt::float8 from fm_org_acct a join ft_acct_org_flow f on f.acct_id = a.acct_id where a.acct_id = 535"));
+        }
+
+        [Fact]
         public void VipBenefitSettlementsPostByTheirKindAndMarkWhatTheySettle()
         {
             Exec("insert into vt_point_flow (flow_id, acct_status) values (5351, 0), (5352, 0), (5353, 0)");

@@ -105,7 +105,7 @@ namespace Soldafen.Tests
             DataTable pay = PosFixture.Table("LT_POS_PAY_FLOW", pays,
                 new object[] { null, null, null, null, id, id, 1004, "1004", "0", saleWay, 1, cardPay, 0, id, 1, 1, null, id, 1, points, total, null, id },
                 new object[] { null, null, null, null, id, id, 1001, "1001", "0", saleWay, 1, cashPay, 0, null, null, null, null, id, 1, points, total, null, id });
-            DataTable prom = PosFixture.Table("LT_POS_PROM_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,VALID_PRICE,REAL_QTY,PRE_WAY:int,PRE_AMT,PROM_TYPE," + audit, proms);
+            DataTable prom = PosFixture.Table("LT_POS_PROM_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,VALID_PRICE,REAL_QTY,PRE_WAY:int,PRE_AMT,PROM_TYPE," + audit + ",NUM2,NUM3,MEMO", proms);
             DataTable split = PosFixture.Table("LT_POS_SPLIT_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,SPLIT_AMT," + audit,
                 new object[] { null, null, 1, id + 1, total });
             return DataAccessTests.Pack(sale, pay, prom, split);
@@ -146,6 +146,23 @@ namespace Soldafen.Tests
             Assert.Equal("30", PosFixture.Scalar("select curr_amt from vt_saving_flow where sheet_code = :1 and oper_type = 4 and io_type = 0", sheet));
             Assert.Equal("36", PosFixture.Scalar("select curr_point from vt_point_flow where sheet_code = :1 and oper_type = 1 and io_type = 1", sheet));
             Assert.Equal("0", PosFixture.Scalar("select count(*) from lt_pos_sync_sap where sheet_code = :1", sheet));
+        }
+
+        [Fact]
+        public void APromotionThatGivesCouponsIssuesOneGiftCodeForEachOfItsQuantity()
+        {
+            const int id = 800600;
+            PosFixture.Store(id);
+            PosFixture.Sql("insert into lm_gift_cate (gift_id, gift_type, gift_amt, valid_day) values (:1, 1, 5, 30)", id + 9);
+            PosFixture.Sql("insert into lm_gift_type_limit (gift_id, limit_type, limit_value) values (:1, 1, 50)", id + 9);
+            object[] gift = { null, null, 1, id + 9, 0, 2, 4, 0, "10061040", null, null, null, null, null, null, id, null, "满赠" };
+            string sheet = ws.SavePosPay(PosSheet(id, Sale, 0, 10, 0, new[] { 1 }, gift)).Split('|')[0];
+
+            DataTable coupons = PosFixture.Rows("select g.gift_code, g.gift_amt, g.send_org, g.use_desc, l.limit_value from lm_gift_info g join lm_gift_limit l on l.gift_id = g.gift_id where g.sale_sheet_code = :1", sheet);
+            Assert.Equal(2, coupons.Rows.Count);
+            Assert.All(coupons.Select(), r => Assert.Matches(@"^G\d{11}$", (string)r["GIFT_CODE"]));
+            Assert.NotEqual(coupons.Rows[0]["GIFT_CODE"], coupons.Rows[1]["GIFT_CODE"]);
+            Assert.Equal("5 800600 满赠 50", string.Join(" ", coupons.Rows[0].ItemArray.Skip(1)));
         }
 
         [Fact]

@@ -390,5 +390,24 @@ namespace Soldafen.Tests
             Assert.Equal("4", Stock(1590, 15901));
             Assert.Equal("0", Q("select oper_status from it_check_init where check_id = :1", check));
         }
+
+        [Fact]
+        public void AnAuditedCountTakesTheSpecialPriceOfAnAuditedPromotionOfTheStoragesOrganisation()
+        {
+            ws.ExecuteMore(new[] { "insert into bm_storage (storage_id, org_id) values (1530, 153)",
+                "insert into ct_mode_master (mode_id, mode_type, status) values (15301, 10061022, 1)",
+                "insert into ct_mode_special (flow_id, mode_id, item_id, spec_price) values (15301, 15301, 15301, 4.5)",
+                "insert into ct_activity_master (master_id, oper_status, begin_date, end_date) values (15301, 2, trunc(sysdate) - 1, trunc(sysdate) + 1)",
+                "insert into ct_activity_detail (flow_id, master_id, mode_id) values (15301, 15301, 15301)",
+                "insert into ct_activity_org (flow_id, master_id, org_id) values (15301, 15301, 153)" }, "", "");
+            Item(15301, 1, 1530, 2, 3);
+            Item(15302, 1, 1530, 2, 3);
+            decimal check = Init(1530, 2);
+            Count(check, 15301, 2, 15302, 2);
+            ws.SavePDProcess(Pack(CountHead(check), Processed(check)));
+            ws.InitAuditPDProcess(Pack(CountHead(check)));
+            Assert.Equal("1", ws.AuditPDProcess(Pack(CountHead(check))));
+            Assert.Equal("15301/4.5,15302/6.00", Q("select item_id || '/' || promo_price from it_check_sum where check_id = :1 order by item_id", check));
+        }
     }
 }
