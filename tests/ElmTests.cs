@@ -335,6 +335,17 @@ namespace Soldafen.Tests
         }
 
         [Fact]
+        public void TheAutoTasksGiveTheirDatabaseConnectionsBackWhenDone()
+        {
+            Func<long> open = () => Convert.ToInt64(Api.Value("select count(*) from pg_stat_activity where datname = current_database()"));
+            long before = open();
+            for (int i = 0; i < 20; i++)
+                foreach (string task in new[] { "ElmOrderAutoConfirm", "ElmOrderAutoPickComplete", "MtOrderAutoConfirm" })
+                    Assert.Equal("0000", (string)Api.Call(task, new JObject())["status"]);
+            Assert.InRange(open(), 0, before + 2);
+        }
+
+        [Fact]
         public void AnAuthorisationCodeIsExchangedOnceForTokensThatAreStoredOnTheBrandsAccount()
         {
             Api.Exec("insert into gm_elm_acct (elm_id, elm_name, brand_id, app_id, app_secret, status) values (810700, '授权', 810700, '810700', 'secret810700', 0)");

@@ -60,8 +60,9 @@ namespace TWays.Data
     }
 
     /// <summary>
-    /// One connection, opened on first use. Without Open(true) each statement commits on its own;
-    /// Open(true) begins a transaction that Complete() commits and Dispose() rolls back.
+    /// One connection, opened on first use. Without Open(true) each statement commits on its own and
+    /// hands the connection back to the pool; Open(true) begins a transaction that Complete() commits
+    /// (handing the connection back) and Dispose() rolls back.
     /// </summary>
     internal class DbAccess : IDataAccess, ISaver
     {
@@ -91,6 +92,7 @@ namespace TWays.Data
             if (tx == null) return;
             tx.Commit();
             tx = null;
+            conn.Close();
         }
 
         public void Dispose()
@@ -286,11 +288,24 @@ namespace TWays.Data
 
         /// <summary>
         /// Runs one statement. Inside a transaction a failed statement is rolled back alone, as
-        /// Oracle does, so that the caller may go on.
+        /// Oracle does, so that the caller may go on; outside one the connection goes back to the
+        /// pool when the statement is done.
         /// </summary>
         private T Run<T>(string sql, object[] args, Func<DbCommand, T> action)
         {
             Open();
+            try
+            {
+                return Statement(sql, args, action);
+            }
+            finally
+            {
+                if (tx == null) conn.Close();
+            }
+        }
+
+        private T Statement<T>(string sql, object[] args, Func<DbCommand, T> action)
+        {
             using (DbCommand cmd = conn.CreateCommand())
             {
                 cmd.Transaction = tx;
