@@ -133,12 +133,13 @@ namespace Soldafen.Tests
             const int id = 811000;
             const long oid = 81100001;
             Mt.Store(id);
+            PosFixture.Sql("update bm_item_info set spec = 4 where item_id = :1", id + 1);
             ws.SetRedisValue("MTD_" + id, "1");
             JObject order = Mt.Order(id, oid, "1");
             Assert.Equal(Ok, Mt.Push("OrderPaid", order));
             Assert.Equal("0", ws.GetRedisValue("MTD_" + id));
             Assert.Equal("30161001|1|10061105|1|40|3|35.5|1.5|2|3.2|1||S811000", Master(oid, "oper_status, status, sheet_type, io_type, sheet_amt, sheet_qty, poi_receive, mt_charge, poi_charge, poi_share_fee, num3, caution, org_code"));
-            Assert.Equal("811001|2|2|10|9|1;811002|1|1|20|20|2", Mt.Line("select d.item_id, d.sale_qty, d.real_qty, d.real_price, d.valid_price, d.order_id from ot_mtordern_detail d join ot_mtordern_master m on m.master_id = d.master_id where m.order_id = :1 order by d.item_id", oid.ToString()));
+            Assert.Equal("811001|2|2|10|9|1|0.5|2.25;811002|1|1|20|20|2|1|20", Mt.Line("select d.item_id, d.sale_qty, d.real_qty, d.real_price, d.valid_price, d.order_id, d.large_real_qty, d.large_valid_price from ot_mtordern_detail d join ot_mtordern_master m on m.master_id = d.master_id where m.order_id = :1 order by d.item_id", oid.ToString()));
             Assert.Equal("0|0", Mt.Line("select confirm_status, pick_status from ot_mtordern_pick where order_id = :1", oid.ToString()));
 
             Assert.Equal(Ok, Mt.Push("OrderConfirmed", Set(order, "status", "4")));

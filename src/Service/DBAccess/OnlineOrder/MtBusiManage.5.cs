@@ -508,12 +508,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                             // A zero or missing SPEC is treated as 1 so the
                                             // large-unit division below cannot divide by zero.
                                             if (specDetail == 0M) specDetail = 1M;
-                                            // The large-unit quantity and price are derived from
-                                            // the current row's own LARGE_* columns, which this
-                                            // loop never sets, divided by SPEC and rounded to 2
-                                            // places.
-                                            dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_REAL_QTY] = Math.Round(Utils.ConvertToDecimal(dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_REAL_QTY]) / specDetail, 2).ToString();
-                                            dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_VALID_PRICE] = Math.Round(Utils.ConvertToDecimal(dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_VALID_PRICE]) / specDetail, 2).ToString();
+                                            // The large-unit quantity and price are the line's
+                                            // quantity and valid price divided by SPEC and rounded
+                                            // to 2 places.
+                                            dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_REAL_QTY] = Math.Round(quantity / specDetail, 2).ToString();
+                                            dE_TIP_MT_ORDERN_DETAIL.CurrentRow[OtMtordernDetail.LARGE_VALID_PRICE] = Math.Round(valide_price / specDetail, 2).ToString();
 
                                             totalQty = totalQty + quantity;
                                             // Sheet totals use the list price, not the actual
