@@ -71,7 +71,7 @@ namespace Soldafen.Tests
             return dt.Rows.Cast<DataRow>().ToDictionary(r => (string)r["FieldKey"], r => (string)r["FieldValue"]);
         }
 
-        /// <summary>Posts to the platforms' stand-in, at the address base the database points the service at.</summary>
+        /// <summary>Posts a body of the content type: to the platforms' stand-in, or to the running service.</summary>
         internal static string Post(string url, string body, string contentType)
         {
             using (WebClient wc = new WebClient { Encoding = Encoding.UTF8 })

@@ -2,8 +2,6 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Xml.Linq;
 using Soldafen.Service;
 using Xunit;
@@ -214,16 +212,12 @@ namespace Soldafen.Tests
             foreach (object[] r in new[] { new object[] { 505, 50051, 3, 6.5, null }, new object[] { 505, 50051, 2, 6, "急" }, new object[] { 506, 50052, 4, 7, null } })
                 rec.Add("STORAGE_ID", 505, "SUP_ID", r[0], "ITEM_ID", r[1], "REAL_QTY", r[2], "VALID_PRICE", r[3], "MEMO", r[4], "NUM1", 77, "NUM2", 1,
                     "UPDATE_BY", User, "UPDATE_DATE", Now);
-            // Over SOAP to the running service, whose culture writes the date back as the SQL reads it.
-            string envelope = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GeneratePO xmlns=\"http://tempuri.org/\"><lsData>"
+            // Over SOAP 1.2 to the running service, whose culture writes the date back as the SQL reads it.
+            string envelope = "<soap:Envelope xmlns:soap=\"http://www.w3.org/2003/05/soap-envelope\"><soap:Body><GeneratePO xmlns=\"http://tempuri.org/\"><lsData>"
                 + Convert.ToBase64String(Pack(rec)) + "</lsData></GeneratePO></soap:Body></soap:Envelope>";
-            using (WebClient wc = new WebClient { Encoding = Encoding.UTF8 })
-            {
-                wc.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
-                wc.Headers["SOAPAction"] = "\"http://tempuri.org/GeneratePO\"";
-                string answer = wc.UploadString(ConfigurationManager.AppSettings["MtServiceUrl"] + "/WebService.asmx", envelope);
-                Assert.Equal("1", XDocument.Parse(answer).Descendants(XName.Get("GeneratePOResult", "http://tempuri.org/")).Single().Value);
-            }
+            string answer = PosFixture.Post(ConfigurationManager.AppSettings["MtServiceUrl"] + "/WebService.asmx", envelope,
+                "application/soap+xml; charset=utf-8; action=\"http://tempuri.org/GeneratePO\"");
+            Assert.Equal("1", XDocument.Parse(answer).Descendants(XName.Get("GeneratePOResult", "http://tempuri.org/")).Single().Value);
 
             Assert.Equal(3, Rows("select 1 from pt_sheet_batch_record where num1 = 77 and master_id is not null").Rows.Count);
             DataTable po = Rows("select m.target_id, m.memo, m.oper_status, m.acct_status, m.sheet_qty::float8 qty, m.sheet_amt::float8 amt, d.real_qty::float8 line_qty, d.valid_price::float8 price "
