@@ -120,7 +120,7 @@ namespace Soldafen.Tests
             ws.AuditOO(Pack(Sheet(Id(code))));
             Assert.Equal("10/3,5/2", Q("select stock_qty || '/' || avg_cost from it_stock where storage_id = 1420 order by item_id"));
             Assert.Equal("5/0/1/" + code, Q("select s.real_route_qty || '/' || s.use_route_qty || '/' || i.acct_status || '/' || i.sheet_code from it_bat_stock s join it_bat_item i on i.bat_id = s.bat_id where s.storage_id = 1420"));
-            Assert.Equal("1", Q("select count(*) from it_bat_flow where master_id = :1 and io_type = 1", Id(code)));
+            Assert.Equal("1", Q("select count(*) from it_bat_flow where sheet_code = :1 and io_type = 1", code));
 
             decimal tooMuch = Id(ws.SaveOO(Pack(Head(0, 1420), Lines(14201, 1, 3, 14202, 7, 2))));
             Exception ex = Assert.ThrowsAny<Exception>(() => ws.AuditOO(Pack(Sheet(tooMuch))));
