@@ -4055,8 +4055,6 @@ LANGUAGE sql AS $$
     || substr(n.code_date, 3) || lpad(n.last_no::text, 5, '0')
 $$;
 
--- POS sheet numbers: the POS id, the day and a running number of that POS and day, or ERROR for
--- a POS not active in LM_POS_INFO (the deployment's own numbering rule is not in the repository).
 -- Stand-in for the gift-code procedure (its rule is not in the repository): a code of P_BUILD_LENGTH
 -- characters, P_BUILD_PREFIX then digits, that is not yet a GIFT_CODE of the table P_BUILD_NAME.
 CREATE FUNCTION pr_auto_build_gift_code(p_build_type varchar, p_build_length varchar, p_build_prefix varchar,
@@ -4072,6 +4070,9 @@ BEGIN
       INTO taken USING p_gift_code;
   END LOOP;
 END $$;
+
+-- POS sheet numbers: the POS id, the day and a running number of that POS and day, or ERROR for
+-- a POS not active in LM_POS_INFO (the deployment's own numbering rule is not in the repository).
 CREATE FUNCTION pr_get_pos_sheet_code(p_pos_id varchar, p_user_id varchar, OUT p_sheet_code varchar)
 LANGUAGE plpgsql AS $$
 BEGIN

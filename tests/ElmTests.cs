@@ -436,7 +436,7 @@ namespace Soldafen.Tests
 
             Api.Call("WriteElmStockChange", new JObject { ["orgCodes"] = "E" + store });
             Assert.True(ElmFixture.Until(() => (int)Shop(store)["E813201"] == 10 && (int)Shop(store)["E813202"] == 4));
-            Assert.True(ElmFixture.Until(() => Api.Value("select other1 from gm_elm_online_org where org_id = :1", store) != null));
+            Assert.True(ElmFixture.Until(() => Convert.ToString(Api.Value("select other1 from gm_elm_online_org where org_id = :1", store)) != ""));
 
             Api.Exec("update it_stock set stock_qty = 3, update_date = sysdate where item_id = 813201",
                 "update it_stock set stock_qty = 1, update_date = sysdate - 1 where item_id = 813202");

@@ -483,7 +483,7 @@ namespace Soldafen.Tests
             Mt.Skus(id, 0, 0);
             Assert.Contains("推送门店[S812600]添加异步读取任务", (string)Api.Call("WriteMtStockChange", new JObject { ["orgCodes"] = "S" + id })["message"]);
             Mt.Until(() => Mt.PlatformStock(id) == "I812601:10,I812602:4");
-            Mt.Until(() => PosFixture.Scalar("select other1 from gm_mt_online_org where org_id = :1", id) != null);
+            Mt.Until(() => !string.IsNullOrEmpty(PosFixture.Scalar("select other1 from gm_mt_online_org where org_id = :1", id)));
 
             Mt.Skus(id, 10, 9);
             PosFixture.Sql("update it_stock set stock_qty = 3, update_date = sysdate where item_id = :1", id + 1);
