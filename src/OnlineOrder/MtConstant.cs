@@ -138,7 +138,7 @@ namespace Soldafen.OnlineOrder
         /// <summary>
         /// 商家发起商品替换
         /// </summary>
-        public const string REPLACESKUS = "http://e.openapi.waimai.test.sankuai.com/api/v1/ecommerce/order/replaceSkus";
+        public const string REPLACESKUS = "https://waimaiopen.meituan.com/api/v1/ecommerce/order/replaceSkus";
         /// <summary>
         /// 申请售后
         /// </summary>
