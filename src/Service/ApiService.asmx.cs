@@ -144,7 +144,7 @@ namespace Soldafen.Service
         public int Execute(string SqlText, string[] Params)
         {
             WebService webService = new WebService();
-            return webService.Execute(SqlText, null, "", "");
+            return webService.Execute(SqlText, Params, "", "");
         }
 
     }
