@@ -301,9 +301,9 @@ namespace Soldafen.Service
         private static void ConvertDataTable(string jsonData, DataTable dt, string guidCode = "", string[] excludeCols = null)
         {
 
-            // Non-array JSON makes the cast return null and the Count access throw.
+            // Non-array JSON makes the cast return null, and it is then skipped.
             JArray Jarr = JsonConvert.DeserializeObject(jsonData) as JArray;
-            if (Jarr.Count > 0)
+            if (Jarr != null && Jarr.Count > 0)
             {
                 bool b = false;
                 if (!string.IsNullOrEmpty(guidCode))
