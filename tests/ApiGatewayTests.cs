@@ -100,9 +100,12 @@ namespace Soldafen.Tests
         {
             JObject data = new JObject { ["marker"] = "J26-refused" };
             JObject unsigned = JObject.Parse(Api.Post("QueryOrgInfo", data, sign: null));
+            JObject noVersion = JObject.Parse(Api.Post("QueryOrgInfo", data));
+            noVersion.Remove("version");
             var cases = new[]
             {
                 Tuple.Create("9001", unsigned.ToString(Formatting.None)),
+                Tuple.Create("9001", noVersion.ToString(Formatting.None)),
                 Tuple.Create("9004", Api.Post("QueryOrgInfo", data, sign: Api.Sign(unsigned, "another secret"))),
                 Tuple.Create("9003", Api.Post("QueryOrgInfo", data, key: "NO-SUCH-KEY")),
                 Tuple.Create("9006", Api.Post("QueryOrgInfo", data, DateTime.Now.AddMinutes(-11))),

@@ -163,6 +163,9 @@ namespace Soldafen.Service
             }
 
             dicParam = GetParam(postData);
+            foreach (string name in new[] { "key", "requestTime", "version", "serviceType", "data" })
+                if (!dicParam.ContainsKey(name))
+                    dicParam[name] = "";
 
             //取得请求地址KEY
             string key = TWays.Utils.ToString(dicParam["key"]);
