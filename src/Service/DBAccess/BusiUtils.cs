@@ -395,9 +395,14 @@ namespace Soldafen.Service.DBAccess
                                 decimal deRealRouteQty = Convert.ToDecimal(dr1["REAL_ROUTE_QTY"]);
                                 decimal deUseRouteQty = Convert.ToDecimal(dr1["USE_ROUTE_QTY"]);
                                 // Room is the lot's schedulable quantity minus what is already
-                                // used. ds1 is read once before the loop and is not refreshed, so
-                                // two detail rows for the same item both see the same room values.
+                                // used. ds1 is read once before the loop, and each allocation below
+                                // adds to the row's used quantity, so later detail rows for the
+                                // same item see the reduced room.
                                 decimal deRoomQty = deRealRouteQty - deUseRouteQty;//批次可调度数量
+                                if (deRoomQty <= 0)
+                                {
+                                    continue;
+                                }
                                 decimal deDiffQty;
                                 // Take the smaller of the remaining quantity and the lot room.
                                 // Example: remaining 7 with room 5 then 4 gives 5 and then 2, and
@@ -410,6 +415,7 @@ namespace Soldafen.Service.DBAccess
                                 {
                                     deDiffQty = deRoomQty;
                                 }
+                                dr1["USE_ROUTE_QTY"] = deUseRouteQty + deDiffQty;
                                 i++;
                                 // The argument order must match the placeholders in
                                 // insertItSheetBatDetailValue. The prices come from the detail row
@@ -849,6 +855,10 @@ namespace Soldafen.Service.DBAccess
                             decimal deRealRouteQty = Convert.ToDecimal(dr1["REAL_ROUTE_QTY"]);
                             decimal deUseRouteQty = Convert.ToDecimal(dr1["USE_ROUTE_QTY"]);
                             decimal deRoomQty = deRealRouteQty - deUseRouteQty;//批次可调度数量
+                            if (deRoomQty <= 0)
+                            {
+                                continue;
+                            }
                             decimal deDiffQty;
                             if (deQty <= deRoomQty)
                             {
@@ -858,6 +868,7 @@ namespace Soldafen.Service.DBAccess
                             {
                                 deDiffQty = deRoomQty;
                             }
+                            dr1["USE_ROUTE_QTY"] = deUseRouteQty + deDiffQty;
                             i++;
                             ada.Execute(string.Format(SqlText.insertItSheetBatDetailValue.ToUpper(),
                                                         0,
