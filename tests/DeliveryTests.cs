@@ -369,11 +369,11 @@ namespace Soldafen.Tests
             Assert.Equal("100/100,50/50", All("select stock_qty || '/' || route_qty from it_stock where storage_id = 2101 order by item_id"));
             Assert.Equal("0>0", Log("dt_sheet", dO));
 
-            // a transfer-in that names no sheet it receives cannot be audited, and none of it is kept
+            // a transfer-in that names no sheet it receives is audited as a receipt of its own
             string di = ws.SaveDI(Pack(NewSheet("DT_SHEET_MASTER", "STORAGE_ID,D_STORAGE_ID,ORG_ID", 2102, 2101, 2102), Lines("DT_SHEET_DETAIL", "ITEM_ID,REAL_QTY", new object[] { 2111, 2 })));
-            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => ws.AuditDI(Pack(Sheet(di))));
-            Assert.Equal("", All("select stock_qty from it_stock where storage_id = 2102"));
-            Assert.Equal("0", One("select oper_status from dt_sheet_master where sheet_code = :1", di));
+            Assert.Equal("1", ws.AuditDI(Pack(Sheet(di))));
+            Assert.Equal("2/2", Stock(2102, 2111));
+            Assert.Equal("2", One("select oper_status from dt_sheet_master where sheet_code = :1", di));
         }
 
         [Fact]

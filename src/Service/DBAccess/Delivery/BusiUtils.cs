@@ -30,7 +30,7 @@ namespace Soldafen.Service.DBAccess.Delivery
             ada.Execute(SqlText.updateSheetCostPriceForDtSheet,new object[]{decUserId,decStorageId,decStorageId, decMasterId});
             ada.Execute(SqlText.mergeItTransOrgForDI, new object[] { decMasterId, decSheetType, strOrgId, decUserId, decUserId, decUserId });
             string strHdQXDType = "2";
-            if (strVocherCode.Substring(0, 2).Equals("SR"))
+            if (strVocherCode.StartsWith("SR", StringComparison.Ordinal))
             {//门店收货
                 ada.Execute(SqlText.insertItTransFlowOrgForDI, new object[] { "0", "门店退货直调收货单审核", decUserId, decUserId, decMasterId, decSheetType, strHdQXDType });
             }
@@ -40,7 +40,7 @@ namespace Soldafen.Service.DBAccess.Delivery
             }
             ada.Execute(SqlText.insertItFlowDtSheetForIn, new object[] { decUserId, decUserId, decMasterId, decStorageId });
             //5、如果是配送出库单审核时，回写出库单的出库状态；
-            if (strVocherCode.Substring(0, 2).Equals("SD"))
+            if (strVocherCode.StartsWith("SD", StringComparison.Ordinal))
             {//配送出库单
                 ada.Execute(string.Format(SqlText.UpdateVoucherDcSheetStatus.ToUpper(), decMasterId, decUserId));
             }
@@ -48,7 +48,7 @@ namespace Soldafen.Service.DBAccess.Delivery
             if (!string.IsNullOrEmpty(strVocherId))
             {
                 ada.Execute(string.Format(SqlText.updateVoucherDtOrderQty.ToUpper(), decMasterId, strVocherId, decUserId));
-                if (strVocherCode.Substring(0, 2).Equals("SR"))
+                if (strVocherCode.StartsWith("SR", StringComparison.Ordinal))
                 {
                     ada.Execute(string.Format(SqlText.updateVoucherDtInSheetStatusForSr.ToUpper(), strVocherId, decUserId));
                 }
@@ -59,7 +59,7 @@ namespace Soldafen.Service.DBAccess.Delivery
 
             }
             //进项差异单
-            if (strVocherCode.Substring(0, 2).Equals("SR"))
+            if (strVocherCode.StartsWith("SR", StringComparison.Ordinal))
             {
                 GenerateDiff(dtMaster, ada);
             }
