@@ -165,15 +165,17 @@ namespace Soldafen.Service.DBAccess.Delivery
         /// <summary>
         /// [盘点审核单]盘点审核单审核表示后,后添加库存
         /// </summary>
-        public static string mergeAuditDIAddStock = @"IF EXISTS (SELECT 1 FROM IT_STOCK WHERE STORAGE_ID = {0} AND ITEM_ID = {1} )
-	                                                        UPDATE IT_STOCK SET
+        public static string mergeAuditDIAddStock = @"MERGE INTO IT_STOCK ITS
+                                                        USING (SELECT {0} STORAGE_ID, {1} ITEM_ID FROM DUAL) SRC
+                                                        ON (ITS.STORAGE_ID = SRC.STORAGE_ID AND ITS.ITEM_ID = SRC.ITEM_ID)
+                                                        WHEN MATCHED THEN
+	                                                        UPDATE SET
 		                                                        STOCK_QTY = STOCK_QTY + ({2} - {5}),
 		                                                        AVG_COST = (CASE SIGN(STOCK_QTY-0) WHEN 1 THEN (STOCK_QTY * AVG_COST + ({2} - {5}) * {3})/(STOCK_QTY + ({2} - {5})) WHEN 0 THEN {3} ELSE {3} END), 
 		                                                        UPDATE_BY = {4},
 		                                                        UPDATE_DATE = SYSDATE
-	                                                        WHERE STORAGE_ID = {0} AND ITEM_ID = {1}
-                                                        ELSE
-	                                                        INSERT INTO IT_STOCK(STORAGE_ID,ITEM_ID,STOCK_QTY,AVG_COST,CREATE_DATE,CREATE_BY,UPDATE_DATE,UPDATE_BY)
+                                                        WHEN NOT MATCHED THEN
+	                                                        INSERT (STORAGE_ID,ITEM_ID,STOCK_QTY,AVG_COST,CREATE_DATE,CREATE_BY,UPDATE_DATE,UPDATE_BY)
 	                                                        VALUES({0},{1},{2} - {5},{3},SYSDATE,{4},SYSDATE,{4})";
 
         /// <summary>
@@ -211,13 +213,14 @@ namespace Soldafen.Service.DBAccess.Delivery
         /// <summary>
         /// 更新采购通知单上的已转化成预配单数量
         /// </summary>
-        public static string updateVoucherPtOrderQtyForDt = @"UPDATE PT_SHEET_DETAIL
-                                                        SET ORDER_QTY = ORDER_QTY + PSD.REAL_QTY,
-                                                            UPDATE_BY = {2},
-		                                                    UPDATE_DATE = SYSDATE
-                                                        FROM (SELECT PARENT_FLOW_ID,REAL_QTY FROM DT_SHEET_DETAIL WHERE MASTER_ID = {0}) PSD
-                                                        WHERE PT_SHEET_DETAIL.FLOW_ID = PSD.PARENT_FLOW_ID
-                                                        AND PT_SHEET_DETAIL.MASTER_ID = {1} ";
+        public static string updateVoucherPtOrderQtyForDt = @"MERGE INTO PT_SHEET_DETAIL PTD
+                                                        USING (SELECT PARENT_FLOW_ID,REAL_QTY FROM DT_SHEET_DETAIL WHERE MASTER_ID = {0}) PSD
+                                                        ON (PTD.FLOW_ID = PSD.PARENT_FLOW_ID)
+                                                        WHEN MATCHED THEN
+                                                        UPDATE SET PTD.ORDER_QTY = PTD.ORDER_QTY + PSD.REAL_QTY,
+                                                            PTD.UPDATE_BY = {2},
+		                                                    PTD.UPDATE_DATE = SYSDATE
+                                                        WHERE PTD.MASTER_ID = {1} ";
 
         /// <summary>
         /// 更新采购通知单的在转化成预配单状态
