@@ -88,8 +88,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 //退款订单增加数量订单，原单号不变，后+增加单号（生成新的单号）
                 //根据LtPosPayFlowTable得到POSid和operationer，用来查询pos对应的单号规则，生成订单号和secure
                 DataRow LtPosPayFlowRow = LtPosPayFlowTable.Rows[LtPosPayFlowTable.Rows.Count - 1];
-                string POSId = LtPosPayFlowRow["POS_ID"].ToString();
-                operationer = LtPosPayFlowRow["CREATE_BY"].ToString();
+                DataRowVersion payFlowVersion = LtPosPayFlowRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+                string POSId = LtPosPayFlowRow["POS_ID", payFlowVersion].ToString();
+                operationer = LtPosPayFlowRow["CREATE_BY", payFlowVersion].ToString();
                 // The time comes from the database clock, so every row stamped in this refund
                 // carries the same timestamp.
                 SysDate dbTime = new SysDate(Db.Oracle);
@@ -259,8 +260,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     //退款订单增加数量订单，原单号不变，后+增加单号（生成新的单号）
                     //根据LtPosPayFlowTable得到POSid和operationer，用来查询pos对应的单号规则，生成订单号和secure
                     DataRow LtPosPayFlowRow = LtPosPayFlowTable.Rows[LtPosPayFlowTable.Rows.Count - 1];
-                    string POSId = LtPosPayFlowRow["POS_ID"].ToString();
-                    operationer = LtPosPayFlowRow["CREATE_BY"].ToString();
+                    DataRowVersion payFlowVersion = LtPosPayFlowRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+                    string POSId = LtPosPayFlowRow["POS_ID", payFlowVersion].ToString();
+                    operationer = LtPosPayFlowRow["CREATE_BY", payFlowVersion].ToString();
                     SysDate dbTime = new SysDate(Db.Oracle);
                     string sysDate = dbTime.Value;
                     sheetCode = BusiUtils.GetPosSheetCode(POSId, operationer);
