@@ -123,9 +123,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder.DE
 		public static string NUM9 = "NUM9";
 		public static string CURRENCY_ID = "CURRENCY_ID";
 		public static string CURRENCY_RATE = "CURRENCY_RATE";
-		public static string CURRENCY_SALE_AMT = "CURRENCY_ORGI_PRICE";
-		public static string CURRENCY_PAY_AMT = "CURRENCY_VALID_PRICE";
-		public static string CURRENCY_CHECK_AMT = "CURRENCY_REAL_PRICE";
+		public static string CURRENCY_SALE_AMT = "CURRENCY_SALE_AMT";
+		public static string CURRENCY_PAY_AMT = "CURRENCY_PAY_AMT";
+		public static string CURRENCY_CHECK_AMT = "CURRENCY_CHECK_AMT";
 		public static string CURRENCY_TAX = "CURRENCY_TAX";
 		public static string IS_INVOICE = "IS_INVOICE";
 		public static string PAY_WAY_CODE = "PAY_WAY_CODE";
