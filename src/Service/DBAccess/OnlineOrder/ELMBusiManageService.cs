@@ -146,7 +146,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     string[] fileName = info.Name.Replace(".dat", "").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                     if (fileName.Length != 2)//了避免饿了么文件未写完就读取文件解析而抛出异常，议约定文件格式为cmd#guid.dat
                     {
-                        break;
+                        continue;
                     }
                     cmd = fileName[0];
                     guid = fileName[1];
@@ -172,6 +172,12 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     catch (Exception)
                     {
                         retInfo = ElmConstant.ElmResponseResult(ElmResultCode.Faild, "JSON解析出错，数据还未写入完成");
+                        status = "2";
+                        if (!SaveLocalDbLog(param, guid, cmd, retInfo, status, "失败"))
+                        {
+                            strException = "保存到处理结果到SQLite数据库出错";
+                            SaveElmOrderLog("ElmCallAPIRead", strException, "SQLiteErr");
+                        }
                     }
 
                     if (jo != null)
@@ -229,7 +235,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             }
 
 
-            retMsg = string.Format("饿了么此次共查到{0}条待处理消息，成功{1}条。" + strException, totalCount, sucessCount);
+            retMsg = string.Format("饿了么此次共查到{0}条待处理消息，成功{1}条。{2}", totalCount, sucessCount, strException);
 
             return retMsg;
 
@@ -267,10 +273,10 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     int i = SQLiteDataAdapter.Execute(string.Format(SQLiteText.insertElmLocalProcLog
                         , guid
                         , cmd
-                        , data
+                        , data == null ? data : data.Replace("'", "''")
                         , status
                         , "1"
-                        , proc_result
+                        , proc_result == null ? proc_result : proc_result.Replace("'", "''")
                         , memo
                         , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")
                         , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")));
@@ -300,7 +306,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
 
             int i = SQLiteDataAdapter.Execute(string.Format(SQLiteText.updateElmLocalProcLog
                 , status
-                , proc_result
+                , proc_result == null ? proc_result : proc_result.Replace("'", "''")
                 , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")
                 , guid));
             iret = (i > 0) ? true : false;
