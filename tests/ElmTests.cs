@@ -226,6 +226,9 @@ namespace Soldafen.Tests
             string sheet = (string)Api.Value("select other1 from ot_elmordern_master where order_id = :1", refund);
             Assert.Equal("1:1:10211002", string.Join(":", Api.Rows("select item_id - :2, real_qty, sale_way from lt_pos_sale_flow where sheet_code = :1", sheet, store).Rows[0].ItemArray));
             Assert.Equal(10m, Api.Value("select pay_amt from lt_pos_pay_flow where sheet_code = :1", sheet));
+            // the same refund pushed as refunded again changes nothing
+            Assert.Equal(1, (int)ElmFixture.Push("ElmCallAPI", "order.reverse.push", ElmFixture.Reverse(id, refund, "50"))["errno"]);
+            Assert.Equal(10m, Api.Value("select refund_fee from ot_elmordern_master where order_id = :1", id));
 
             string pulledRefund = "8" + pulled.Substring(1);
             ElmFixture.Refund(pulled, pulledRefund, store, "10", 3000);

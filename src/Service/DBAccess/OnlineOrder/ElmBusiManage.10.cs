@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Soldafen.OnlineOrder;
 using Soldafen.Service.DBAccess.OnlineOrder.DE;
 using Newtonsoft.Json;
@@ -75,7 +76,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             string refund_status_new = Utils.ToString(drRefund[OtElmordernMaster.REFUND_STATUS]);
                             string partrefund_status_new = Utils.ToString(drRefund[OtElmordernMaster.PARTREFUND_STATUS]);
                             //判断状态是否发生了更改
-                            if (refundOperStatusOld != refundOperStatusNew && (refundOperStatusOld == "30151004" || refundOperStatusOld == "30151005"))
+                            if (refundOperStatusOld == "30151004" || refundOperStatusOld == "30151005")
                             {
                                 result = "订单[" + orderId + "]|退单[" + refundId + "]已" + GetRefundOperStatusText(refundOperStatusOld) + "！";
                                 SaveElmOrderErrLog(cmd, result, refundId, guid);
@@ -416,13 +417,14 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                         JArray reverse_order = JArray.Parse(reverse_order_list);
                                         //允许重复退单但是需要按申请时间升序查询拉下来
                                         //如果是同个退单id需要进行退单的覆盖，比如第一次进行全额退款的失败，,会再次进行全额退款，驳回成功后第二次全额退款才会成功
-                                        foreach (JObject jo_reverse in reverse_order)
+                                        foreach (JObject jo_reverse in reverse_order.Reverse())
                                         {
                                             string refund_order_id = Utils.ToString(jo_reverse["refund_order_id"]);
                                             // The refund matches only when both the refund id and
-                                            // the order id agree. The loop stops at the first
-                                            // match, so if the same refund id appears more than
-                                            // once, the earlier entry in the returned list wins.
+                                            // the order id agree. The loop walks the list from the
+                                            // end and stops at the first match, so if the same
+                                            // refund id appears more than once, the later entry in
+                                            // the returned list wins.
                                             if (refundId == refund_order_id && (Utils.ToString(jo_reverse["order_id"])) == orderId)
                                             {
                                                 joCurrReverse = jo_reverse;
