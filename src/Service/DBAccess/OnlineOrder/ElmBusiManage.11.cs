@@ -432,7 +432,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         //只要修改正向订单的可退数量
                         //大于0，排除已经为0的退款
 
-                        DataRow[] forwordDetails = dsTemp.Tables[0].Select("ITEM_CODE = '" + upc.Trim().Replace("'", "''") + "' ");
+                        DataRow[] forwordDetails = Array.FindAll(dsTemp.Tables[0].Select("ITEM_CODE = '" + upc.Trim().Replace("'", "''") + "' "),
+                            r => Utils.ToString(r[OtElmordernDetail.SUB_BIZ_ORDER_ID]).Equals(sub_biz_order_id));
                         if (forwordDetails.Length > 0)
                         {
                             if (refund_quantity_str > 0)
