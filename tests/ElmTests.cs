@@ -56,7 +56,7 @@ namespace Soldafen.Tests
         }
 
         /// <summary>Gives the platform an order of the store: 2 of item id+1 at 10.00 and 1 of id+2 at 20.00, the shop's income shopFee cents.</summary>
-        public static void Order(string orderId, int store, int status = 1, int minutesAgo = 0, int shopFee = 3500, string upc = null)
+        public static void Order(string orderId, int store, int status = 1, int minutesAgo = 0, int shopFee = 3500, string upc = null, bool twoBags = false)
         {
             long created = DateTimeOffset.Now.AddMinutes(-minutesAgo).ToUnixTimeSeconds();
             JObject data = JObject.Parse(@"{user: {name: '张三', phone: '13800000000', address: '湖滨路1号', province: '浙江', city: '杭州', district: '上城', gender: '1'},
@@ -69,9 +69,9 @@ namespace Soldafen.Tests
                 ["pay_status"] = 2, ["pay_type"] = 2, ["order_from"] = 2, ["send_immediately"] = 1, ["business_type"] = 0, ["delivery_party"] = 1,
                 ["need_invoice"] = 0, ["order_index"] = 1, ["down_flag"] = 0, ["latest_send_time"] = created + 3600
             };
-            data["products"] = new JArray { new JArray(
-                new JObject { ["upc"] = upc ?? "E" + (store + 1), ["baidu_product_id"] = "P1", ["sub_biz_order_id"] = orderId + "1", ["product_name"] = "奶瓶", ["product_amount"] = 2, ["product_price"] = 1000 },
-                new JObject { ["upc"] = "E" + (store + 2), ["baidu_product_id"] = "P2", ["sub_biz_order_id"] = orderId + "2", ["product_name"] = "奶粉", ["product_amount"] = 1, ["product_price"] = 2000 }) };
+            JObject first = new JObject { ["upc"] = upc ?? "E" + (store + 1), ["baidu_product_id"] = "P1", ["sub_biz_order_id"] = orderId + "1", ["product_name"] = "奶瓶", ["product_amount"] = 2, ["product_price"] = 1000 };
+            JObject second = new JObject { ["upc"] = "E" + (store + 2), ["baidu_product_id"] = "P2", ["sub_biz_order_id"] = orderId + "2", ["product_name"] = "奶粉", ["product_amount"] = 1, ["product_price"] = 2000 };
+            data["products"] = twoBags ? new JArray { new JArray(first), new JArray(second) } : new JArray { new JArray(first, second) };
             Post("test/orders", new JObject { ["source"] = Source, ["data"] = data });
         }
 
@@ -144,6 +144,13 @@ namespace Soldafen.Tests
             Assert.Equal("0:0", string.Join(":", Api.Rows("select confirm_status, pick_status from ot_elmordern_pick where order_id = :1", id).Rows[0].ItemArray));
             Assert.Equal("2:1", string.Join(":", Api.Rows("select oper_status, order_status from ot_elmplat_master where order_id = :1", id).Rows[0].ItemArray));
             Assert.Equal("0", new WebService().GetRedisValue("ELD_" + store));
+
+            // the lines of an order packed in two bags are all saved
+            string bags = ElmFixture.Id(2);
+            ElmFixture.Order(bags, store, twoBags: true);
+            ElmFixture.Push("ElmCallAPI", "order.create", new JObject { ["order_id"] = bags, ["platform_shop_id"] = store });
+            Assert.True(ElmFixture.Saved(bags));
+            Assert.Equal("40:3:2", string.Join(":", Api.Rows("select m.sheet_amt, m.sheet_qty, count(d.order_id) from ot_elmordern_master m join ot_elmordern_detail d on d.master_id = m.master_id where m.order_id = :1 group by m.sheet_amt, m.sheet_qty", bags).Rows[0].ItemArray));
         }
 
         [Fact]

@@ -388,11 +388,13 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                             if (!string.IsNullOrEmpty(products))
                                             {
                                                 JArray jarrProducts = JArray.Parse(products);
-                                                // Only the first element of the outer products array
-                                                // is read. Product lines in any later group are
-                                                // neither saved nor counted in SHEET_AMT or
-                                                // SHEET_QTY.
-                                                JArray jarrProduct = JArray.Parse(jarrProducts[0].ToString());
+                                                // Every group of the outer products array is read,
+                                                // and its product lines are saved and counted in
+                                                // SHEET_AMT and SHEET_QTY.
+                                                JArray jarrProduct = new JArray();
+                                                foreach (JToken group in jarrProducts)
+                                                    foreach (JToken item in JArray.Parse(group.ToString()))
+                                                        jarrProduct.Add(item);
                                                 decimal sheetAmt = 0;//单据总额
                                                 decimal sheetQty = 0;//单据总量---基础单位
                                                 int i = 0;
@@ -571,10 +573,10 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                             da.Complete();
                             // The store flag is set only after Complete(), so a store is marked in
                             // the cache only for orders whose rows were written. The flag is
-                            // limited to the two operation statuses set for platform statuses 1
-                            // and 5. A cache failure is logged and swallowed, so it never turns a
+                            // limited to platform statuses 1 and 5. A cache failure is logged
+                            // and swallowed, so it never turns a
                             // saved order into a failed result.
-                            if (operOrgId == "30141001" || operOrgId == "30141002")
+                            if (orderStatus == "1" || orderStatus == "5")
                             {
                                 string key = "ELD_" + orgId;
                                 try
