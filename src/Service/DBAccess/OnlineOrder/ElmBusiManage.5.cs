@@ -154,9 +154,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         detailNew.CurrentRow[OtElmordernDetail.FLOW_ID] = seq["S_OT_ELMORDERN_DETAIL"].NextValue;
                         detailNew.CurrentRow[OtElmordernDetail.REAL_QTY] = 0;
                         detailNew.CurrentRow[OtElmordernDetail.SALE_QTY] = realQty;
-                        // The add-on amount is the parent's valid price times the parent's real
-                        // quantity. For example, a price of 12.5 with 2 units gives 25.
-                        detailNew.CurrentRow[OtElmordernDetail.PAY_AMT] = price*realQty ;
+                        // The add-on amount is the parent's original pay amount.
+                        detailNew.CurrentRow[OtElmordernDetail.PAY_AMT] = payAmt ;
                         // This links the add-on to the new parent line through the parent's new
                         // flow id, not the id from the original order.
                         detailNew.CurrentRow[OtElmordernDetail.PARENT_FLOW_ID] = flowId;
