@@ -37,9 +37,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
             }
-            // This check runs even after the query threw, so the row count is read from whatever
-            // dataset the caller passed in. A query that returns no rows also counts as failure.
-            if (dsAcct.Tables[0].Rows.Count <= 0)
+            // This check runs only after the query succeeded, so the row count is read from the
+            // queried dataset. A query that returns no rows also counts as failure.
+            if (result && dsAcct.Tables[0].Rows.Count <= 0)
             {
                 result = false;
                 msg = "ERP应用信息未设置";
@@ -79,7 +79,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
             }
-            if (dsShop.Tables[0].Rows.Count <= 0)
+            if (result && dsShop.Tables[0].Rows.Count <= 0)
             {
                 result = false;
                 msg = "ERP已上线店铺信息未设置";
@@ -607,16 +607,21 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     result = true;
                 }
                 //然后更新上次同步历时信息
-                TWays.Data.IDataAccess adaUpdate = TWays.Data.DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
-                adaUpdate.Open();
                 // The stored sync time is the moment this method started, not when it finished, so
-                // changes made during the push are picked up again next time. It is written even
-                // when some batches failed, which means rows from the failed batches are not
-                // retried by the incremental query.
-                adaUpdate.Execute(ElmSqlText.updateElmShopLastSyncTime, StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orgCode);
-                adaUpdate.Complete();
-                msg = "更新店铺【" + orgCode + "】增量库存同步时间成功\r\n";
-                Utils.SaveLog(logDir, logFileName, msg);
+                // changes made during the push are picked up again next time. It is written only
+                // when every batch succeeded, so rows from failed batches are retried by the
+                // incremental query.
+                if (result)
+                {
+                    using (TWays.Data.IDataAccess adaUpdate = TWays.Data.DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn))
+                    {
+                        adaUpdate.Open();
+                        adaUpdate.Execute(ElmSqlText.updateElmShopLastSyncTime, StartTime.ToString("yyyy-MM-dd HH:mm:ss"), orgCode);
+                        adaUpdate.Complete();
+                    }
+                    msg = "更新店铺【" + orgCode + "】增量库存同步时间成功\r\n";
+                    Utils.SaveLog(logDir, logFileName, msg);
+                }
             }
             return result;
         }
@@ -715,6 +720,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     msg = "推送门店[" + orgCode + "]库存时,对应品牌[" + brandId + "]ERP应用信息未设置";
                     Utils.SaveLog(logDir, logFileName, msg);
                     Utils.SaveLog(logDir, errLogFileName, msg);
+                    msgError = msgError + msg + "\r\n";
                 }
             }
             catch (Exception e)
@@ -722,6 +728,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 msg = "店铺:" + orgCode + "系统级别异常:" + e.Message;
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
+                msgError = msgError + msg + "\r\n";
             }
             // Whatever happened above, including an early return being skipped or an exception,
             // the caller receives only this fixed text plus the collected batch errors.
