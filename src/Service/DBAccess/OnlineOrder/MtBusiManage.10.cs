@@ -596,10 +596,14 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 String updateTimeStart = MtHelper.GetTimeStamp(start);
                 String updateTimeEnd = MtHelper.GetTimeStamp(end);
                 string vernier = string.Empty; ;
+                String hasNext = string.Empty;
 
                 using (IDataAccess access = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn))
                 {
-                    // One request covers the whole window with an empty vernier.
+                    // Each request continues from the vernier returned by the previous page.
+                    do
+                    {
+                    hasNext = string.Empty;
                     String res = MtHelper.GetAfterSaleOrders(appID, appSecret, rguid, orgCode, updateTimeStart, updateTimeEnd, vernier);
                     SaveMtOrderLog(method, msg, guid);
                     if (!string.IsNullOrEmpty(res))
@@ -610,7 +614,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         // leaves result1 null and the indexer then throws into the catch.
                         JObject result1 = (JObject)JsonConvert.DeserializeObject(resultExtraInfo);
                         vernier = Utils.ToString(result1["vernier"]);
-                        String hasNext = Utils.ToString(result1["has_next"]);
+                        hasNext = Utils.ToString(result1["has_next"]);
                         String resultData = Utils.ToStringNew(responseResult["data"]);
                         // An empty list comes back as the literal "[]". Any other value is parsed
                         // as an array of refund items.
@@ -698,6 +702,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         SaveMtOrderLog(method, msg, guid);
 
                     }
+                    } while (string.Equals(hasNext, "true", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(vernier));
                 }
             }
             catch (Exception ex)
@@ -777,8 +782,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 SaveMtOrderLog(method, msg, guid);
                 return MtConstant.MtResponseResult(MtResultCode.Faild, result);
             }
-            // The status is taken from the text of msg rather than from okCount.
-            return MtConstant.MtResponseResult(msg.Contains("成功") ? MtResultCode.Success : MtResultCode.Faild, msg);
+            // The status is taken from okCount rather than from the text of msg.
+            return MtConstant.MtResponseResult(okCount > 0 ? MtResultCode.Success : MtResultCode.Faild, msg);
 
         }
        #endregion
