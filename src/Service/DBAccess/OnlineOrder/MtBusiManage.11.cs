@@ -81,10 +81,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 return MtConstant.MtResponseResult(MtResultCode.Faild, errMsg);
             }
 
-            // The overall result is Success when backMsg contains "成功". The summary built at line
-            // 61 always contains that word, even with zero successes, so only the no-shop path and
-            // the exception path come back as Faild.
-            return MtConstant.MtResponseResult(backMsg.Contains("成功") ? MtResultCode.Success : MtResultCode.Faild, backMsg);
+            // The overall result is Success when at least one shop succeeded. The no-shop path, a
+            // run with zero successes and the exception path come back as Faild.
+            return MtConstant.MtResponseResult(succCount > 0 ? MtResultCode.Success : MtResultCode.Faild, backMsg);
         }
 
         /// <summary>
