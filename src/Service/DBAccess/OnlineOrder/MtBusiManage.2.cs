@@ -61,7 +61,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 Utils.DeleteFolder(archivePath);
             }
             int maxThreads = 10;
-            int.TryParse(ConfigurationManager.AppSettings["MaxWriteThreads"], out maxThreads);
+            if (!int.TryParse(ConfigurationManager.AppSettings["MaxWriteThreads"], out maxThreads)) maxThreads = 10;
             ThreadPoolManager hThreadPool = ThreadPoolManager.getInstance(maxThreads, maxThreads, 1);
             int i = 0;
             while (i < orgs.Tables[0].Rows.Count)
@@ -192,11 +192,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 msg = "ERP共有" + orgs.Tables[0].Rows.Count.ToString() + "个店铺";
                 Utils.SaveLog(logDir, logFileName, msg);
                 int maxThreads = 10;
-                int.TryParse(ConfigurationManager.AppSettings["MtMaxReadThreads"], out maxThreads);
+                if (!int.TryParse(ConfigurationManager.AppSettings["MtMaxReadThreads"], out maxThreads)) maxThreads = 10;
                 int minThreads = 10;
-                int.TryParse(ConfigurationManager.AppSettings["MtMinReadThreads"], out minThreads);
+                if (!int.TryParse(ConfigurationManager.AppSettings["MtMinReadThreads"], out minThreads)) minThreads = 10;
                 int increment = 10;
-                int.TryParse(ConfigurationManager.AppSettings["MtReadIncrement"], out increment);
+                if (!int.TryParse(ConfigurationManager.AppSettings["MtReadIncrement"], out increment)) increment = 10;
                 ThreadPoolManager hThreadPool = ThreadPoolManager.getInstance(maxThreads, maxThreads, increment);
                 int i = 0;
                 while (i < orgs.Tables[0].Rows.Count)
@@ -838,7 +838,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 Utils.SaveLog(logDir, errLogFileName, msg);
             }
             // An empty result still returns true. The caller then writes no files for this store.
-            if (dsItemStock.Tables[0].Rows.Count <= 0)
+            if (result && dsItemStock.Tables[0].Rows.Count <= 0)
             {
                 msg = "店铺:" + orgCode + "本次没有需要推的库存数据";
                 Utils.SaveLog(logDir, logFileName, msg);
