@@ -274,6 +274,10 @@ namespace Soldafen.Tests
             Mt.Store(id);
             string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "MtServiceData"));
             string confirmed = Guid.NewGuid().ToString("N"), failing = Guid.NewGuid().ToString("N");
+            // a file of another writer, queued first, holds none of the pushes up
+            string other = Path.Combine(root, "811401", Guid.NewGuid().ToString("N") + ".dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(other));
+            File.WriteAllText(other, "{}");
             JObject order = Mt.Order(id, 81140001, "1");
             string answer = JsonConvert.SerializeObject(new { message = Ok });
             Assert.Equal(answer, Mt.Api("MtCallAPIWrite", "cmd", "OrderPaid", "data", order.ToString(Formatting.None)));
@@ -296,6 +300,7 @@ namespace Soldafen.Tests
             for (int run = 0; run < 7 && File.Exists(queued); run++) Api.Call("MtCallAPIRead", new JObject());
             Assert.False(File.Exists(queued));
             Assert.True(File.Exists(Path.Combine(root, "ArchiveErr", "81140099", "OrderCancelled#" + failing + ".dat")));
+            File.Delete(other);
         }
 
         [Fact]

@@ -56,11 +56,11 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     string tmpDir = fi.FullName.Replace("\\" + fi.Name, "");
                     string platFolder = fi.Directory.Name;
                     // The file name must be two '#'-separated parts, the method name first and the
-                    // guid second; anything else ends the loop here.
+                    // guid second; anything else is skipped here.
                     string[] tmp = fi.Name.Replace(".dat", "").Split(new char[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
                     if (tmp.Length != 2)
                     {
-                        break;
+                        continue;
                     }
                     method = tmp[0];
                     guid = tmp[1];
@@ -82,6 +82,12 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         catch (Exception)
                         {
                             subResult = MtConstant.MtResponseResult("JSON解析出错，数据还未写入完成");
+                            proc_result = "2";
+                            if (!SaveLocalDbLog(srcJson, guid, method, subResult, proc_result, "失败"))
+                            {
+                                result = "保存到处理结果到SQLite数据库出错";
+                                SaveMtOrderLog("MtCallAPIRead", result, "SQLiteErr");
+                            }
                         }
                         if (jsonObj != null)
                         {
@@ -140,7 +146,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     SaveMtOrderLog("MtCallAPIRead", "操作本地文件" + fi.FullName + "出错:" + exFi.Message, "异常");
                 }
             }
-            resultMsg = string.Format("美团此次共查到{0}条待处理消息，成功{1}条。" + result, filesCount, filesSuccessCount);
+            resultMsg = string.Format("美团此次共查到{0}条待处理消息，成功{1}条。{2}", filesCount, filesSuccessCount, result);
             return resultMsg;
         }
         
@@ -693,6 +699,10 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 if (refund_status == "3")
                                 {
                                     BuildSaleOrUpdateOrder(DataAccess, drM, drR, dsDetails, order_id, refund_id, OPER_STATUS, app_id, method, guid, ref result, ref response);
+                                    if (!string.IsNullOrEmpty(response) && response != MtConstant.MtResponseResult("ok"))
+                                    {
+                                        return response;
+                                    }
                                 }
                                 else if (refund_status == "13")
                                 {
