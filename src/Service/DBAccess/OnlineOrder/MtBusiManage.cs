@@ -36,6 +36,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 msg = "ERP查询应用信息异常:" + err.Message;
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
+                return result;
             }
             if (dsAcct.Tables[0].Rows.Count <= 0)
             {
@@ -67,6 +68,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 msg = "ERP查询已上线店铺信息异常:" + err.Message;
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
+                return result;
             }
             if (dsShop.Tables[0].Rows.Count <= 0)
             {
@@ -268,6 +270,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                         msg = "店铺:" + orgCode + "请求流水号:" + ticket + "请求失败," + errorMsg;
                         Utils.SaveLog(logDir, logFileName, msg);
                         Utils.SaveLog(logDir, errLogFileName, msg);
+                        result = false;
                     }
                     else
                     {
@@ -330,7 +333,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             Utils.SaveLog(logDir, logFileName, msg);
 
             int maxReadThreads = 10;
-            int.TryParse(System.Configuration.ConfigurationManager.AppSettings["MtMaxReadThreads"], out maxReadThreads);
+            if (!int.TryParse(System.Configuration.ConfigurationManager.AppSettings["MtMaxReadThreads"], out maxReadThreads)) maxReadThreads = 10;
             ThreadPool.ThreadPoolManager threadPool = ThreadPool.ThreadPoolManager.getInstance(maxReadThreads, maxReadThreads, 1);
 
             for (int i = 0; i < dsShop.Tables[0].Rows.Count; i++)
@@ -494,12 +497,19 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     result = true;
                 }
 
-                IDataAccess da = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
-                da.Open();
-                da.Execute(MtSqlText.updateMtShopLastSyncTime, start.ToString("yyyy-MM-dd HH:mm:ss"), orgCode);
-                da.Complete();
-                msg = "更新店铺【" + orgCode + "】增量库存同步时间成功\r\n";
-                Utils.SaveLog(logDir, logFileName, msg);
+                // The sync time is written only when every batch succeeded, so rows from failed
+                // batches are retried by the incremental query.
+                if (result)
+                {
+                    using (IDataAccess da = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn))
+                    {
+                        da.Open();
+                        da.Execute(MtSqlText.updateMtShopLastSyncTime, start.ToString("yyyy-MM-dd HH:mm:ss"), orgCode);
+                        da.Complete();
+                    }
+                    msg = "更新店铺【" + orgCode + "】增量库存同步时间成功\r\n";
+                    Utils.SaveLog(logDir, logFileName, msg);
+                }
             }
 
             return result;
@@ -591,6 +601,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     msg = "推送门店[" + orgCode + "]库存时,对应品牌[" + brandId + "]ERP应用信息未设置";
                     Utils.SaveLog(logDir, logFileName, msg);
                     Utils.SaveLog(logDir, errLogFileName, msg);
+                    errorMsg = errorMsg + msg + "\r\n";
                 }
             }
             catch (Exception err)
@@ -598,6 +609,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 msg = "店铺:" + orgCode + "系统级别异常:" + err.Message;
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
+                errorMsg = errorMsg + msg + "\r\n";
             }
 
             msg = "写入店铺库存结束\r\n" + errorMsg;
