@@ -17,9 +17,13 @@ namespace Soldafen.Service.DBAccess.Pos
 {
 	public class BusiManage
 	{
+		private static readonly object weixinConfigLock = new object();
+
 		public static DataTable CreateWeixinRefund(string outTradeNo,string outRefundNo,string totalFee, string refundFee, string OrgId)
 		{
 			Hashtable htResult = new Hashtable();
+			lock (weixinConfigLock)
+			{
 
 
 			#region
@@ -59,15 +63,16 @@ namespace Soldafen.Service.DBAccess.Pos
 			Stream stream_requestData = myReq.GetRequestStream();
 			stream_requestData.Write(requestData, 0, requestData.Length);
 			stream_requestData.Close();
-			HttpWebResponse WebResponse = (HttpWebResponse)myReq.GetResponse();
-			Stream res_stream = WebResponse.GetResponseStream();
-			StreamReader sr = new StreamReader(res_stream, Encoding.UTF8);
-
-			XmlTextReader Reader = new XmlTextReader(sr);
-			Reader.Read();
 			XmlDocument xmlDoc = new XmlDocument();
-			xmlDoc.Load(Reader);
-			WebResponse.Close();
+			using (HttpWebResponse WebResponse = (HttpWebResponse)myReq.GetResponse())
+			using (Stream res_stream = WebResponse.GetResponseStream())
+			using (StreamReader sr = new StreamReader(res_stream, Encoding.UTF8))
+			{
+				XmlTextReader Reader = new XmlTextReader(sr);
+				Reader.Read();
+				xmlDoc.Load(Reader);
+				Reader.Close();
+			}
 			string strMsgTmp = string.Empty;
 			XmlNode node = xmlDoc.SelectSingleNode("xml/return_code");
 			if (node != null)
@@ -116,6 +121,7 @@ namespace Soldafen.Service.DBAccess.Pos
 				htResult.Add("RESULT_CODE", "FAIL");
 			}
 			#endregion
+			}
 
 			return HashTableToDataTable(htResult);
 		}
