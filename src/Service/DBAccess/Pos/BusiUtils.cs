@@ -34,7 +34,10 @@ namespace Soldafen.Service.DBAccess.Pos
 
         public static void DOSaveOfflinePosPay(DataTable dtPayFlow, IDataAccess ada)
         {
-            DataRow dr = dtPayFlow.Rows[dtPayFlow.Rows.Count - 1];
+            int lastIndex = dtPayFlow.Rows.Count - 1;
+            while (lastIndex > 0 && dtPayFlow.Rows[lastIndex].RowState == DataRowState.Deleted)
+                lastIndex--;
+            DataRow dr = dtPayFlow.Rows[lastIndex];
 
             string offlineCode = TWays.Utils.ToString(dr["OFFLINE_CODE"]);
             string sheetCode = TWays.Utils.ToString(dr["SHEET_CODE"]);
@@ -79,7 +82,7 @@ namespace Soldafen.Service.DBAccess.Pos
                             alSql.Add(string.Format(SqlText.insertLmGiftInfoForPromo.ToUpper(), strPromId,
                                                                                            giftCode, strPromCode,
                                                                                            strCreateBy, strPromItemId,
-                                                                                           strSheetCode, strMemo,
+                                                                                           strSheetCode, strMemo.Replace("'", "''"),
                                                                                            giftId));
                             alSql.Add(string.Format(SqlText.insertLmGiftLimitForCateLimit.ToUpper(), giftId,
                                                                                            strCreateBy, strPromId));
@@ -450,7 +453,10 @@ namespace Soldafen.Service.DBAccess.Pos
                 }
             }
 
-            DataRow rowPayFlow = dtPayFlow.Rows[dtPayFlow.Rows.Count - 1];
+            int lastIndex = dtPayFlow.Rows.Count - 1;
+            while (lastIndex > 0 && dtPayFlow.Rows[lastIndex].RowState == DataRowState.Deleted)
+                lastIndex--;
+            DataRow rowPayFlow = dtPayFlow.Rows[lastIndex];
             DOSavePosPay(rowPayFlow, ada);
         }
 
@@ -603,7 +609,7 @@ namespace Soldafen.Service.DBAccess.Pos
                                 new object[]
                             {
                                strParentVipId, strParentVipCardRank, strOperOrgId, "1", Constant.CST_VIP_POINT_SAVING_TYPE_REBATE_ADD                                    
-                                , strSheetCode, decRebate, 0, "前台消费一级推荐人返利增加", strOperBy, strOperBy, strCardType, "1", operOrg
+                                , strSheetCode, decRebate, 0, "前台消费一级推荐人返利增加", strOperBy, strOperBy, operOrg
                             });
                             ada.Execute(String.Format(SqlText.updateVipSavingFromRebateForSale,
                             decRebate,decRebate,strParentVipId,strOperBy), null);
@@ -620,7 +626,7 @@ namespace Soldafen.Service.DBAccess.Pos
                                         new object[]
                                 {
                                     strGrandPaVipCard, strGrandPaVipCardRank, strOperOrgId, "1", Constant.CST_VIP_POINT_SAVING_TYPE_REBATE_ADD                                    
-                                   , strSheetCode, decRebate2, 0, "前台消费二级推荐人返利增加", strOperBy, strOperBy, strCardType, "1", operOrg
+                                   , strSheetCode, decRebate2, 0, "前台消费二级推荐人返利增加", strOperBy, strOperBy, operOrg
                                 });
                                     ada.Execute(String.Format(SqlText.updateVipSavingFromRebateForSale,
                                 decRebate2,decRebate2,strGrandPaVipCard,strOperBy), null);
