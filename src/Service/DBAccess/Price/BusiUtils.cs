@@ -87,7 +87,7 @@ namespace Soldafen.Service.DBAccess.Price
 
             // Both merges read jt_price_master, so the master and detail must already be saved in
             // this transaction.
-            ada.Execute(SqlText.mergeJtOrgPrice, new object[] { decMasterId, decUpdateBy });
+            ada.Execute(SqlText.mergeJtOrgPrice, new object[] { decMasterId, decUpdateBy, decUpdateBy });
             ada.Execute(SqlText.mergeBmItemSalesPrice, new object[] { decMasterId, decUpdateBy });
         }
 
