@@ -321,7 +321,8 @@ namespace Soldafen.Tests
             Assert.Equal("20/15/6", StockOf(510, 50091));
             Assert.Equal("0/-3/4", StockOf(510, 50092));
 
-            string bId = IdOf("pt_sheet_master", save(Sheet("PT_SHEET_MASTER", 510, 510), Lines("PT_SHEET_DETAIL", Line(50091, 510, 2, 7))));
+            // this one is saved without a batch table
+            string bId = IdOf("pt_sheet_master", Ws.SaveRO(Pack(Sheet("PT_SHEET_MASTER", 510, 510), Lines("PT_SHEET_DETAIL", Line(50091, 510, 2, 7)))));
             Assert.Equal("20/13/6", StockOf(510, 50091));
             Assert.Equal("1", Ws.DeleteRO(Pack(Open("PT_SHEET_MASTER", bId))));
             Assert.Equal("20/15/6", StockOf(510, 50091));

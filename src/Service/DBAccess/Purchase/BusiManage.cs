@@ -1604,7 +1604,7 @@ namespace Soldafen.Service.DBAccess.Purchase
                 }
 
                 /* 保存批次表 */
-                DataTable dt = dtDetail1.DefaultView.ToTable(true, new string[] { "ITEM_ID" });
+                DataTable dt = dtDetail1.Columns.Contains("ITEM_ID") ? dtDetail1.DefaultView.ToTable(true, new string[] { "ITEM_ID" }) : new DataTable();
                 DataRow[] dr = dt.Select();
 
                 if (dr.Length > 0)
