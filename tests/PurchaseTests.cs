@@ -209,7 +209,7 @@ namespace Soldafen.Tests
             Item(50051, 505, 5, 9);
             Item(50052, 506, 5, 9);
             DataTable rec = Load("PT_SHEET_BATCH_RECORD", "1 = 0");
-            foreach (object[] r in new[] { new object[] { 505, 50051, 3, 6.5, null }, new object[] { 505, 50051, 2, 6, "急" }, new object[] { 506, 50052, 4, 7, null } })
+            foreach (object[] r in new[] { new object[] { 505, 50051, 3, 6.5, null }, new object[] { 505, 50051, 2, 6, "急" }, new object[] { 506, 50052, 4, 7, "don't split" } })
                 rec.Add("STORAGE_ID", 505, "SUP_ID", r[0], "ITEM_ID", r[1], "REAL_QTY", r[2], "VALID_PRICE", r[3], "MEMO", r[4], "NUM1", 77, "NUM2", 1,
                     "UPDATE_BY", User, "UPDATE_DATE", Now);
             // Over SOAP 1.2 to the running service, whose culture writes the date back as the SQL reads it.
@@ -225,7 +225,7 @@ namespace Soldafen.Tests
             Assert.Equal(2, po.Rows.Count);
             // The two lines of one item are summed at their lowest price.
             Assert.Equal("505 急 2 1 5 30 5 6", string.Join(" ", po.Rows[0].ItemArray));
-            Assert.Equal("506  2 1 4 28 4 7", string.Join(" ", po.Rows[1].ItemArray));
+            Assert.Equal("506 don't split 2 1 4 28 4 7", string.Join(" ", po.Rows[1].ItemArray));
         }
 
         [Fact]

@@ -186,7 +186,7 @@ namespace Soldafen.Service.DBAccess.Purchase
 				sNewCode = seq.NextValue;
 				iSheetType = 10061001; // 采购预订单号
 				sOnlyCode = DBAccess.BusiUtils.GetSheetCode(Utils.ToString(iSheetType), sOperationID);
-				ada.Execute(new string[] { string.Format(SqlText.insertPtSheetMaster, sNewCode, sOnlyCode, iSheetType, sStorageID, sSupID, sReportID, sOperationID, sOperationDate, sMemo) });
+				ada.Execute(new string[] { string.Format(SqlText.insertPtSheetMaster, sNewCode, sOnlyCode, iSheetType, sStorageID, sSupID, sReportID, sOperationID, sOperationDate, sMemo.Replace("'", "''")) });
 				iLineNO = 0;
 				DataRow[] ptSheetDetail = dtPtSheetDetail.Select("STORAGE_ID = " + sStorageID + " AND SUP_ID = " + sSupID);
 				foreach (DataRow dr2 in ptSheetDetail)
