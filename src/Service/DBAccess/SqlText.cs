@@ -1522,11 +1522,11 @@ public static string mergeBrItemSupCust = @" Merge Into bt_item_supcust bis
         public static string selectOrgMaxUserId = @"SELECT NVL(MAX(U.USER_ID), 10000001)
   FROM GM_USER U
  WHERE U.STATUS = 1
-   AND U.USER_ID IN (SELECT UO.USER_ID
+   AND (U.USER_ID IN (SELECT UO.USER_ID
                        FROM GR_USER_ORG UO, GM_ORG GOR
                       WHERE UO.ORG_ID = GOR.ORG_ID
                         AND GOR.ORG_ID = {0})
-    OR U.ORG_ID IN (SELECT GOR.ORG_ID FROM GM_ORG GOR WHERE GOR.ORG_ID = {0})";
+    OR U.ORG_ID IN (SELECT GOR.ORG_ID FROM GM_ORG GOR WHERE GOR.ORG_ID = {0}))";
 
         /// <summary>
         /// Returns exactly one user id for organisation {0}, chosen by RANK first and then by
