@@ -106,5 +106,15 @@ namespace Soldafen.Tests
             Assert.Equal("0/0/5", StockOf(522, 50222));
             Assert.Equal("1 0", One("select m.oper_status || ' ' || count(r.flow_id) from wt_sheet_master m left join wt_sheet_record r on r.master_id = m.master_id where m.master_id = :1 group by m.oper_status", id));
         }
+
+        [Fact]
+        public void ASaleListingAnItemOnTwoLinesTakesTheirSumAtItsAudit()
+        {
+            Item(50231, 523, 5, 9);
+            Stock(523, 50231, 10, 5);
+            string id = Id(Ws.SaveSO(Pack(Sheet("WT_SHEET_MASTER", 523, 5231), Lines(Line(50231, 3, 9), Line(50231, 2, 9)))));
+            Assert.Equal("1", Ws.AuditSO(Pack(Open("WT_SHEET_MASTER", id, "ORG_ID", 9))));
+            Assert.Equal("5/5/5", StockOf(523, 50231));
+        }
     }
 }

@@ -138,13 +138,13 @@ namespace Soldafen.Service.DBAccess.WholeSale
                                                "                                                                  from  wt_sheet_detail where master_id = :3";
 
        /// <summary>
-       /// SO audit: stock_qty is reduced per detail line. A missing stock row is created with both
-       /// in-transit and on-hand quantity at minus the line quantity.
+       /// SO audit: stock_qty is reduced per item by the summed line quantity. A missing stock row is
+       /// created with both in-transit and on-hand quantity at minus that quantity.
        /// </summary>
        public static string mergeStorageForWtOut = " Merge Into it_stock its " +
-                                                     " Using ( select a.item_id item_id,d.spec,a.real_qty real_qty, a.large_real_qty large_real_qty, a.valid_price valid_price, a.large_valid_price large_valid_price " +
+                                                     " Using ( select a.item_id item_id,d.spec,sum(a.real_qty) real_qty, sum(a.large_real_qty) large_real_qty, max(a.valid_price) valid_price, max(a.large_valid_price) large_valid_price " +
                                                      "          from wt_sheet_detail a, wt_sheet_master b,bm_item_info d " +
-                                                     "          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 ) isd " +
+                                                     "          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 group by a.item_id,d.spec ) isd " +
                                                      " On ( its.item_id = isd.item_id and its.storage_id = :2 ) " +
                                  " When Matched Then" +
                                      "       update set stock_qty = stock_qty - isd.real_qty ," +
@@ -155,12 +155,12 @@ namespace Soldafen.Service.DBAccess.WholeSale
 
        /// <summary>
        /// RI audit: both stock_qty and route_qty are raised by the returned quantity. A new row
-       /// starts with both set to the line quantity and the line price as its cost.
+       /// starts with both set to the item's summed quantity and its highest line price as its cost.
        /// </summary>
        public static string mergeStorageForWtIn = " Merge Into it_stock its " +
-                                                     " Using ( select a.item_id item_id,d.spec,a.real_qty real_qty, a.large_real_qty large_real_qty, a.valid_price valid_price, a.large_valid_price large_valid_price " +
+                                                     " Using ( select a.item_id item_id,d.spec,sum(a.real_qty) real_qty, sum(a.large_real_qty) large_real_qty, max(a.valid_price) valid_price, max(a.large_valid_price) large_valid_price " +
                                                      "          from wt_sheet_detail a, wt_sheet_master b,bm_item_info d " +
-                                                     "          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 ) isd " +
+                                                     "          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 group by a.item_id,d.spec ) isd " +
                                                      " On ( its.item_id = isd.item_id and its.storage_id = :2 ) " +
                                  " When Matched Then" +
                                      "       update set stock_qty = stock_qty + isd.real_qty ," +
