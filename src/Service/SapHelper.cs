@@ -52,6 +52,7 @@ namespace Soldafen.Service
 
                 Stream requestStream = request.GetRequestStream();
                 requestStream.Write(requestBytes, 0, requestBytes.Length);
+                requestStream.Close();
                 // A non-2xx reply throws WebException here, so statusCode only ever holds a
                 // success code from this path; errors land in the catch as "400".
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
@@ -69,6 +70,9 @@ namespace Soldafen.Service
             }
             catch (Exception ex)
             {
+                WebException webEx = ex as WebException;
+                if (webEx != null && webEx.Response != null)
+                    webEx.Response.Close();
                 statusCode = "400";
                 resultContent = ex.Message;
             }
@@ -127,8 +131,9 @@ namespace Soldafen.Service
         private static string GetIpFromServiceUrl(string strServiceURL)
         {
             string strIP = string.Empty;
-            int intStarIndex = 7;
+            int intStarIndex = strServiceURL.IndexOf("://") + 3;
             int intEndIndex = strServiceURL.IndexOf('/', intStarIndex);
+            if (intEndIndex < 0) intEndIndex = strServiceURL.Length;
             strIP = strServiceURL.Substring(intStarIndex, intEndIndex - intStarIndex);
             return strIP;
         }
