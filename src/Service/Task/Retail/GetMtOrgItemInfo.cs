@@ -90,12 +90,13 @@ namespace Soldafen.Service.Task.Retail
             string taskCode = Utils.GetParamTaskCode(param);
             bool iResult = false;
             string result = string.Empty;
+            IDataAccess DB = null;
             try
             {
                 result = "正在生成美团店铺商品信息......";
                 Utils.SaveLog(LogDir, LogFileName, result);
 
-                IDataAccess DB = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
+                DB = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
 
                 DataSet dsApiTask = DB.Query(SqlText.selectApiTaskFromCode, taskCode);
                 // Taken once per run, so every line logged in this run carries the start time, not
@@ -169,6 +170,11 @@ namespace Soldafen.Service.Task.Retail
                 Result = BusiManage.ResponseResult("1009", "系统级别异常:" + ex.Message);
                 Utils.SaveLog(LogDir, LogFileName, Result);
                 Utils.SaveLog(LogDir, ErrLogFileName, Result);
+            }
+            finally
+            {
+                if (DB != null)
+                    DB.Dispose();
             }
             return iResult;
         }
