@@ -199,6 +199,20 @@ namespace Soldafen.Tests
             Assert.Null(all["total"]);
             Assert.Null(all["data"]["FILE_LIST"]);
             Assert.Equal(new[] { "J27-G3", "J27-G1" }, all["data"]["DATA_LIST"].Select(o => (string)o["ORG_CODE"]));
+
+            // an export names its columns by their titles
+            JObject export = Api.Call("GetData", JObject.Parse(@"{GET_HEAD: [{GET_TABLE: 'GM_ORG', GET_METHOD: 1, SORT_FIELD: 'ORG_CODE', RET_TAB_STRUCT: '0'}],
+                GET_FILTER: [{FILTER_FIELD: 'ORG_ID', FILTER_TYPE: '6', FILTER_VALUE1: '909021#909023', FILTER_VALUE2: ''}],
+                EXPORT_FIELD: [{FIELD_NAME: 'ORG_CODE', FIELD_TITLE: '编码', LANG_CODE: ''}]}"));
+            Assert.Equal(new[] { "J27-G1", "J27-G3" }, export["data"]["DATA_LIST"].Select(o => (string)o["编码"]));
+        }
+
+        [Fact]
+        public void ExecuteBindsTheValuesGiven()
+        {
+            Api.Exec("insert into gm_org (org_id, org_code, org_name) values (909041, 'J27-E1', 'a')");
+            Assert.Equal(1, new ApiService().Execute("update gm_org set org_name = :1 where org_id = :2", new[] { "b", "909041" }));
+            Assert.Equal("b", Api.Value("select org_name from gm_org where org_id = 909041"));
         }
 
         private static JObject Exec(string table, int method, string context, string head = "")

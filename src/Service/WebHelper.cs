@@ -12,6 +12,7 @@ using System.IO;
 
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 using TWays;
 using TWays.Data;
@@ -234,6 +235,49 @@ namespace Soldafen.Service
             return value.Replace("'", "''");
         }
 
+        private static void CheckSqlName(string name, string extraChars)
+        {
+            if (string.IsNullOrEmpty(name))
+            { return; }
+            foreach (char c in name)
+            {
+                if (!char.IsLetterOrDigit(c) && c != '_' && c != '.' && c != '$' && extraChars.IndexOf(c) < 0)
+                { throw new Exception("无效的名称：" + name); }
+            }
+        }
+
+        private static void CheckSqlNumber(string value)
+        {
+            decimal number;
+            if (!decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            { throw new Exception("无效的数值：" + value); }
+        }
+
+        private static string QuoteSqlAlias(string alias, DBType dbType)
+        {
+            if (dbType == DBType.MySQL)
+            { return "`" + alias.Replace("`", "``") + "`"; }
+            return "\"" + alias.Replace("\"", "\"\"") + "\"";
+        }
+
+        private static string ParamName(DBType dbType, int index)
+        {
+            if (dbType == DBType.Oracle)
+            { return ":" + index.ToString(); }
+            if (dbType == DBType.MSSQL)
+            { return "@" + index.ToString(); }
+            return "?" + index.ToString();
+        }
+
+        private void CheckPostNames()
+        {
+            CheckSqlName(TableName, "");
+            CheckSqlName(PrimaryKey, "");
+            CheckSqlName(SeqCode, "");
+            foreach (DataColumn dc in DtContext.Columns)
+            { CheckSqlName(dc.ColumnName, ""); }
+        }
+
         private string GetWhereSql(DBType dbType)
         {
             string sqlWhere = string.Empty;
@@ -242,12 +286,13 @@ namespace Soldafen.Service
             {
                 string filterField = TWays.Utils.ToString(drFilter["FILTER_FIELD"]);
                 string filterType = TWays.Utils.ToString(drFilter["FILTER_TYPE"]);
+                CheckSqlName(filterField, (filterType == "13" || filterType == "14" || filterType == "15") ? "#" : "");
                 string filterValue1 = EscapeSqlValue(TWays.Utils.ToString(drFilter["FILTER_VALUE1"]));
                 string filterValue2 = EscapeSqlValue(TWays.Utils.ToString(drFilter["FILTER_VALUE2"]));
                 if (filterType.Equals("1"))
                 { sqlWhere += " AND " + filterField + "='" + filterValue1 + "'"; }
                 if (filterType.Equals("2"))
-                { sqlWhere += " AND " + filterField + "=" + filterValue1; }
+                { CheckSqlNumber(filterValue1); sqlWhere += " AND " + filterField + "=" + filterValue1; }
                 if (filterType.Equals("3"))
                 {
                     //--当日期是yyyy-MM-dd，自动转换为yyyy-MM-dd 23:59:59.999;是yyyy-MM-dd HH:mm:ss，则自动转换为yyyy-MM-dd HH:mm:ss.999
@@ -318,14 +363,14 @@ namespace Soldafen.Service
                     string[] ss = filterValue1.Split('#');
                     string ssValue = string.Empty;
                     for (int i = 0; i < ss.Length; i++)
-                    { ssValue = ssValue + ss[i] + ","; }
+                    { foreach (string n in ss[i].Split(',')) { CheckSqlNumber(n); } ssValue = ssValue + ss[i] + ","; }
                     if (ssValue.Length > 0) { ssValue = ssValue.Substring(0, ssValue.Length - 1); }
                     sqlWhere += " AND " + filterField + " IN (" + ssValue + ")";
                 }
                 if (filterType.Equals("7"))
                 { sqlWhere += " AND " + filterField + "<>'" + filterValue1 + "'"; }
                 if (filterType.Equals("8"))
-                { sqlWhere += " AND " + filterField + "<>" + filterValue1; }
+                { CheckSqlNumber(filterValue1); sqlWhere += " AND " + filterField + "<>" + filterValue1; }
                 if (filterType.Equals("9"))
                 { sqlWhere += " AND " + filterField + " IS NULL "; }
                 if (filterType.Equals("10"))
@@ -362,6 +407,7 @@ namespace Soldafen.Service
                         string ssValue = " (";
                         for (int i = 0; i < ss.Length; i++)
                         {
+                            CheckSqlNumber(ss[i]);
                             ssValue = ssValue + filterField + "=" + ss[i];
                             if (i == ss.Length - 1)
                             {
@@ -408,6 +454,7 @@ namespace Soldafen.Service
                         string ssValue = " (";
                         for (int i = 0; i < ss.Length; i++)
                         {
+                            CheckSqlNumber(filterValue1);
                             ssValue = ssValue + ss[i] + "=" + filterValue1;
                             if (i == ss.Length - 1)
                             {
@@ -449,6 +496,7 @@ namespace Soldafen.Service
                 //在user_org与gm_user表中获取org_id
                 if (filterType == "101")
                 {
+                    CheckSqlNumber(filterValue1);
                     sqlWhere += string.Format(@" AND  {0}  IN (SELECT ORG_ID
                                                                                 FROM GR_USER_ORG GUO
 				                                                                WHERE USER_ID = {1}
@@ -524,6 +572,7 @@ namespace Soldafen.Service
             const int CST_GET_TABLE = 1;
             const int CST_GET_SQL = 3;
             string sqlQuery = "";
+            CheckSqlName(SortField, " ,");
             if (GetMethod == CST_GET_TABLE)
             {
                 sqlQuery = "SELECT * FROM " + GetTable;
@@ -662,7 +711,8 @@ namespace Soldafen.Service
                             fieldTitle = langCode;
                         }
 
-                        sqlField += filterField + " as '" + fieldTitle + "',";
+                        CheckSqlName(filterField, "");
+                        sqlField += filterField + " as " + QuoteSqlAlias(fieldTitle, ada.DBType) + ",";
                     }
 
                     if (sqlField.Length > 0)
@@ -716,6 +766,7 @@ namespace Soldafen.Service
 
         private string GetInsertSql(DBType dbType)
         {
+            CheckPostNames();
             System.Text.StringBuilder sqlInsert = new StringBuilder();
             System.Text.StringBuilder sqlValues = new StringBuilder();
 
@@ -794,11 +845,11 @@ namespace Soldafen.Service
             }
             sqlInsert.Append("CREATE_BY");
             sqlInsert.Append(",");
-            sqlValues.Append(DrHead[COL_UPDATE_BY].ToString());
+            sqlValues.Append(ParamName(dbType, iPara));
             sqlValues.Append(",");
             sqlInsert.Append(COL_UPDATE_BY);
             sqlInsert.Append(",");
-            sqlValues.Append(DrHead[COL_UPDATE_BY].ToString());
+            sqlValues.Append(ParamName(dbType, iPara + 1));
             sqlValues.Append(",");
 
             sqlInsert.Append("CREATE_DATE");
@@ -877,6 +928,8 @@ namespace Soldafen.Service
                 else
                 { paramList.Add(drNew[drColumn.ColumnName].ToString()); }
             }
+            paramList.Add(DrHead[COL_UPDATE_BY].ToString());
+            paramList.Add(DrHead[COL_UPDATE_BY].ToString());
             return paramList.ToArray();
         }
 
@@ -886,6 +939,7 @@ namespace Soldafen.Service
 
         private ArrayList GetDeleteSql(DataRow drDelete, DBType dbType)
         {
+            CheckPostNames();
             if (dbType == DBType.Oracle)
             {
                 return GetOracleDeleteSql(drDelete);
@@ -1014,7 +1068,7 @@ namespace Soldafen.Service
             ArrayList paramList = new ArrayList();
 
             int iPara = 1;
-            sqlString.Append("DELETE ");
+            sqlString.Append("DELETE FROM ");
             sqlString.Append(TableName);
             sqlString.Append(" WHERE ");
 
@@ -1067,6 +1121,7 @@ namespace Soldafen.Service
 
         private ArrayList GetUpdataSql(DataRow drUpdate, DBType dbType)
         {
+            CheckPostNames();
             if (dbType == DBType.Oracle)
             {
                 return GetOracleUpdateSql(drUpdate);
@@ -1128,7 +1183,9 @@ namespace Soldafen.Service
                     }
                 }
             }
-            sqlString.Append("UPDATE_BY=" + DrHead[COL_UPDATE_BY].ToString());
+            sqlString.Append("UPDATE_BY=:" + iPara.ToString());
+            paramList.Add(DrHead[COL_UPDATE_BY].ToString());
+            iPara++;
             sqlString.Append(",");
             sqlString.Append("UPDATE_DATE=SYSDATE");
             sqlString.Append(",");
@@ -1202,7 +1259,9 @@ namespace Soldafen.Service
                     }
                 }
             }
-            sqlString.Append("UPDATE_BY=" + DrHead[COL_UPDATE_BY].ToString());
+            sqlString.Append("UPDATE_BY=@" + iPara.ToString());
+            paramList.Add(DrHead[COL_UPDATE_BY].ToString());
+            iPara++;
             sqlString.Append(",");
             sqlString.Append("UPDATE_DATE=GETDATE()");
             sqlString.Append(",");
@@ -1276,7 +1335,9 @@ namespace Soldafen.Service
                     }
                 }
             }
-            sqlString.Append("UPDATE_BY=" + DrHead[COL_UPDATE_BY].ToString());
+            sqlString.Append("UPDATE_BY=?" + iPara.ToString());
+            paramList.Add(DrHead[COL_UPDATE_BY].ToString());
+            iPara++;
             sqlString.Append(",");
             sqlString.Append("UPDATE_DATE=SYSDATE()");
             sqlString.Append(",");
