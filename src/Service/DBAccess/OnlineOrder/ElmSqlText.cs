@@ -396,7 +396,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
         /// <summary>
         /// 获取门店默认发货仓库和POS机
         /// </summary>
-        public static string selectOrgFirstPos = @"SELECT PI.POS_ID, BS.STORAGE_ID  FROM GM_ORG GOR,BM_STORAGE BS,LM_POS_INFO PI  WHERE GOR.ORG_ID = BS.ORG_ID  AND BS.STORAGE_ID = PI.STORAGE_ID AND PI.STATUS = 1 AND BS.STATUS = 1  AND  BS.STORAGE_TYPE=30221001 AND GOR.ORG_ID =:1 AND ROWNUM = 1 ORDER BY BS.CREATE_DATE ASC,PI.CREATE_DATE ASC";
+        public static string selectOrgFirstPos = @"SELECT * FROM (SELECT PI.POS_ID, BS.STORAGE_ID  FROM GM_ORG GOR,BM_STORAGE BS,LM_POS_INFO PI  WHERE GOR.ORG_ID = BS.ORG_ID  AND BS.STORAGE_ID = PI.STORAGE_ID AND PI.STATUS = 1 AND BS.STATUS = 1  AND  BS.STORAGE_TYPE=30221001 AND GOR.ORG_ID =:1 ORDER BY BS.CREATE_DATE ASC,PI.CREATE_DATE ASC) WHERE ROWNUM = 1";
         /// <summary>
         /// 根据付款方式编码和渠道编码检索付款方式
         /// </summary>
