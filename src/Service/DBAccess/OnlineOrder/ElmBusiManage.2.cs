@@ -64,10 +64,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             {
                 Utils.DeleteFolder(path);
             }
-            // The 10 is overwritten by TryParse. A missing or invalid MaxWriteThreads gives 0, not
-            // 10.
+            // A missing or invalid MaxWriteThreads gives 10.
             int result = 10;
-            int.TryParse(ConfigurationManager.AppSettings["MaxWriteThreads"], out result);
+            if (!int.TryParse(ConfigurationManager.AppSettings["MaxWriteThreads"], out result)) result = 10;
             // getInstance is called with the same size for both counts, and the read driver uses
             // the same call. Whether the two drivers share one pool depends on ThreadPoolManager.
             ThreadPoolManager poolManager = ThreadPoolManager.getInstance(result, result, 1);
@@ -196,8 +195,8 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
             msg = "ERP共有" + dsElmShop.Tables[0].Rows.Count.ToString() + "个店铺";
             Utils.SaveLog(logDir, logFileName, msg);
             int result = 10;
-            // A missing or invalid MaxReadThreads gives 0, as in the write driver.
-            int.TryParse(ConfigurationManager.AppSettings["MaxReadThreads"], out result);
+            // A missing or invalid MaxReadThreads gives 10, as in the write driver.
+            if (!int.TryParse(ConfigurationManager.AppSettings["MaxReadThreads"], out result)) result = 10;
             ThreadPoolManager poolManager = ThreadPoolManager.getInstance(result, result, 1);
             for (int i = 0; i < dsElmShop.Tables[0].Rows.Count; i++)
             {
@@ -811,10 +810,9 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                 Utils.SaveLog(logDir, logFileName, msg);
                 Utils.SaveLog(logDir, errLogFileName, msg);
             }
-            // If Query threw, dsItemStock may still be the empty DataSet from the caller, and
-            // Tables[0] would then throw into the caller's outer catch. Zero rows is logged as an
+            // The row count is read only after the query succeeded. Zero rows is logged as an
             // error here but still returns true.
-            if (dsItemStock.Tables[0].Rows.Count <= 0)
+            if (flag && dsItemStock.Tables[0].Rows.Count <= 0)
             {
                 msg = "店铺:" + orgCode + "本次没有需要推的库存数据";
                 Utils.SaveLog(logDir, logFileName, msg);
