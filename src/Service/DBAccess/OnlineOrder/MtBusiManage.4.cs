@@ -267,7 +267,13 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                                 // value, including empty, goes to the partial path, which also
                                 // receives the refund detail fetched from the platform.
                                 if (isPartRefund == "0")
+                                {
                                     BuildSaleOrUpdateOrder(da, dr1, dr2, detailDrs, order_id, refund_id, oper_status, app_id, method, guid, ref error, ref result);
+                                    if (!string.IsNullOrEmpty(result) && result != MtConstant.MtResponseResult("ok"))
+                                    {
+                                        return result;
+                                    }
+                                }
                                 else
                                     BuildSaleOrUpdateOrderPart(da, dr1, dr2, detailDrs, order_id, refund_id, refund_detail, oper_status, app_id, method, guid, ref error, ref result);
                             }
