@@ -80,12 +80,13 @@ namespace Soldafen.Service.Task.Retail
             bool bResult = false;
             string operMessage = string.Empty;
             string s_curTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            IDataAccess db = null;
             try
             {
                 Utils.SaveLog(LogDir, LogFileName, "饿了么订单自动接单开始......");
 
                 //获取ERP数据库连接
-                IDataAccess db = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
+                db = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
 
                 //取饿了么应用设置
                 DataSet acctDs = new DataSet();
@@ -165,7 +166,7 @@ namespace Soldafen.Service.Task.Retail
                                 JObject jsonFirst = (JObject)JsonConvert.DeserializeObject(response);
                                 string body = Utils.ToStringNew(jsonFirst["body"]);
                                 JObject jsonSecond = (JObject)JsonConvert.DeserializeObject(body);
-                                string errno = Utils.ToString(jsonSecond["errno"]);
+                                string errno = jsonSecond != null ? Utils.ToString(jsonSecond["errno"]) : string.Empty;
                                 if (errno == "0")
                                 {
                                     s_confirmUpdate = "2"; //成功
@@ -237,6 +238,11 @@ namespace Soldafen.Service.Task.Retail
                 Result = BusiManage.ResponseResult("1009", "系统级别异常:" + ex.Message);
                 Utils.SaveLog(LogDir, LogFileName, Result);
                 Utils.SaveLog(LogDir, ErrLogFileName, Result);
+            }
+            finally
+            {
+                if (db != null)
+                    db.Dispose();
             }
 
 
