@@ -89,11 +89,12 @@ namespace Soldafen.Service.Task.Retail
             bool iResult = false;
             string result = string.Empty;
             string eDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            IDataAccess DB = null;
             try
             {
                 Utils.SaveLog(LogDir, LogFileName, "美团订单自动接单开始......");
 
-                IDataAccess DB = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
+                DB = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
 
                 //获取美团应用的APPID和APPSECRET
                 DataSet dsMtAcct = new DataSet();
@@ -248,6 +249,11 @@ namespace Soldafen.Service.Task.Retail
                 Result = BusiManage.ResponseResult("1009", "系统级别异常:" + ex.Message);
                 Utils.SaveLog(LogDir, LogFileName, Result);
                 Utils.SaveLog(LogDir, ErrLogFileName, Result);
+            }
+            finally
+            {
+                if (DB != null)
+                    DB.Dispose();
             }
             return iResult;
         }
