@@ -68,13 +68,14 @@ namespace Soldafen.Service.Task.Retail
             string taskCode = Utils.GetParamTaskCode(param);
             bool bResult = false;
             string operMessage = string.Empty;
+            IDataAccess db = null;
             try
             {
                 operMessage = "正在生成饿了么店铺商品信息......";
                 Utils.SaveLog(LogDir, LogFileName, operMessage);
 
                 //获取数据库连接
-                IDataAccess db = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
+                db = DbFactory.GetDbAccess(Config._DefaultDbType, Config._DefaultDbConn);
 
                 //获取ERP任务中心任务
                 DataSet dsTask = db.Query(SqlText.selectApiTaskFromCode, taskCode);
@@ -152,6 +153,11 @@ namespace Soldafen.Service.Task.Retail
                 Result = BusiManage.ResponseResult("1009", "系统级别异常:" + ex.Message);
                 Utils.SaveLog(LogDir, LogFileName, Result);
                 Utils.SaveLog(LogDir, ErrLogFileName, Result);
+            }
+            finally
+            {
+                if (db != null)
+                    db.Dispose();
             }
 
 
