@@ -158,9 +158,9 @@ namespace Soldafen.Service.Task.Sys.Gener
                     return isPara;
                 }
 
-                string strApiServiceType = (htPara as Hashtable)["SERVICE_TYPE"].ToString();
-                string strGuidCode = (htPara as Hashtable)["GUID_CODE"].ToString();
-                string strApiKey = (htPara as Hashtable)["KEY"].ToString();
+                string strApiServiceType = Convert.ToString((htPara as Hashtable)["SERVICE_TYPE"]);
+                string strGuidCode = Convert.ToString((htPara as Hashtable)["GUID_CODE"]);
+                string strApiKey = Convert.ToString((htPara as Hashtable)["KEY"]);
 
                 //输出结果
                 int totQty = 0;
