@@ -2609,7 +2609,7 @@ namespace Soldafen.Service.DBAccess.Delivery
                     enDetail = null;
                 }
 
-                Da.Execute(SqlText.insertSdDtlFlow.ToUpper(), new Object[]{masterId, userName});
+                Da.Execute(SqlText.insertSdDtlFlow.ToUpper(), new Object[]{masterId, userName, userName, masterId});
                 Da.Execute(SqlText.insertDtSheetStatusLog.ToUpper(), new Object[]{masterId, "0", "0",
                     userName, userName});
                 BusiUtils.DOSDGenerate(dtMaster, Da);
