@@ -130,6 +130,11 @@ namespace Soldafen.Tests
             Assert.Equal("1/7", Q("select oper_status || '/' || delete_by from it_sheet_master where master_id = :1", tooMuch));
             Assert.Equal("0/0,0/1", Logs("it_sheet_status_log", "master_id", tooMuch));
 
+            // two lines of the batch item fit the lot one by one but not together
+            decimal twice = Id(ws.SaveOO(Pack(Head(0, 1420), Lines(14202, 3, 2, 14202, 3, 2))));
+            ex = Assert.ThrowsAny<Exception>(() => ws.AuditOO(Pack(Sheet(twice))));
+            Assert.Equal("商品[I14202]的批次库存不足", ex.Message);
+
             decimal id = Id(ws.SaveOO(Pack(Head(0, 1420), Lines(14202, 3, 2))));
             ws.AuditOO(Pack(Sheet(id)));
             Assert.Equal("2", Stock(1420, 14202));

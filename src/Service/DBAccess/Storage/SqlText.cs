@@ -68,9 +68,9 @@ namespace Soldafen.Service.DBAccess.Storage
         /// 出入库出库库存处理
         /// </summary>
         public static string mergeStorageOutStock = @" Merge Into it_stock its 
-                                                 Using ( select a.item_id item_id,d.spec,a.real_qty real_qty, a.large_real_qty large_real_qty,a.valid_price valid_price, a.large_valid_price large_valid_price
+                                                 Using ( select a.item_id item_id,d.spec,sum(a.real_qty) real_qty, sum(a.large_real_qty) large_real_qty, max(a.valid_price) valid_price, max(a.large_valid_price) large_valid_price
                                                            from it_sheet_detail a, it_sheet_master b, bm_item_info d
-                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 ) wsd 
+                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 group by a.item_id,d.spec ) wsd 
                                                  On ( its.item_id = wsd.item_id and its.storage_id = :2 ) 
                                                When Matched Then 
                                                       update set stock_qty = stock_qty - wsd.real_qty , 
@@ -86,9 +86,9 @@ namespace Soldafen.Service.DBAccess.Storage
         /// 出入库出库库存处理
         /// </summary>
         public static string mergeStorageOutStockIO = @" Merge Into it_stock its 
-                                                 Using ( select a.item_id item_id,d.spec,a.real_qty real_qty, a.large_real_qty large_real_qty, a.valid_price valid_price, a.large_valid_price large_valid_price
+                                                 Using ( select a.item_id item_id,d.spec,sum(a.real_qty) real_qty, sum(a.large_real_qty) large_real_qty, max(a.valid_price) valid_price, max(a.large_valid_price) large_valid_price
                                                           from it_sheet_detail a, it_sheet_master b, bm_item_info d
-                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 ) wsd 
+                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 group by a.item_id,d.spec ) wsd 
                                                  On ( its.item_id = wsd.item_id and its.storage_id = :2 ) 
                                                When Matched Then 
                                                       update set stock_qty = stock_qty - wsd.real_qty , 
@@ -121,9 +121,9 @@ namespace Soldafen.Service.DBAccess.Storage
         /// 出入库入库库存处理
         /// </summary>
         public static string mergeStorageInStockForOO = @" Merge Into it_stock its 
-                                                 Using ( select a.item_id item_id,d.spec,a.real_qty real_qty, a.large_real_qty large_real_qty, a.valid_price valid_price, a.large_valid_price large_valid_price
+                                                 Using ( select a.item_id item_id,d.spec,sum(a.real_qty) real_qty, sum(a.large_real_qty) large_real_qty, max(a.valid_price) valid_price, max(a.large_valid_price) large_valid_price
                                                           from it_sheet_detail a, it_sheet_master b,bm_item_info d
-                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 ) isd 
+                                                          where a.master_id = b.master_id and a.item_id = d.item_id and a.master_id = :1 group by a.item_id,d.spec ) isd 
                                                  On ( its.item_id = isd.item_id and its.storage_id = :2 ) 
                                                 When Matched Then 
                                                      update set stock_qty = stock_qty + isd.real_qty , 
