@@ -8,7 +8,7 @@ using static Soldafen.Tests.Db;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J04 system administration: users, organisations, role rights and import templates.</summary>
+    /// <summary>System administration: users, organisations, role rights and import templates.</summary>
     public class AdminTests
     {
         private readonly WebService ws = new WebService();

@@ -68,7 +68,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J26 the API gateway (ApiService.CallApi, CallApiGetSign) and J27 the generic data tasks.</summary>
+    /// <summary>The API gateway (ApiService.CallApi, CallApiGetSign) and the generic data tasks.</summary>
     public class ApiGatewayTests
     {
         private static string Status(string answer) { return (string)JObject.Parse(answer)["status"]; }
@@ -171,7 +171,7 @@ namespace Soldafen.Tests
                     Assert.Equal((string)r["TASK_CODE"], api.GetType().Name);
         }
 
-        // J27 generic data tasks
+        // generic data tasks
 
         [Fact]
         public void QueryOrgInfoListsTheActiveStores()

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J02 generic data access and J03 Android data access, on the test database.</summary>
+    /// <summary>Generic data access and Android data access, on the test database.</summary>
     public class DataAccessTests
     {
         private readonly WebService ws = new WebService();

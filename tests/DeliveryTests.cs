@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J16-J19 delivery: requests, transfers, store returns and warehouse dispatch, on the test database.</summary>
+    /// <summary>Delivery: requests, transfers, store returns and warehouse dispatch, on the test database.</summary>
     public class DeliveryTests
     {
         private const string User = "7";

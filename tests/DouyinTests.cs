@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J25 Douyin coupon redemption at the POS, against the platform's stand-in.</summary>
+    /// <summary>Douyin coupon redemption at the POS, against the platform's stand-in.</summary>
     public class DouyinTests
     {
         private readonly WebService ws = PosFixture.Ws;

@@ -125,7 +125,7 @@ namespace Soldafen.Tests
         public static string Oper(string orderId) { return Convert.ToString(Api.Value("select oper_status from ot_elmordern_master where order_id = :1", orderId)); }
     }
 
-    /// <summary>J31 Ele.me order integration: pushes, replay, pulls, auto-confirm, auto-pick and OAuth.</summary>
+    /// <summary>Ele.me order integration: pushes, replay, pulls, auto-confirm, auto-pick and OAuth.</summary>
     public class ElmOrderTests
     {
         [Fact]
@@ -375,7 +375,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J32 Ele.me item mapping and stock sync: the platform's stock brought to what IT_STOCK holds.</summary>
+    /// <summary>Ele.me item mapping and stock sync: the platform's stock brought to what IT_STOCK holds.</summary>
     public class ElmStockTests
     {
         private static JObject Shop(int store) { return (JObject)ElmFixture.Get("test/stock/E" + store); }

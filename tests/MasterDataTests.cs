@@ -45,7 +45,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J05 master data: brands, suppliers, customers, items, pictures and order-platform styles.</summary>
+    /// <summary>Master data: brands, suppliers, customers, items, pictures and order-platform styles.</summary>
     public class MasterDataTests
     {
         private readonly WebService ws = new WebService();

@@ -114,7 +114,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J33 Meituan orders (pushes, their replay, pulls, auto-confirm) and J34 Meituan stock, against the platform's stand-in.</summary>
+    /// <summary>Meituan orders (pushes, their replay, pulls, auto-confirm) and Meituan stock, against the platform's stand-in.</summary>
     public class MtTests
     {
         private readonly WebService ws = PosFixture.Ws;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J23 online-order decisions recorded from the POS; J24 the Redis flags the POS polls.</summary>
+    /// <summary>Online-order decisions recorded from the POS; the Redis flags the POS polls.</summary>
     public class OnlineDecisionTests
     {
         private readonly WebService ws = PosFixture.Ws;

@@ -5,7 +5,7 @@ using static Soldafen.Tests.Client;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J13 charges and settlements with suppliers (FG, CP), customers (FC, RP), organisations (FO, OP, VA) and VIP benefits (VPGS).</summary>
+    /// <summary>Charges and settlements with suppliers (FG, CP), customers (FC, RP), organisations (FO, OP, VA) and VIP benefits (VPGS).</summary>
     public class PaymentTests
     {
         private static DataTable Master(string table, int target, params object[] more)

@@ -82,7 +82,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J20 POS checkout, deposits and bank deposits; J21 WeChat Pay refund; J22 e-commerce import.</summary>
+    /// <summary>POS checkout, deposits and bank deposits; WeChat Pay refund; e-commerce import.</summary>
     public class PosTests
     {
         private readonly WebService ws = PosFixture.Ws;
@@ -283,7 +283,7 @@ namespace Soldafen.Tests
             Assert.Equal("0>0 0>2 2>0 0>1", PosFixture.Scalar("select string_agg(start_oper_status || '>' || end_oper_status, ' ' order by log_id) from lt_deposit_org_status_log where master_id = :1", master2));
         }
 
-        // J21 WeChat Pay refund
+        // WeChat Pay refund
 
         private static string PaidOrder(string outTradeNo, int totalFee)
         {
@@ -325,7 +325,7 @@ namespace Soldafen.Tests
             Assert.Equal("签名错误", wrongKey["ERR_CODE_DES"]);
         }
 
-        // J22 e-commerce import
+        // e-commerce import
 
         private static DataTable EcMasters(string table, params string[] orders)
         {

@@ -8,7 +8,7 @@ using static Soldafen.Tests.Db;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J06 price change sheets: sale price PX, item price PS and special price PE.</summary>
+    /// <summary>Price change sheets: sale price PX, item price PS and special price PE.</summary>
     public class PriceTests
     {
         private readonly WebService ws = new WebService();

@@ -7,7 +7,7 @@ using static Soldafen.Tests.Db;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J07 promotions: modes, coupons and promotion plans.</summary>
+    /// <summary>Promotions: modes, coupons and promotion plans.</summary>
     public class PromoTests
     {
         private readonly WebService ws = new WebService();

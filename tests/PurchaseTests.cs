@@ -97,7 +97,7 @@ namespace Soldafen.Tests
         }
     }
 
-    /// <summary>J09 purchase ordering (YD, PO), J10 purchase receipt (PI), J11 purchase returns (RA, RO).</summary>
+    /// <summary>Purchase ordering (YD, PO), purchase receipt (PI), purchase returns (RA, RO).</summary>
     public class PurchaseTests
     {
         private static object[] Line(int item, int sup, decimal qty, decimal price, params object[] more)

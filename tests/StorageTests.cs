@@ -7,7 +7,7 @@ using static Soldafen.Tests.DataAccessTests;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J14 inventory sheets and J15 stock counts, through WebService on the test database.</summary>
+    /// <summary>Inventory sheets and stock counts, through WebService on the test database.</summary>
     public class StorageTests
     {
         private const decimal User = 7;

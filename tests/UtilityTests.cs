@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J01 service utilities, through WebService as the service joins them.</summary>
+    /// <summary>Service utilities, through WebService as the service joins them.</summary>
     public class UtilityTests
     {
         [Fact]

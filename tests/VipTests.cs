@@ -8,7 +8,7 @@ using static Soldafen.Tests.Db;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J08 VIP cards: issue, top-up, points for goods and the paid card's annual fee.</summary>
+    /// <summary>VIP cards: issue, top-up, points for goods and the paid card's annual fee.</summary>
     public class VipTests
     {
         private readonly WebService ws = new WebService();

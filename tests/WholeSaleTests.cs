@@ -5,7 +5,7 @@ using static Soldafen.Tests.Client;
 
 namespace Soldafen.Tests
 {
-    /// <summary>J12 wholesale sale (SO) and wholesale return (RI).</summary>
+    /// <summary>Wholesale sale (SO) and wholesale return (RI).</summary>
     public class WholeSaleTests
     {
         private static DataTable Lines(params object[][] lines)
