@@ -273,10 +273,10 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     int i = SQLiteDataAdapter.Execute(string.Format(SQLiteText.insertElmLocalProcLog
                         , guid
                         , cmd
-                        , data == null ? data : data.Replace("'", "''")
+                        , EscapeSqlLiteral(data)
                         , status
                         , "1"
-                        , proc_result == null ? proc_result : proc_result.Replace("'", "''")
+                        , EscapeSqlLiteral(proc_result)
                         , memo
                         , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")
                         , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")));
@@ -306,7 +306,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
 
             int i = SQLiteDataAdapter.Execute(string.Format(SQLiteText.updateElmLocalProcLog
                 , status
-                , proc_result == null ? proc_result : proc_result.Replace("'", "''")
+                , EscapeSqlLiteral(proc_result)
                 , DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff")
                 , guid));
             iret = (i > 0) ? true : false;
