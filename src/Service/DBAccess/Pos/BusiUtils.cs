@@ -45,7 +45,7 @@ namespace Soldafen.Service.DBAccess.Pos
             string vipIdSalesMan = TWays.Utils.ToString(dr["FLOW_BY"]);
 
             //更新订单
-            ada.Execute(string.Format(SqlText.updateLtOfflineSheetDetaiInfoFromItem.ToUpper(), sheetCode, storageId, vipIdSalesMan), null);
+            ada.Execute(SqlText.updateLtOfflineSheetDetaiInfoFromItem.ToUpper(), new object[] { vipIdSalesMan, storageId, sheetCode, storageId, sheetCode, sheetCode });
 
             ada.Execute(SqlText.insertLtPosOfflineProcRec.ToUpper(), new object[] { sheetCode, offlineCode, vipIdSalesMan, vipIdSalesMan });
         }
@@ -71,23 +71,18 @@ namespace Soldafen.Service.DBAccess.Pos
                     string strCreateBy = TWays.Utils.ToString(drPromo["CREATE_BY"]);
                     string strMemo = TWays.Utils.ToString(drPromo["MEMO"]);
 
-                    if (string.IsNullOrEmpty(strPromItemId)) strPromItemId = "NULL";
-
                     if (giftCode.ToUpper() != "ERROR")
                     {
                         string giftId = ada.QueryScalar(string.Format("select {0}.nextval from dual",
                                                                       "s_lm_gift_info"), null);
 
                         ArrayList alSql = new ArrayList();
-                            alSql.Add(string.Format(SqlText.insertLmGiftInfoForPromo.ToUpper(), strPromId,
-                                                                                           giftCode, strPromCode,
-                                                                                           strCreateBy, strPromItemId,
-                                                                                           strSheetCode, strMemo.Replace("'", "''"),
-                                                                                           giftId));
-                            alSql.Add(string.Format(SqlText.insertLmGiftLimitForCateLimit.ToUpper(), giftId,
-                                                                                           strCreateBy, strPromId));
+                            alSql.Add(SqlText.insertLmGiftInfoForPromo.ToUpper());
+                            alSql.Add(SqlText.insertLmGiftLimitForCateLimit.ToUpper());
                         string[] sqls =(string[]) alSql.ToArray(typeof (string));
-                        ada.Execute(sqls);
+                        ada.Execute(sqls, new object[][] {
+                            new object[] { giftId, giftCode, strPromCode, strCreateBy, strCreateBy, strPromItemId, strSheetCode, strMemo, strPromId },
+                            new object[] { giftId, strCreateBy, strCreateBy, strPromId } });
                     }
                 }
             }
@@ -146,9 +141,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                                 decPoint.ToString(), strOperDesc, strOperBy, strOperBy,  operOrg
                                                 
                                             });
-                            ada.Execute(String.Format(SqlText.updateVipSavingFromSavingPay,
-                                                        0, decPay*-1, decPay, strPayCardId, strOperBy, strStorageId
-                                                       ), null);
+                            ada.Execute(SqlText.updateVipSavingFromSavingPay,
+                                        new object[] { 0, decPay*-1, decPay, strStorageId, strStorageId, strOperBy, strPayCardId });
                         }
                     }
                     else
@@ -165,9 +159,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                                  strSheetCode, decPay.ToString(),
                                                 decPoint.ToString(), strOperDesc, strOperBy, strOperBy, operOrg
                                             });
-                            ada.Execute(String.Format(SqlText.updateVipSavingFromSavingPay,
-                                                        0, decPay, decPay * -1, strPayCardId, strOperBy, strStorageId
-                                                       ), null);
+                            ada.Execute(SqlText.updateVipSavingFromSavingPay,
+                                        new object[] { 0, decPay, decPay * -1, strStorageId, strStorageId, strOperBy, strPayCardId });
                         }
                     }
                 }
@@ -188,9 +181,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                                  strSheetCode, decPay.ToString(),
                                                 decPoint.ToString(), strOperDesc, strOperBy, strOperBy, operOrg
                                             });
-                            ada.Execute(String.Format(SqlText.updateVipPoint,
-                                                        0, decPoint*-1, strPayCardId, strOperBy, strStorageId
-                                                       ), null);
+                            ada.Execute(SqlText.updateVipPoint,
+                                        new object[] { 0, decPoint*-1, strStorageId, strStorageId, strOperBy, strPayCardId });
                         }
                     }
                     else
@@ -241,9 +233,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                                  strSheetCode, decPay.ToString(),
                                                 decPoint.ToString(), strOperDesc, strOperBy, strOperBy, operOrg
                                             });
-                            ada.Execute(String.Format(SqlText.updateVipSavingFromRebatePay,
-                                                        0, decPay*-1, strPayCardId, strOperBy, strStorageId
-                                                       ), null);
+                            ada.Execute(SqlText.updateVipSavingFromRebatePay,
+                                        new object[] { 0, decPay*-1, strStorageId, strStorageId, strOperBy, strPayCardId });
                         }
                     }
                     else
@@ -260,9 +251,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                                  strSheetCode, decPay.ToString(),
                                                 decPoint.ToString(), strOperDesc, strOperBy, strOperBy, operOrg
                                             });
-                            ada.Execute(String.Format(SqlText.updateVipSavingFromRebatePay,
-                                                        0, decPay, strPayCardId, strOperBy, strStorageId
-                                                       ), null);
+                            ada.Execute(SqlText.updateVipSavingFromRebatePay,
+                                        new object[] { 0, decPay, strStorageId, strStorageId, strOperBy, strPayCardId });
                         }
                     }
                 }
@@ -297,12 +287,12 @@ namespace Soldafen.Service.DBAccess.Pos
                     }
                     if (decPay != 0)
                     {
-                        ada.Execute(String.Format(SqlText.insertLtAlipayFlow,
-                                                    decBatchNo, strStorageId, strIoType,
+                        ada.Execute(SqlText.insertLtAlipayFlow,
+                                    new object[] { decBatchNo, strStorageId, strIoType,
                                                     strOperType, decReqNotification, strSheetCode,
                                                     strCouponCardId, strErrNo, strErrText, strReqBody,
                                                     strReqBuyerEmail, strReqSellerEmail, strResAlipayTradeNo, strResBankType,
-                                                    decPay, strOperDesc, strOperBy), null);
+                                                    decPay, strOperDesc, strOperBy, strOperBy, strStorageId });
                     }
                 }
                 else if (strPayWayCode == "8005")
@@ -322,12 +312,12 @@ namespace Soldafen.Service.DBAccess.Pos
                     }
                     if (decPay != 0)
                     {
-                        ada.Execute(String.Format(SqlText.insertLtAlipayFlow,
-                                                    0, strStorageId, strIoType,
+                        ada.Execute(SqlText.insertLtAlipayFlow,
+                                    new object[] { 0, strStorageId, strIoType,
                                                     strOperType, 2, strSheetCode,
                                                     "", "", "", "",
                                                     "", "", "", "",
-                                                    decPay, strOperDesc, strOperBy), null);
+                                                    decPay, strOperDesc, strOperBy, strOperBy, strStorageId });
                     }
                 }
                 else if (strPayWayCode == "8007")
@@ -357,11 +347,11 @@ namespace Soldafen.Service.DBAccess.Pos
                     }
                     if (decPay != 0)
                     {
-                        ada.Execute(String.Format(SqlText.insertLtWeixinPayFlow,
-                                                    decBatchNo, strStorageId, strIoType,
+                        ada.Execute(SqlText.insertLtWeixinPayFlow,
+                                    new object[] { decBatchNo, strStorageId, strIoType,
                                                     strOperType, strSheetCode, strCouponCardId,
                                                     strBankType, strErrText, strErrNo,
-                                                    decPay, strOperDesc, strOperBy, strTransactionId), null);
+                                                    decPay, strOperDesc, strOperBy, strOperBy, strTransactionId, strStorageId });
                     }
                 }
                 else if (strPayWayCode == "9003")
@@ -382,19 +372,18 @@ namespace Soldafen.Service.DBAccess.Pos
                             {
                                 returnOrSale = "1";
                             }
-                            ada.Execute(
-                                string.Format(SqlText.insertGcouponTotalUse, dtPayFlow.Rows[i]["NUM1"], dtPayFlow.Rows[i]["NUM2"],
-                                              dtPayFlow.Rows[i]["NUM3"], returnOrSale, strSheetCode, strOperBy, strPayCode,
-                                              dtPayFlow.Rows[i]["OTHER2"], dtPayFlow.Rows[i]["OTHER3"]), null);
+                            ada.Execute(SqlText.insertGcouponTotalUse,
+                                new object[] { dtPayFlow.Rows[i]["NUM1"], dtPayFlow.Rows[i]["NUM2"],
+                                              dtPayFlow.Rows[i]["NUM3"], returnOrSale, strSheetCode, strOperBy, strOperBy, strPayCode,
+                                              dtPayFlow.Rows[i]["OTHER2"], dtPayFlow.Rows[i]["OTHER3"] });
                             string vipCardId = TWays.Utils.ToString(dtPayFlow.Rows[i]["SALE_CARD_ID"]);
                             if (!string.IsNullOrEmpty(vipCardId))
                             {
-                                ada.Execute(
-                                    string.Format(SqlText.insertGcouponVipUse, dtPayFlow.Rows[i]["NUM1"],
+                                ada.Execute(SqlText.insertGcouponVipUse,
+                                    new object[] { vipCardId, dtPayFlow.Rows[i]["NUM1"],
                                                   dtPayFlow.Rows[i]["NUM2"],
-                                                  dtPayFlow.Rows[i]["NUM3"], returnOrSale, strSheetCode, strOperBy, strPayCode,
-                                                  dtPayFlow.Rows[i]["OTHER2"], dtPayFlow.Rows[i]["OTHER3"], vipCardId),
-                                    null);
+                                                  dtPayFlow.Rows[i]["NUM3"], returnOrSale, strSheetCode, strOperBy, strOperBy, strPayCode,
+                                                  dtPayFlow.Rows[i]["OTHER2"], dtPayFlow.Rows[i]["OTHER3"] });
                             }
                             if (returnOrSale == "1")
                             {
@@ -440,14 +429,14 @@ namespace Soldafen.Service.DBAccess.Pos
                     }
                     if (decPay != 0)
                     {
-                        ada.Execute(String.Format(SqlText.insertLtUmsPayFlow,
-                                                    decBatchNo, strStorageId, strIoType,
+                        ada.Execute(SqlText.insertLtUmsPayFlow,
+                                    new object[] { decBatchNo, strStorageId, strIoType,
                                                     strOperType, strSheetCode, strCouponCardId,
                                                     strResponseParams, strErrNo, strErrText,
-                                                    decPay, strOperDesc, strOperBy, strOutTradeId, strTransactionId, strBankType, strUmsName, "", ""), null);
+                                                    decPay, strOperDesc, strOperBy, strOperBy, strOutTradeId, strTransactionId, strBankType, strUmsName, "", "", strStorageId });
 
-                        ada.Execute(string.Format(SqlText.insertLtOnlineRecBak, strCouponCardId, strOperBy), null);
-                        ada.Execute(string.Format(SqlText.deleteLtOnlineRec, strCouponCardId), null);
+                        ada.Execute(SqlText.insertLtOnlineRecBak, new object[] { strOperBy, strCouponCardId });
+                        ada.Execute(SqlText.deleteLtOnlineRec, new object[] { strCouponCardId });
 
                     }
                 }
@@ -480,7 +469,7 @@ namespace Soldafen.Service.DBAccess.Pos
             string operOrg = ada.QueryScalar("SELECT ORG_ID FROM GM_USER WHERE USER_ID = :1", new object[] { strOperBy });
 
             //在这里算日清库存    
-            ada.Execute(string.Format(SqlText.updateLtSheetDetaiInfoFromItem.ToUpper(), strSheetCode, strStorageId, strOperBy), null);
+            ada.Execute(SqlText.updateLtSheetDetaiInfoFromItem.ToUpper(), new object[] { strOperBy, strStorageId, strSheetCode, strStorageId, strSheetCode, strSheetCode });
             if (strSaleWay == "10211001")
             {
                 strOperType = "10061028";
@@ -495,9 +484,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                         strSheetCode, decPaySum,
                                         decPoint, Constant.VipPointSavingTypeSalePointIncOperDesc, strOperBy, strOperBy, operOrg
                                     });
-                    ada.Execute(String.Format(SqlText.updateVipPoint,
-                                decPoint, decPoint, strPayCardId, strOperBy, strStorageId
-                               ), null);
+                    ada.Execute(SqlText.updateVipPoint,
+                                new object[] { decPoint, decPoint, strStorageId, strStorageId, strOperBy, strPayCardId });
                 }
                 ada.Execute(SqlText.mergeUpdateDecStock,
                                 new object[] 
@@ -521,9 +509,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                         strSheetCode, decPaySum,
                                         decPoint, Constant.VipPointSavingTypeSalePointDecOperDesc, strOperBy, strOperBy, operOrg
                                     });
-                    ada.Execute(String.Format(SqlText.updateVipPoint,
-                                0, decRetPoint, strPayCardId, strOperBy, strStorageId
-                               ), null);
+                    ada.Execute(SqlText.updateVipPoint,
+                                new object[] { 0, decRetPoint, strStorageId, strStorageId, strOperBy, strPayCardId });
                 }
 
                 ada.Execute(SqlText.mergeUpdateAddStock,
@@ -534,8 +521,8 @@ namespace Soldafen.Service.DBAccess.Pos
             }
             
             //更新订单支付金额
-            ada.Execute(string.Format(SqlText.updatePosSheetRealPrice, strSheetCode), null);
-            ada.Execute(string.Format(SqlText.updatePayFlowRealAmt, strSheetCode), null);			
+            ada.Execute(SqlText.updatePosSheetRealPrice, new object[] { strSheetCode, strSheetCode, strSheetCode, strSheetCode, strSheetCode });
+            ada.Execute(SqlText.updatePayFlowRealAmt, new object[] { strSheetCode, strSheetCode });			
             ada.Execute(SqlText.updateSheetCostPrice, 
                 new object[]{ strStorageId, strStorageId, strSheetCode });
 
@@ -564,7 +551,7 @@ namespace Soldafen.Service.DBAccess.Pos
             if (strOrgType == "10011004")
             {
                 //是加盟零售发送给SAP，正常和退货都发送
-                ada.Execute(String.Format(SqlText.insertLtPosSyncSap.ToUpper(),new object[] { strSheetCode, strOperBy }),null);
+                ada.Execute(SqlText.insertLtPosSyncSap.ToUpper(),new object[] { strSheetCode, strOperBy, strOperBy });
             }
         }
 
@@ -611,8 +598,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                strParentVipId, strParentVipCardRank, strOperOrgId, "1", Constant.CST_VIP_POINT_SAVING_TYPE_REBATE_ADD                                    
                                 , strSheetCode, decRebate, 0, "前台消费一级推荐人返利增加", strOperBy, strOperBy, operOrg
                             });
-                            ada.Execute(String.Format(SqlText.updateVipSavingFromRebateForSale,
-                            decRebate,decRebate,strParentVipId,strOperBy), null);
+                            ada.Execute(SqlText.updateVipSavingFromRebateForSale,
+                            new object[] { decRebate,decRebate,strOperBy,strParentVipId });
                             string strGrandPaVipCardType = TWays.Utils.ToString(dsCard.Tables[0].Rows[0]["GRANDPA_CARD_TYPE"]);
                             if (strGrandPaVipCardType == "10401002")
                             {
@@ -628,8 +615,8 @@ namespace Soldafen.Service.DBAccess.Pos
                                     strGrandPaVipCard, strGrandPaVipCardRank, strOperOrgId, "1", Constant.CST_VIP_POINT_SAVING_TYPE_REBATE_ADD                                    
                                    , strSheetCode, decRebate2, 0, "前台消费二级推荐人返利增加", strOperBy, strOperBy, operOrg
                                 });
-                                    ada.Execute(String.Format(SqlText.updateVipSavingFromRebateForSale,
-                                decRebate2,decRebate2,strGrandPaVipCard,strOperBy), null);
+                                    ada.Execute(SqlText.updateVipSavingFromRebateForSale,
+                                new object[] { decRebate2,decRebate2,strOperBy,strGrandPaVipCard });
                                 }
                             }
                         }
@@ -663,8 +650,8 @@ namespace Soldafen.Service.DBAccess.Pos
             string strOrderType = TWays.Utils.ToString(drParams["SHEET_TYPE"]);   //订单状态
             string strOrderNo = TWays.Utils.ToString(drParams["SHEET_CODE"]);   //订单单号
 
-            ada.Execute(String.Format(SqlText.mergeUpdateDepositFlow,
-            strStorageId, strPayCardId, strStorageId, strOperBy, strOrderNo, strOrderType), null);
+            ada.Execute(SqlText.mergeUpdateDepositFlow, new object[] {
+            strStorageId, strPayCardId, strStorageId, strOperBy, strStorageId, strOrderNo, strOrderType, strPayCardId, strStorageId, strOperBy, strOperBy });
         }
 
         /// <summary>
@@ -677,7 +664,7 @@ namespace Soldafen.Service.DBAccess.Pos
             DataRow drParams = dtPayFlow.Rows[0];
             string strStorageId = TWays.Utils.ToString(drParams["MASTER_ID"]);   // 仓库
             string strPayCardId = TWays.Utils.ToString(drParams["TARGET_ID"]); // 会员卡号
-            ada.Execute(string.Format(SqlText.deleteLtDepositFlow, strPayCardId, strStorageId), null);
+            ada.Execute(SqlText.deleteLtDepositFlow, new object[] { strPayCardId, strStorageId });
         }
     }
 }

@@ -23,10 +23,10 @@ namespace Soldafen.Service.DBAccess.Pos
         public static string insertLmGiftInfoForPromo = @"insert into lm_gift_info(gift_id,gift_type,gift_code,gift_amt,status,send_org,
                                                               begin_date,end_date,memo,create_date,create_by,update_date,update_by,sale_card_id,limit_amt,sale_sheet_code,use_desc
                                                               ,CUST_PAY_AMT,REAL_AMT,ACCT_AMT)
-                                                          select {7},lc.gift_type,'{1}',lc.gift_amt,1,{2},trunc(sysdate),
-                                                               trunc(sysdate + lc.VALID_DAY),'前台礼券赠送',sysdate,{3},sysdate,{3},{4},limit_amt,'{5}','{6}',CUST_PAY_AMT,REAL_AMT,ACCT_AMT
+                                                          select :1,lc.gift_type,:2,lc.gift_amt,1,:3,trunc(sysdate),
+                                                               trunc(sysdate + lc.VALID_DAY),'前台礼券赠送',sysdate,:4,sysdate,:5,:6,limit_amt,:7,:8,CUST_PAY_AMT,REAL_AMT,ACCT_AMT
                                                           from lm_gift_cate lc
-                                                          where lc.gift_id = {0}";
+                                                          where lc.gift_id = :9";
 
         /// <summary>
         /// 插入促销代金券限额表
@@ -42,16 +42,16 @@ namespace Soldafen.Service.DBAccess.Pos
                                                                        UPDATE_BY,
                                                                        UPDATE_DATE)
                                                                       SELECT S_LM_GIFT_LIMIT.NEXTVAL,
-                                                                             {0},
+                                                                             :1,
                                                                              LIMIT_TYPE,
                                                                              LIMIT_VALUE,
                                                                              1,
-                                                                             {1},
+                                                                             :2,
                                                                              SYSDATE,
-                                                                             {1},
+                                                                             :3,
                                                                              SYSDATE
                                                                         FROM LM_GIFT_TYPE_LIMIT T
-                                                                       WHERE T.GIFT_ID = {2}";
+                                                                       WHERE T.GIFT_ID = :4";
 
         /// <summary>
         /// 查询微信支付账户
@@ -83,9 +83,9 @@ namespace Soldafen.Service.DBAccess.Pos
                                     OUT_TRADE_NO,TRADE_NO,DYNAMIC_ID,SEND_PAY_DATE,
                                     BUYER_LOGON_ID,BUYER_USER_ID,SELLER_LOGON_ID,SELLER_USER_ID,CURR_AMT,OPER_DESC,
                                     MEMO,CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE)
-                          SELECT S_LT_ALIPAY_FLOW.nextval,{0},ORG_ID,{1},{2},{3},{4},'{5}',
-                                '{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}',{14},'{15}',NULL,{16},sysdate,{16},sysdate
-                          FROM BM_STORAGE WHERE STORAGE_ID = {1}";
+                          SELECT S_LT_ALIPAY_FLOW.nextval,:1,ORG_ID,:2,:3,:4,:5,:6,
+                                :7,:8,:9,:10,:11,:12,:13,:14,:15,:16,NULL,:17,sysdate,:18,sysdate
+                          FROM BM_STORAGE WHERE STORAGE_ID = :19";
 
         /// <summary>
         /// 插入微信交易流水
@@ -93,10 +93,10 @@ namespace Soldafen.Service.DBAccess.Pos
         public static string insertLtWeixinPayFlow = @"INSERT INTO LT_WEIXINPAY_FLOW(FLOW_ID,ACCT_ID,ORG_ID,STORAGE_ID,IO_TYPE,OPER_TYPE,SHEET_CODE,
                                     OUT_TRADE_NO,TIME_END,TRANSACTION_ID,IS_SUBSCRIBE,CURR_AMT,OPER_DESC,
                                     MEMO,CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,PAY_TYPE,OPEN_ID)
-                          SELECT S_LT_WEIXINPAY_FLOW.NEXTVAL,{0},ORG_ID,{1},{2},{3},'{4}',
-                                '{5}','{6}','{7}','{8}',{9},'{10}',
-                                   NULL,{11},SYSDATE,{11},SYSDATE,0,'{12}'
-                          FROM BM_STORAGE WHERE STORAGE_ID = {1}";
+                          SELECT S_LT_WEIXINPAY_FLOW.NEXTVAL,:1,ORG_ID,:2,:3,:4,:5,
+                                :6,:7,:8,:9,:10,:11,
+                                   NULL,:12,SYSDATE,:13,SYSDATE,0,:14
+                          FROM BM_STORAGE WHERE STORAGE_ID = :15";
         #endregion
 
         #region POS订单离线上传
@@ -140,35 +140,35 @@ namespace Soldafen.Service.DBAccess.Pos
         /// 更新VIP储值信息表(储值消费)
         /// </summary>
         public static string updateVipSavingFromSavingPay = $@"update vm_card_info 
-                                                set sum_amt = sum_amt + {{0}},
-                                                    now_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_amt,'{Constant.AmtEncryptKey}',1)) + {{1}}, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), CONSUM_AMT = CONSUM_AMT + {{2}},  CONSUM_COUNT = nvl(CONSUM_COUNT,0) + 1,  first_pay_org = nvl(first_pay_org,(select org_id from bm_storage where storage_id = {{5}})),  first_pay_date = nvl(first_pay_date,sysdate),   last_pay_org = (select org_id from bm_storage where storage_id = {{5}}),  last_pay_date = sysdate,  update_by = {{4}},  update_date = sysdate  where card_id = {{3}}";
+                                                set sum_amt = sum_amt + :1,
+                                                    now_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_amt,'{Constant.AmtEncryptKey}',1)) + :2, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), CONSUM_AMT = CONSUM_AMT + :3,  CONSUM_COUNT = nvl(CONSUM_COUNT,0) + 1,  first_pay_org = nvl(first_pay_org,(select org_id from bm_storage where storage_id = :4)),  first_pay_date = nvl(first_pay_date,sysdate),   last_pay_org = (select org_id from bm_storage where storage_id = :5),  last_pay_date = sysdate,  update_by = :6,  update_date = sysdate  where card_id = :7";
 
         /// <summary>
         /// 更新VIP储值信息表(返利储值消费)
         /// </summary>
         public static string updateVipSavingFromRebatePay = $@"update vm_card_info 
-                                                set rebate_amt = rebate_amt + {{0}},
-                                                    now_rebate_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_rebate_amt,'{Constant.AmtEncryptKey}',1)) + {{1}}, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), first_pay_org = nvl(first_pay_org,(select org_id from bm_storage where storage_id = {{4}})),  first_pay_date = nvl(first_pay_date,sysdate),   last_pay_org = (select org_id from bm_storage where storage_id = {{4}}),  last_pay_date = sysdate,  update_by = {{3}},  update_date = sysdate  where card_id = {{2}}";
+                                                set rebate_amt = rebate_amt + :1,
+                                                    now_rebate_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_rebate_amt,'{Constant.AmtEncryptKey}',1)) + :2, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), first_pay_org = nvl(first_pay_org,(select org_id from bm_storage where storage_id = :3)),  first_pay_date = nvl(first_pay_date,sysdate),   last_pay_org = (select org_id from bm_storage where storage_id = :4),  last_pay_date = sysdate,  update_by = :5,  update_date = sysdate  where card_id = :6";
         /// <summary>
         /// 更新VIP储值-返利信息表(返利卡销售切分)
         /// </summary>
         public static string updateVipSavingFromRebateForSale = $@"update vm_card_info 
-                                                set rebate_amt = rebate_amt + {{0}},
-                                                    now_rebate_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_rebate_amt,'{Constant.AmtEncryptKey}',1)) + {{1}}, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), update_by = {{3}},  update_date = sysdate  where card_id = {{2}}";
+                                                set rebate_amt = rebate_amt + :1,
+                                                    now_rebate_amt = fn_pwdofkey(to_char(to_number(fn_pwdofkey(now_rebate_amt,'{Constant.AmtEncryptKey}',1)) + :2, 'fm9999999999999999999999990.000000' ),'{Constant.AmtEncryptKey}',0), update_by = :3,  update_date = sysdate  where card_id = :4";
 
         /// <summary>
         /// 更新VIP积分余额(积分)
         /// </summary>
         public static string updateVipPoint = @"update vm_card_info s
-                                                set sum_point = sum_point + {0},
-                                                    now_point = now_point + {1},
-                                                    first_sale_org = nvl(first_sale_org,(select org_id from bm_storage where storage_id = {4})),
+                                                set sum_point = sum_point + :1,
+                                                    now_point = now_point + :2,
+                                                    first_sale_org = nvl(first_sale_org,(select org_id from bm_storage where storage_id = :3)),
                                                     first_sale_date = nvl(first_sale_date,sysdate),
-                                                    last_sale_org = (select org_id from bm_storage where storage_id = {4}),
+                                                    last_sale_org = (select org_id from bm_storage where storage_id = :4),
                                                     last_sale_date = sysdate,
-                                                    update_by = {3},
+                                                    update_by = :5,
                                                     update_date = sysdate
-                                                where card_id = {2}";
+                                                where card_id = :6";
         #endregion
 
         #region POS优惠券销售和使用
@@ -192,13 +192,13 @@ namespace Soldafen.Service.DBAccess.Pos
         /// 插入优惠券全局使用流水表
         /// </summary>
         public static string insertGcouponTotalUse = @"insert into cr_gcoupon_total_use(flow_id,gcoup_id,chan_id,coup_id,oper_type,sheet_code,create_by,create_date, update_by, update_date, other1, other2, other3)
-                                                    values(s_cr_gcoupon_total_use.nextval,{0},{1},{2},{3},'{4}',{5},sysdate,{5},sysdate,'{6}','{7}','{8}')";
+                                                    values(s_cr_gcoupon_total_use.nextval,:1,:2,:3,:4,:5,:6,sysdate,:7,sysdate,:8,:9,:10)";
 
         /// <summary>
         /// 插入VIP优惠券使用流水表
         /// </summary>
         public static string insertGcouponVipUse = @"insert into cr_gcoupon_vip_use(flow_id,card_id,gcoup_id,chan_id,coup_id,oper_type,sheet_code,create_by,create_date, update_by, update_date, other1, other2, other3)
-                                                    values(s_cr_gcoupon_vip_use.nextval,{9},{0},{1},{2},{3},'{4}',{5},sysdate,{5},sysdate,'{6}','{7}','{8}')";
+                                                    values(s_cr_gcoupon_vip_use.nextval,:1,:2,:3,:4,:5,:6,:7,sysdate,:8,sysdate,:9,:10,:11)";
 
         #endregion
 
@@ -456,16 +456,16 @@ namespace Soldafen.Service.DBAccess.Pos
                                                             left join (
                                                             select order_id,sheet_code,round((max(valid_price) * max(real_qty) - sum(pre_amt)) / max(real_qty),6) valid_price
                                                             from lt_pos_prom_flow
-                                                            where sheet_code = '{0}'
+                                                            where sheet_code = :1
                                                             and pre_way in (2,3)
                                                             group by order_id,sheet_code
                                                             ) b
                                                             on a.order_id = b.order_id and a.sheet_code = b.sheet_code
-                                                            where a.sheet_code = '{0}'
+                                                            where a.sheet_code = :2
                                                           ) lp
                                                          where ls.flow_id = lp.flow_id
                                                          )
-                                                        where ls.sheet_code = '{0}'
+                                                        where ls.sheet_code = :3
                                                         and exists 
                                                         (select 1
                                                          from  
@@ -474,12 +474,12 @@ namespace Soldafen.Service.DBAccess.Pos
                                                             left join (
                                                             select order_id,sheet_code,round((max(valid_price) * max(real_qty) - sum(pre_amt)) / max(real_qty),6) valid_price
                                                             from lt_pos_prom_flow
-                                                            where sheet_code = '{0}'
+                                                            where sheet_code = :4
                                                             and pre_way in (2,3)
                                                             group by order_id,sheet_code
                                                             ) b
                                                             on a.order_id = b.order_id and a.sheet_code = b.sheet_code
-                                                            where a.sheet_code = '{0}'
+                                                            where a.sheet_code = :5
                                                           ) lp
                                                          where ls.flow_id = lp.flow_id
                                                          )";
@@ -492,9 +492,9 @@ namespace Soldafen.Service.DBAccess.Pos
                                                         (
 
                                                         select Round(nvl(sum(num1*real_qty),0),2)  from lt_pos_sale_flow
-                                                        where sheet_code='{0}'
+                                                        where sheet_code=:1
                                                         )
-                                                        where ls.sheet_code='{0}'";
+                                                        where ls.sheet_code=:2";
 
         /// <summary>
         /// 减少库存表数据
@@ -539,44 +539,44 @@ namespace Soldafen.Service.DBAccess.Pos
         /// </summary>
         public static string updateLtSheetDetaiInfoFromItem = @"update lt_pos_sale_flow wsd
                                                                 set (PLACE_ID,PURCHASE_TAX,SALES_TAX,SPEC,RETURN_TYPE,RETURN_RATE,SUP_ID,SUP_RATE,NUM2,update_by,update_date) = 
-                                                              (select BII.PLACE_ID,bii.PURCHASE_TAX,bii.SALES_TAX,bii.SPEC,bii.RETURN_TYPE,bii.RETURN_RATE,bii.SUP_ID,bii.SUP_RATE,BII.PARENT_ITEM_ID,{2},sysdate   
+                                                              (select BII.PLACE_ID,bii.PURCHASE_TAX,bii.SALES_TAX,bii.SPEC,bii.RETURN_TYPE,bii.RETURN_RATE,bii.SUP_ID,bii.SUP_RATE,BII.PARENT_ITEM_ID,:1,sysdate   
                                                                  from ( select b.item_id, p.place_id, B.SALE_PRICE, b.PURCHASE_TAX,b.SALES_TAX,b.SPEC,b.RETURN_TYPE,b.RETURN_RATE,b.SUP_ID,b.SUP_RATE ,b.PARENT_ITEM_ID 
                                                                             from bm_item_info b 
                                                                             left join 
                                                                             ( select BPI.PLACE_ID,bpi.item_id from bm_place bp, br_place_item bpi 
-                                                                                where bp.storage_id = {1} and BP.PLACE_ID = bpi.place_id
+                                                                                where bp.storage_id = :2 and BP.PLACE_ID = bpi.place_id
                                                                             ) p on b.item_id = p.item_id
-                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = '{0}') 
+                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = :3) 
                                                         where exists ( select 1 from 
                                                                         ( select b.item_id, p.place_id, b.PURCHASE_TAX,b.SALES_TAX,b.SPEC,b.RETURN_TYPE,b.RETURN_RATE,b.SUP_ID,b.SUP_RATE  
                                                                             from bm_item_info b 
                                                                             left join 
                                                                             ( select BPI.PLACE_ID,bpi.item_id from bm_place bp, br_place_item bpi 
-                                                                                where bp.storage_id = {1} and BP.PLACE_ID = bpi.place_id
+                                                                                where bp.storage_id = :4 and BP.PLACE_ID = bpi.place_id
                                                                             ) p on b.item_id = p.item_id
-                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = '{0}') and wsd.sheet_code = '{0}' ";
+                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = :5) and wsd.sheet_code = :6 ";
 
         /// <summary>
         /// 更新离线单据明细表的信息
         /// </summary>
         public static string updateLtOfflineSheetDetaiInfoFromItem = @"update LT_POS_OFFLINE_SALE_FLOW wsd
                                                                 set (PLACE_ID,PURCHASE_TAX,SALES_TAX,SPEC,RETURN_TYPE,RETURN_RATE,SUP_ID,SUP_RATE,NUM2,update_by,update_date) = 
-                                                              (select BII.PLACE_ID,bii.PURCHASE_TAX,bii.SALES_TAX,bii.SPEC,bii.RETURN_TYPE,bii.RETURN_RATE,bii.SUP_ID,bii.SUP_RATE,BII.PARENT_ITEM_ID,{2},sysdate   
+                                                              (select BII.PLACE_ID,bii.PURCHASE_TAX,bii.SALES_TAX,bii.SPEC,bii.RETURN_TYPE,bii.RETURN_RATE,bii.SUP_ID,bii.SUP_RATE,BII.PARENT_ITEM_ID,:1,sysdate   
                                                                  from ( select b.item_id, p.place_id, B.SALE_PRICE, b.PURCHASE_TAX,b.SALES_TAX,b.SPEC,b.RETURN_TYPE,b.RETURN_RATE,b.SUP_ID,b.SUP_RATE ,b.PARENT_ITEM_ID   
                                                                             from bm_item_info b 
                                                                             left join 
                                                                             ( select BPI.PLACE_ID,bpi.item_id from bm_place bp, br_place_item bpi 
-                                                                                where bp.storage_id = {1} and BP.PLACE_ID = bpi.place_id
+                                                                                where bp.storage_id = :2 and BP.PLACE_ID = bpi.place_id
                                                                             ) p on b.item_id = p.item_id
-                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = '{0}') 
+                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = :3) 
                                                         where exists ( select 1 from 
                                                                         ( select b.item_id, p.place_id, b.PURCHASE_TAX,b.SALES_TAX,b.SPEC,b.RETURN_TYPE,b.RETURN_RATE,b.SUP_ID,b.SUP_RATE  
                                                                             from bm_item_info b 
                                                                             left join 
                                                                             ( select BPI.PLACE_ID,bpi.item_id from bm_place bp, br_place_item bpi 
-                                                                                where bp.storage_id = {1} and BP.PLACE_ID = bpi.place_id
+                                                                                where bp.storage_id = :4 and BP.PLACE_ID = bpi.place_id
                                                                             ) p on b.item_id = p.item_id
-                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = '{0}') and wsd.sheet_code = '{0}' ";
+                                                                        ) bii where wsd.item_id = bii.item_id and wsd.sheet_code = :5) and wsd.sheet_code = :6 ";
 
 
         /// <summary>
@@ -656,7 +656,7 @@ namespace Soldafen.Service.DBAccess.Pos
         /// 插入同步SAP记录
         /// </summary>
         public static string insertLtPosSyncSap = @"insert into LT_POS_SYNC_SAP(flow_id,SHEET_CODE,create_by,create_date,update_by,update_date)
-                                                          values(S_LT_POS_SYNC_SAP.nextval,'{0}',{1},sysdate,{1},sysdate)";
+                                                          values(S_LT_POS_SYNC_SAP.nextval,:1,:2,sysdate,:3,sysdate)";
 
         /// <summary>
         /// 获取营业单位类型
@@ -683,13 +683,13 @@ namespace Soldafen.Service.DBAccess.Pos
         public static string mergeUpdateDepositFlow = @"MERGE INTO LT_DEPOSIT_ORG_FLOW LT
                                                                 USING (SELECT OPER_DATE, REAL_AMT, FLOW_ID 
                                                                          FROM LT_DEPOSIT_ORG_DETAIL
-                                                                        WHERE MASTER_ID = {0}) WSD
-                                                                ON (LT.TARGET_ID = {1} AND LT.OPER_DATE = WSD.OPER_DATE)
+                                                                        WHERE MASTER_ID = :1) WSD
+                                                                ON (LT.TARGET_ID = :2 AND LT.OPER_DATE = WSD.OPER_DATE)
                                                                 WHEN MATCHED THEN
                                                                   UPDATE SET --LT.REAL_AMT       = WSD.REAL_AMT,
-                                                                         LT.LAST_MASTER_ID = {2},
+                                                                         LT.LAST_MASTER_ID = :3,
                                                                          LT.LAST_PAY_DATE  = SYSDATE,
-                                                                         LT.UPDATE_BY      = {3},
+                                                                         LT.UPDATE_BY      = :4,
                                                                          LT.UPDATE_DATE    = SYSDATE
                                                                 WHEN NOT MATCHED THEN
                                                                   INSERT
@@ -709,18 +709,18 @@ namespace Soldafen.Service.DBAccess.Pos
                                                                      UPDATE_DATE)
                                                                   VALUES
                                                                     (S_LT_DEPOSIT_ORG_FLOW.NEXTVAL,
-                                                                     {0},
-                                                                     '{4}',
-                                                                     {5},
-                                                                     {1},
+                                                                     :5,
+                                                                     :6,
+                                                                     :7,
+                                                                     :8,
                                                                      TRUNC(WSD.OPER_DATE),
                                                                      SYSDATE,
-                                                                     {2},
+                                                                     :9,
                                                                      WSD.FLOW_ID,
                                                                      WSD.REAL_AMT,
-                                                                     {3},
+                                                                     :10,
                                                                      SYSDATE,
-                                                                     {3},
+                                                                     :11,
                                                                      SYSDATE)";
 
 
@@ -729,15 +729,15 @@ namespace Soldafen.Service.DBAccess.Pos
         /// 删除存款流水记录
         /// </summary>
         public static string deleteLtDepositFlow = @"DELETE FROM LT_DEPOSIT_ORG_FLOW
-                                                         WHERE TARGET_ID = {0} 
+                                                         WHERE TARGET_ID = :1 
                                                            AND OPER_DATE IN (SELECT OPER_DATE
                                                                                FROM LT_DEPOSIT_ORG_DETAIL DSD
-                                                                              WHERE DSD.MASTER_ID = {1})";
+                                                                              WHERE DSD.MASTER_ID = :2)";
 
         /// <summary>
         /// 联动支付流水
         /// </summary>
-        public static string insertLtUmsPayFlow = "INSERT INTO LT_UMSPAY_FLOW(FLOW_ID,ACCT_ID,ORG_ID,STORAGE_ID,IO_TYPE,OPER_TYPE,SHEET_CODE,\r\n                                    OUT_TRADE_NO,REF_NO,DEV_INFO,ORDER_ID,CURR_AMT,OPER_DESC,\r\n                                    MEMO,CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,PAY_TYPE,THIRD_PARTY_NAME,OTHER2,other5,other6,other7,other8)\r\n                          SELECT SEQ_LT_UMSPAY_FLOW.NEXTVAL,{0},ORG_ID,{1},{2},{3},'{4}',\r\n                                '{5}','{6}','{7}','{8}',{9},'{10}',\r\n                                   NULL,{11},SYSDATE,{11},SYSDATE,0,'{12}','{13}','{14}','{15}','{16}','{17}'\r\n                          FROM BM_STORAGE WHERE STORAGE_ID = {1}";
+        public static string insertLtUmsPayFlow = "INSERT INTO LT_UMSPAY_FLOW(FLOW_ID,ACCT_ID,ORG_ID,STORAGE_ID,IO_TYPE,OPER_TYPE,SHEET_CODE,\r\n                                    OUT_TRADE_NO,REF_NO,DEV_INFO,ORDER_ID,CURR_AMT,OPER_DESC,\r\n                                    MEMO,CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,PAY_TYPE,THIRD_PARTY_NAME,OTHER2,other5,other6,other7,other8)\r\n                          SELECT SEQ_LT_UMSPAY_FLOW.NEXTVAL,:1,ORG_ID,:2,:3,:4,:5,\r\n                                :6,:7,:8,:9,:10,:11,\r\n                                   NULL,:12,SYSDATE,:13,SYSDATE,0,:14,:15,:16,:17,:18,:19\r\n                          FROM BM_STORAGE WHERE STORAGE_ID = :20";
 
 
         /// <summary>
@@ -745,13 +745,13 @@ namespace Soldafen.Service.DBAccess.Pos
         /// </summary>
         public static string insertLtOnlineRecBak = @"INSERT INTO LT_ONLINE_PAY_REC_BAK
                                                     (FLOW_ID,ORG_ID,POS_ID,OUT_TRADE_NO,PAY_WAY,CURR_AMT,PAY_CODE,STATUS,PAY_STATUS,CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,MEMO)
-                                                    SELECT SEQ_LT_ONLINE_PAY_REC_BAK.NEXTVAL,ORG_ID,POS_ID,OUT_TRADE_NO,PAY_WAY,CURR_AMT,PAY_CODE,1,PAY_STATUS,CREATE_BY,CREATE_DATE,{1},SYSDATE,MEMO 
+                                                    SELECT SEQ_LT_ONLINE_PAY_REC_BAK.NEXTVAL,ORG_ID,POS_ID,OUT_TRADE_NO,PAY_WAY,CURR_AMT,PAY_CODE,1,PAY_STATUS,CREATE_BY,CREATE_DATE,:1,SYSDATE,MEMO 
                                                         FROM LT_ONLINE_PAY_REC
-                                                        WHERE OUT_TRADE_NO='{0}'";
+                                                        WHERE OUT_TRADE_NO=:2";
 
         /// <summary>
         /// 删除当前记录
         /// </summary>
-        public static string deleteLtOnlineRec = @"DELETE FROM LT_ONLINE_PAY_REC WHERE OUT_TRADE_NO='{0}'";
+        public static string deleteLtOnlineRec = @"DELETE FROM LT_ONLINE_PAY_REC WHERE OUT_TRADE_NO=:1";
     }
 }
