@@ -99,6 +99,11 @@ namespace Soldafen.Tests
             Assert.Equal("商品[V4822]的批次库存不足", ex.Message);
             Assert.Equal("950 95/95", Scalar("select now_point from vm_card_info where card_id = 4821") + " " + Scalar("select stock_qty || '/' || route_qty from it_stock where item_id = 4822"));
             Assert.Equal("1", Scalar("select count(distinct sheet_code) from vt_goods_flow where card_id = 4821"));
+
+            // a batch item that has no place in the store
+            Sql("update bm_item_info set is_batch = 1 where item_id = 4821", "insert into it_bat_stock (flow_id, bat_id, item_id, storage_id, use_order, real_route_qty, use_route_qty, real_stock_qty, use_stock_qty) values (4823, 4821, 4821, 4821, 1, 5, 0, 5, 0)");
+            string noPlace = ws.PointToGoods(Pack(Goods(4821, R(4821, 2, 10)), Points(4821, -20)));
+            Assert.Equal("4823 2 -", Scalar("select concat_ws(' ', bat_stock_id, real_qty, coalesce(place_id::text, '-')) from it_bat_flow where sheet_code = :1", noPlace));
         }
 
         [Fact]

@@ -100,7 +100,7 @@ namespace Soldafen.Service.DBAccess.Vip
                                 decBatStockId, actQty, actQty, decUserId
                                 ), null);
                             #region 批次明细
-                            string sql = string.Format(SqlText.insertItBatFlowValue.ToUpper(),
+                            ada.Execute(SqlText.insertItBatFlowValue.ToUpper(), new object[] {
                                     decBatStockId, decBatId,
                                     dr["ITEM_ID"], decStockId, "10061073", "0",strSheetCode,
                                     decFlowId,
@@ -111,9 +111,7 @@ namespace Soldafen.Service.DBAccess.Vip
                                     dr["SALE_PRICE"], dr["PURCHASE_TAX"], dr["SALES_TAX"],
                                     dr["SPEC"], dr["RETURN_TYPE"], dr["RETURN_RATE"],
                                     dr["SUP_ID"], dr["SUP_RATE"],
-                                    1                                    
-                                    );
-                            ada.Execute(sql, null);
+                                    decUserId, decUserId, 1, decUserId, strUpdateDate });
                             #endregion
                             
                             itemQty -= actQty;
@@ -232,7 +230,7 @@ namespace Soldafen.Service.DBAccess.Vip
                                 decBatStockId, actQty, actQty, decUserId
                                 ), null);
                             #region 批次明细
-                            string sql = string.Format(SqlText.insertItBatFlowValue.ToUpper(),
+                            ada.Execute(SqlText.insertItBatFlowValue.ToUpper(), new object[] {
                                     decBatStockId, decBatId,
                                     dr["ITEM_ID"], decStockId, "10061040", "0",strSheetCode,
                                     decFlowId,
@@ -243,9 +241,7 @@ namespace Soldafen.Service.DBAccess.Vip
                                     dr["SALE_PRICE"], dr["PURCHASE_TAX"], dr["SALES_TAX"],
                                     dr["SPEC"], dr["RETURN_TYPE"], dr["RETURN_RATE"],
                                     dr["SUP_ID"], dr["SUP_RATE"],
-                                    1
-                                    );
-                            ada.Execute(sql, null);
+                                    decUserId, decUserId, 1, decUserId, strUpdateDate });
                             #endregion
 
                             itemQty -= actQty;

@@ -243,45 +243,45 @@ namespace Soldafen.Service.DBAccess.Vip
                                           ACCT_DATE 
                                         )
                                         VALUES( S_IT_BAT_FLOW.NEXTVAL , -- FLOW_ID - numeric
-                                                {0} , -- BAT_STOCK_ID - numeric
-                                                {1} , -- BAT_ID - numeric
-                                                {2} , -- ITEM_ID - numeric
-                                                {3} , -- STORAGE_ID - numeric
-                                                {4} , -- SHEET_TYPE - numeric
-                                                {5} , -- MASTER_ID - numeric
-                                                '{6}' , -- SHEET_CODE - varchar(50)
-                                                {7} , -- DETAIL_FLOW_ID - numeric
-                                                {8} , -- BAT_FLOW_ID - numeric
-                                                {9} , -- IO_TYPE - numeric
+                                                :1 , -- BAT_STOCK_ID - numeric
+                                                :2 , -- BAT_ID - numeric
+                                                :3 , -- ITEM_ID - numeric
+                                                :4 , -- STORAGE_ID - numeric
+                                                :5 , -- SHEET_TYPE - numeric
+                                                :6 , -- MASTER_ID - numeric
+                                                :7 , -- SHEET_CODE - varchar(50)
+                                                :8 , -- DETAIL_FLOW_ID - numeric
+                                                :9 , -- BAT_FLOW_ID - numeric
+                                                :10 , -- IO_TYPE - numeric
                                                 NULL , -- SALE_WAY - numeric
-                                                {10} , -- OPER_BY - numeric
-                                                TO_DATE('{11}','yyyy-mm-dd hh24:mi:ss') , -- OPER_DATE - datetime
-                                                {12} , -- TARGET_ID - numeric
+                                                :11 , -- OPER_BY - numeric
+                                                TO_DATE(:12,'yyyy-mm-dd hh24:mi:ss') , -- OPER_DATE - datetime
+                                                :13 , -- TARGET_ID - numeric
                                                 NULL , -- D_STORAGE_ID - numeric
-                                                {13} , -- PLACE_ID - varchar(100)
-                                                {14} , -- REAL_QTY - numeric
-                                                {15} , -- PRICE - numeric
-                                                {16} , -- ACCT_PRICE - numeric
-                                                {17} , -- SALE_PRICE - numeric
+                                                :14 , -- PLACE_ID - varchar(100)
+                                                :15 , -- REAL_QTY - numeric
+                                                :16 , -- PRICE - numeric
+                                                :17 , -- ACCT_PRICE - numeric
+                                                :18 , -- SALE_PRICE - numeric
                                                 0 , -- PRE_ROUTE_QTY - numeric
                                                 0 , -- PRE_STOCK_QTY - numeric
                                                 0 , -- ADJUST_QTY - numeric
                                                 0 , -- ADJUST_PRICE - numeric
-                                                {18} , -- PURCHASE_TAX - numeric
-                                                {19} , -- SALES_TAX - numeric
-                                                {20} , -- SPEC - numeric
-                                                {21} , -- RETURN_TYPE - numeric
-                                                {22} , -- RETURN_RATE - numeric
-                                                {23} , -- SUP_ID - numeric
-                                                {24} , -- SUP_RATE - numeric
-                                                {10} , -- CREATE_BY - numeric
+                                                :19 , -- PURCHASE_TAX - numeric
+                                                :20 , -- SALES_TAX - numeric
+                                                :21 , -- SPEC - numeric
+                                                :22 , -- RETURN_TYPE - numeric
+                                                :23 , -- RETURN_RATE - numeric
+                                                :24 , -- SUP_ID - numeric
+                                                :25 , -- SUP_RATE - numeric
+                                                :26 , -- CREATE_BY - numeric
                                                 SYSDATE , -- CREATE_DATE - datetime
-                                                {10} , -- UPDATE_BY - numeric
+                                                :27 , -- UPDATE_BY - numeric
                                                 SYSDATE , -- UPDATE_DATE - datetime
                                                 NULL ,  -- MEMO - varchar(200)
-                                                {25} , -- ACCT_STATUS - numeric
-                                                {10} , -- ACCT_BY - numeric
-                                                TO_DATE('{11}','yyyy-mm-dd hh24:mi:ss')  -- ACCT_DATE - numeric
+                                                :28 , -- ACCT_STATUS - numeric
+                                                :29 , -- ACCT_BY - numeric
+                                                TO_DATE(:30,'yyyy-mm-dd hh24:mi:ss')  -- ACCT_DATE - numeric
                                             )";
 
         #endregion
