@@ -355,9 +355,10 @@ namespace Soldafen.OnlineOrder
                 string sign = GetSign(content);
 
                 // The secret only feeds the signature and must not travel; the query is rebuilt
-                // without it so the posted string holds the same pairs minus "secret", and "sign"
-                // goes last.
+                // without it so the posted string holds the same pairs minus "secret", each value
+                // form-encoded, and "sign" goes last.
                 parameters.Remove("secret");
+                foreach (string name in parameters.Keys.ToList()) parameters[name] = WebUtility.UrlEncode(parameters[name]);
                 content = GetKeySortContent(parameters);
 
                 string postDataStr = content + "&sign=" + sign;
