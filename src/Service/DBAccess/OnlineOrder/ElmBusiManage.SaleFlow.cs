@@ -395,7 +395,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     }
                     else if (status == "20")
                     {
-                        strOperStatus = "30151004";
+                        strOperStatus = "30151007";
                     }
                     else if (status == "40")
                     {
@@ -407,7 +407,7 @@ namespace Soldafen.Service.DBAccess.OnlineOrder
                     }
                     else if (status == "30")
                     {
-                        strOperStatus = "30151007";
+                        strOperStatus = "30151004";
                     }
 
                 }
