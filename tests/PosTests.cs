@@ -95,18 +95,25 @@ namespace Soldafen.Tests
                 new object[] { null, null, null, 2, id, id, id + 2, saleWay, qty.Length > 1 ? qty[1] : 0, 20, 20, id } }.Take(qty.Length).ToArray();
         }
 
+        private const string Audit = "CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,FLOW_BY,FLOW_DATE";
+        private const string Pays = "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,PAY_WAY,PAY_WAY_CODE,PAY_WAY_IS_REBATE,SALE_WAY,IS_POINT,PAY_AMT,PAY_POINT,PAY_CARD_ID,PAY_CARD_RANK,PAY_CARD_TYPE,PAY_CODE,SALE_CARD_ID,SALE_CARD_RANK,SALE_POINT,SALE_AMT,SALE_DATE";
+
         /// <summary>A POS sheet as the POS sends it: sale lines, pay lines (stored value from card id, the rest cash), promotions and category split.</summary>
         private static byte[] PosSheet(int id, string saleWay, decimal cardPay, decimal cashPay, decimal points, int[] qty, params object[][] proms)
         {
-            const string audit = "CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,FLOW_BY,FLOW_DATE";
-            DataTable sale = PosFixture.Table("LT_POS_SALE_FLOW", "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,ITEM_ID,SALE_WAY,REAL_QTY,ORGI_PRICE,VALID_PRICE,SALE_CARD_ID," + audit, Lines(id, saleWay, qty));
-            string pays = "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,PAY_WAY,PAY_WAY_CODE,PAY_WAY_IS_REBATE,SALE_WAY,IS_POINT,PAY_AMT,PAY_POINT,PAY_CARD_ID,PAY_CARD_RANK,PAY_CARD_TYPE,PAY_CODE,SALE_CARD_ID,SALE_CARD_RANK,SALE_POINT,SALE_AMT,SALE_DATE," + audit;
             decimal total = cardPay + cashPay;
-            DataTable pay = PosFixture.Table("LT_POS_PAY_FLOW", pays,
+            DataTable pay = PosFixture.Table("LT_POS_PAY_FLOW", Pays + "," + Audit,
                 new object[] { null, null, null, null, id, id, 1004, "1004", "0", saleWay, 1, cardPay, 0, id, 1, 1, null, id, 1, points, total, null, id },
                 new object[] { null, null, null, null, id, id, 1001, "1001", "0", saleWay, 1, cashPay, 0, null, null, null, null, id, 1, points, total, null, id });
-            DataTable prom = PosFixture.Table("LT_POS_PROM_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,VALID_PRICE,REAL_QTY,PRE_WAY:int,PRE_AMT,PROM_TYPE," + audit + ",NUM2,NUM3,MEMO", proms);
-            DataTable split = PosFixture.Table("LT_POS_SPLIT_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,SPLIT_AMT," + audit,
+            return PosSheet(id, saleWay, qty, total, pay, proms);
+        }
+
+        /// <summary>A POS sheet of the pay lines given, with its sale lines, promotions and the category split of the total.</summary>
+        private static byte[] PosSheet(int id, string saleWay, int[] qty, decimal total, DataTable pay, params object[][] proms)
+        {
+            DataTable sale = PosFixture.Table("LT_POS_SALE_FLOW", "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,ITEM_ID,SALE_WAY,REAL_QTY,ORGI_PRICE,VALID_PRICE,SALE_CARD_ID," + Audit, Lines(id, saleWay, qty));
+            DataTable prom = PosFixture.Table("LT_POS_PROM_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,VALID_PRICE,REAL_QTY,PRE_WAY:int,PRE_AMT,PROM_TYPE," + Audit + ",NUM2,NUM3,MEMO", proms);
+            DataTable split = PosFixture.Table("LT_POS_SPLIT_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,SPLIT_AMT," + Audit,
                 new object[] { null, null, 1, id + 1, total });
             return DataAccessTests.Pack(sale, pay, prom, split);
         }
@@ -186,14 +193,10 @@ namespace Soldafen.Tests
             const int id = 800700;
             PosFixture.Store(id);
             PosFixture.Sql("insert into lt_online_pay_rec (org_id, pos_id, out_trade_no, pay_way, curr_amt, pay_code, pay_status, create_by) values (:1, :1, 'U800700', 8009, 6, 'c1', 1, :1)", id);
-            const string audit = "CREATE_BY,CREATE_DATE,UPDATE_BY,UPDATE_DATE,FLOW_BY,FLOW_DATE";
-            DataTable pay = PosFixture.Table("LT_POS_PAY_FLOW", "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,PAY_WAY,PAY_WAY_CODE,PAY_WAY_IS_REBATE,SALE_WAY,IS_POINT,PAY_AMT,PAY_POINT,PAY_CARD_ID,PAY_CARD_RANK,PAY_CARD_TYPE,PAY_CODE,SALE_CARD_ID,SALE_CARD_RANK,SALE_POINT,SALE_AMT,SALE_DATE,NUM1,NUM2,NUM3,OTHER1,OTHER2,OTHER3,OTHER5,OTHER6," + audit,
+            DataTable pay = PosFixture.Table("LT_POS_PAY_FLOW", Pays + ",NUM1,NUM2,NUM3,OTHER1,OTHER2,OTHER3,OTHER5,OTHER6," + Audit,
                 new object[] { null, null, null, null, id, id, 8009, "8009", "0", Sale, 0, 6, 0, null, null, null, "U800700", id, 1, 0, 10, null, 1, null, null, "0|no answer", "T1|O1", "resp", "Wxpay", "Nhpay", id },
                 new object[] { null, null, null, null, id, id, 9003, "9003", "0", Sale, 0, 4, 0, null, null, null, "C800700", id, 1, 0, 10, null, 1, 2, 3, null, "Tom's gift", "x", null, null, id });
-            string sheet = ws.SavePosPay(DataAccessTests.Pack(
-                PosFixture.Table("LT_POS_SALE_FLOW", "FLOW_ID,SHEET_CODE,ENCRYPT_CODE,ORDER_ID,POS_ID,STORAGE_ID,ITEM_ID,SALE_WAY,REAL_QTY,ORGI_PRICE,VALID_PRICE,SALE_CARD_ID," + audit, Lines(id, Sale, 1)),
-                pay, PosFixture.Table("LT_POS_PROM_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,VALID_PRICE,REAL_QTY,PRE_WAY:int,PRE_AMT,PROM_TYPE," + audit + ",NUM2,NUM3,MEMO"),
-                PosFixture.Table("LT_POS_SPLIT_FLOW", "FLOW_ID,SHEET_CODE,ORDER_ID,ITEM_ID,SPLIT_AMT," + audit, new object[] { null, null, 1, id + 1, 10 }))).Split('|')[0];
+            string sheet = ws.SavePosPay(PosSheet(id, Sale, new[] { 1 }, 10, pay)).Split('|')[0];
 
             Assert.Equal("0 no answer 6", PosFixture.Scalar("select concat_ws(' ', dev_info, order_id, curr_amt) from lt_umspay_flow where out_trade_no = 'U800700' and sheet_code = :1", sheet));
             Assert.Equal("0 1", PosFixture.Scalar("select (select count(*) from lt_online_pay_rec where out_trade_no = 'U800700') || ' ' || (select count(*) from lt_online_pay_rec_bak where out_trade_no = 'U800700')"));
