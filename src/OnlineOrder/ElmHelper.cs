@@ -362,9 +362,10 @@ namespace Soldafen.OnlineOrder
                 content = GetKeySortContent(parameters);
 
                 string postDataStr = content + "&sign=" + sign;
-                // The access token is masked before logging; when it is empty there is nothing to
-                // replace, and Replace would throw on an empty search string.
-                string logDataStr = string.IsNullOrEmpty(accessToken) ? postDataStr : postDataStr.Replace(accessToken, "***");
+                // The access token is masked before logging, in the encoded form it is posted in;
+                // when it is empty there is nothing to replace, and Replace would throw on an empty
+                // search string.
+                string logDataStr = string.IsNullOrEmpty(accessToken) ? postDataStr : postDataStr.Replace(WebUtility.UrlEncode(accessToken), "***");
 
                 Utils.InsertServiceLog(((int)InterfaceLogType.In).ToString(), cmd, url + "|" + logDataStr, ticket);
                 resultStr = PostUrl(url, postDataStr);
